@@ -1,7 +1,6 @@
 namespace MELRILIX.Document.UI.DocumentCentral.Views
 {
     using MELRILIX.Document.UI.Common.UIClasses;
-    using MELRILIX.Document.UI.DocumentCentral.ViewModels;
     using MELRILIX.Pfx.Document.Services.ClientService;
     using CommonUIResource = Melrilix.Document.Ui.Resources.Common;
     using System;

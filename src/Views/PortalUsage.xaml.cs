@@ -3,7 +3,6 @@ namespace MELRILIX.Document.UI.DocumentCentral.Views
     using Melrilix.Document.Ui.Resources;
     using MELRILIX.CommonUIFramework.Controls;
     using MELRILIX.Document.UI.Common.UIClasses;
-    using MELRILIX.Document.UI.DocumentCentral.ViewModels;
     using MELRILIX.Pfx.Document.BusinessEntities;
     using MELRILIX.Pfx.Document.Services;
     using MELRILIX.Pfx.Document.Services.ClientService;
