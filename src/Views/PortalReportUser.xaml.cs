@@ -12,7 +12,6 @@ namespace MELRILIX.Document.UI.DocumentCentral.Views
     using Infragistics.Windows.DataPresenter;
     using MELRILIX.CommonUIFramework.Controls;
     using Melrilix.Document.Ui.Resources;
-    using MELRILIX.Document.UI.Common.Properties;
     using MELRILIX.Document.UI.Common.UIClasses;
 
     /// <summary>
