@@ -84,6 +84,13 @@ namespace MELRILIX.Pfx.Document.Services.AdminService
             ServiceStore.Change(() => ServiceStore.SentEmails.Add(new SentEmail(ServiceStore.Copy(email), content)));
         }
 
+        /// <summary>The user of the staff member: the stand-in's users are found by their UserGuid (null when none).</summary>
+        public User GetUserByStaffGuid(Guid staffGuid)
+        {
+            this.EnsureOpen();
+            return ServiceStore.Read(() => ServiceStore.Copy(ServiceStore.Users.FirstOrDefault(u => u.UserGuid == staffGuid)));
+        }
+
         /// <summary>The firm's users.</summary>
         public UserList GetUserByFirmIntID()
         {

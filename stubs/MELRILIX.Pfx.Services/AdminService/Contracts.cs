@@ -56,6 +56,14 @@ namespace MELRILIX.Pfx.Document.Services.AdminService
 
         /// <summary>The entities under this one (an office's business units).</summary>
         public EntityList Children { get; set; }
+
+        /// <summary>A copy of the entity to send with a request (its Children list is not copied).</summary>
+        public Entity ToEntity()
+        {
+            Entity copy = (Entity)this.MemberwiseClone();
+            copy.Children = null;
+            return copy;
+        }
     }
 
     public class EntityList : List<Entity>
@@ -85,6 +93,14 @@ namespace MELRILIX.Pfx.Document.Services.AdminService
         public long ClassIntID { get; set; }
 
         public string Name { get; set; }
+
+        /// <summary>The subclass's own retention period (null: none of its own).</summary>
+        public short? Retention { get; set; }
+
+        /// <summary>The retention period that applies (its own or the one it inherits).</summary>
+        public short? EffectiveRetention { get; set; }
+
+        public PeriodType? EffectivePeriodType { get; set; }
     }
 
     public class FileSubclassList : List<FileSubclass>

@@ -9,7 +9,8 @@ namespace MELRILIX.Pfx.Document.Services.FileService
     {
         public ResultType ResultType { get; set; }
 
-        public Guid FileGuid { get; set; }
+        /// <summary>The file; null for an entry that stands for an entity (a recent client, ...).</summary>
+        public Guid? FileGuid { get; set; }
 
         public long FirmIntID { get; set; }
 
@@ -30,6 +31,28 @@ namespace MELRILIX.Pfx.Document.Services.FileService
         public bool HasClientPortal { get; set; }
 
         public DateTime? DateLastAccessed { get; set; }
+
+        /// <summary>The file's discussion text.</summary>
+        public string FileDiscussion { get; set; }
+
+        /// <summary>The file's metadata as far as the entry carries it.</summary>
+        public Metadata ToMetadata()
+        {
+            return new Metadata
+            {
+                FileGUID = this.FileGuid ?? Guid.Empty,
+                FirmIntID = this.FirmIntID,
+                EntityType = MELRILIX.Pfx.Services.InMemory.EntityTypeCodes.ToCode(this.EntityType),
+                EntityIntID = this.EntityIntID,
+                EntityID = this.EntityID,
+                EntityName = this.EntityName,
+                EntityGuid = this.EntityGuid,
+                OfficeGuid = this.OfficeGuid,
+                BusinessUnitGuid = this.BusinessUnitGuid,
+                HasClientPortal = this.HasClientPortal,
+                FileDiscussion = this.FileDiscussion,
+            };
+        }
     }
 
     public class DocumentEntityList : List<DocumentEntity>

@@ -83,6 +83,8 @@ namespace MELRILIX.Pfx.Document.Services.FileService
                 DisplayName = entry.Name,
                 PhysicalName = entry.Name,
                 Type = entry.Type,
+                FileSize = entry.Size,
+                LastUpdatedDtTm = entry.DateModified,
                 EntityName = entry.EntityName,
                 VirtualFolderPath = entry.OriginalLocation,
                 StorageArea = entry.StorageArea,

@@ -3,6 +3,7 @@ namespace MELRILIX.Pfx.Document.Services.FileService
 {
     using System;
     using System.Collections.Generic;
+    using System.ComponentModel;
 
     /// <summary>Why a file went to the recycle bin.</summary>
     public enum DeleteMode
@@ -94,7 +95,8 @@ namespace MELRILIX.Pfx.Document.Services.FileService
         public bool IsSelected { get; set; }
     }
 
-    public class RecycleBinList : List<RecycleBin>
+    /// <summary>A bindable list: the views pass it where a BindingList of RecycleBin is expected and back.</summary>
+    public class RecycleBinList : BindingList<RecycleBin>
     {
     }
 
@@ -104,6 +106,9 @@ namespace MELRILIX.Pfx.Document.Services.FileService
         public Guid FileGuid { get; set; }
 
         public DuplicateFileOption DuplicateFileOption { get; set; }
+
+        /// <summary>Why the file was deleted (the cloud restore passes it on).</summary>
+        public DeleteMode DeleteMode { get; set; }
 
         /// <summary>The file of the same name that the restore met.</summary>
         public Guid? DuplicateFileGuid { get; set; }
@@ -125,6 +130,9 @@ namespace MELRILIX.Pfx.Document.Services.FileService
 
         /// <summary>The resource key of the error, for INVALID.</summary>
         public string ErrorMessage { get; set; }
+
+        /// <summary>The key of the error, for a failure; "BL_RecycleBin_Invalid" means the file can only be downloaded.</summary>
+        public string ErrorCode { get; set; }
 
         /// <summary>The name the file has after the restore.</summary>
         public string Name { get; set; }
@@ -173,10 +181,26 @@ namespace MELRILIX.Pfx.Document.Services.FileService
 
         public DateTime DeletedDtTm { get; set; }
 
+        /// <summary>Size in bytes.</summary>
+        public long FileSize { get; set; }
+
+        /// <summary>When the file was last changed before it was deleted (UTC).</summary>
+        public DateTime LastUpdatedDtTm { get; set; }
+
+        /// <summary>When a file of cloud storage was moved there (UTC).</summary>
+        public DateTime? CloudPurgedDtTm { get; set; }
+
+        /// <summary>One-letter status of a file in cloud storage ("Q": queued for restore).</summary>
+        public string FileStatus { get; set; }
+
+        /// <summary>Why the last operation on the file failed.</summary>
+        public string ErrorMessage { get; set; }
+
         public bool IsSelected { get; set; }
     }
 
-    public class PurgeHistoryList : List<PurgeHistory>
+    /// <summary>A bindable list: the views pass it where a BindingList of PurgeHistory is expected and back.</summary>
+    public class PurgeHistoryList : BindingList<PurgeHistory>
     {
     }
 }

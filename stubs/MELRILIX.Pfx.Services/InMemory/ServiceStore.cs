@@ -80,7 +80,7 @@ namespace MELRILIX.Pfx.Services.InMemory
         }
 
         /// <summary>The copies of the given records in a new list of the contract's list type.</summary>
-        internal static TList CopyAll<T, TList>(IEnumerable<T> items) where T : class where TList : List<T>, new()
+        internal static TList CopyAll<T, TList>(IEnumerable<T> items) where T : class where TList : ICollection<T>, new()
         {
             TList result = new TList();
             foreach (T item in items)

@@ -76,6 +76,25 @@ namespace MELRILIX.Pfx.Document.Services.SearchService
 
         /// <summary>Report criterion "Created Date" (UTC).</summary>
         public DateTime? CreatedDate { get; set; }
+
+        /// <summary>The document's file metadata as far as the search result carries it.</summary>
+        public MELRILIX.Pfx.Document.Services.FileService.Metadata ToMetadata()
+        {
+            return new MELRILIX.Pfx.Document.Services.FileService.Metadata
+            {
+                FileGUID = this.FileGuid,
+                Name = this.FileName,
+                FileName = this.FileName,
+                FileSize = this.Size,
+                EntityType = MELRILIX.Pfx.Services.InMemory.EntityTypeCodes.ToCode(this.EntityType),
+                EntityIntID = this.EntityIntID,
+                EntityName = this.EntityName,
+                EntityGuid = this.EntityGuid,
+                OfficeGuid = this.OfficeGuid,
+                BusinessUnitGuid = this.BusinessUnitGuid,
+                PublishedFlg = string.Equals(this.Publish, "Y", StringComparison.OrdinalIgnoreCase),
+            };
+        }
     }
 
     public class DocumentSearchResultList : List<DocumentSearchResult>

@@ -1,0 +1,47 @@
+// Stand-in for the search service's entity type enumeration (MELRILIX.Pfx.Document.Services.SearchService.EntityType).
+namespace MELRILIX.Pfx.Document.Services.SearchService
+{
+    /// <summary>The kind of entity, folder or file a search, a favourite or a tree node stands for.</summary>
+    public enum EntityType
+    {
+        Undefined,
+        Firm,
+        FIRM,
+        FIRMBADGE,
+        Office,
+        OFFICE,
+        OFFICEBADGE,
+        BusinessUnit,
+        BUSINESSUNIT,
+        BusinessUnitFile,
+        Staff,
+        STAFF,
+        StaffFile,
+        StaffGroup,
+        Employee,
+        User,
+        Client,
+        CLIENT,
+        ClientFile,
+        ClientGroup,
+        Clientless,
+        NonClient,
+        NONCLIENT,
+        NonClientFile,
+        NonClientFolder,
+        Company,
+        Individual,
+        Engagement,
+        Matter,
+        General,
+        ExpectedDocuments,
+        Documents,
+        ProcessDocument,
+        Folder,
+        File,
+        Task,
+        Security,
+        Confidential,
+        Disclosure,
+    }
+}
