@@ -1,6 +1,5 @@
 using MELRILIX.CommonUIFramework.Controls;
 using MELRILIX.Document.UI.Common.UIClasses;
-using MELRILIX.Document.UI.Common.Window;
 using MELRILIX.Pfx.Document.Services.AdminService;
 using MELRILIX.Pfx.Document.Services.SearchService;
 using Melrilix.ProSystemFx.Security.Authorization;
@@ -1346,10 +1345,8 @@ namespace MELRILIX.Document.UI.DocumentCentral.Views
                     if (_selectedStandardReport != null && _selectedStandardReport.StandardReportIntID != 0)
                     {
                         String exportFileName = _selectedStandardReport.ReportName + "Report_" + ResolvedDateTime();
-                        using (SendEmail sendEmail = new SendEmail(exportFileName, dgReport))
-                        {
-                            sendEmail.ShowDialog();
-                        }
+                        SendEmail sendEmail = new SendEmail(exportFileName, dgReport);
+                        sendEmail.ShowDialog();
                     }
                 }
             }

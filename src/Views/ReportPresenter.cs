@@ -7,6 +7,7 @@ namespace MELRILIX.Document.UI.DocumentCentral.Views
     using Melrilix.Document.Ui.Resources;
     using MELRILIX.Pfx.Document.Services.AdminService;
     using MELRILIX.Pfx.Document.Services.SearchService;
+    using EntityType = MELRILIX.Pfx.Document.Services.AdminService.EntityType;
     /// <summary>
     /// Used for to get data for Report UI.
     /// </summary>

@@ -5,12 +5,11 @@ using System.Windows.Ink;
 using System.Windows.Input;
 using System.Diagnostics.CodeAnalysis;
 using MELRILIX.Document.UI.Common.UIClasses;
-using MELRILIX.Pfx.Document.Services;
+using AdminService = MELRILIX.Pfx.Document.Services.AdminService;
 using MELRILIX.CommonUIFramework.Controls.DataGrid.Export;
 using MELRILIX.Document.UI.Common;
 using MELRILIX.CommonUIFramework.Controls;
 using Infragistics.Windows.Editors.Events;
-using MELRILIX.Document.UI.DocumentCentral.Interface;
 
 namespace MELRILIX.Document.UI.DocumentCentral.Views
 {

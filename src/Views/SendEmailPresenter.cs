@@ -1,5 +1,5 @@
 using System;
-using MELRILIX.Pfx.Document.Services;
+using AdminService = MELRILIX.Pfx.Document.Services.AdminService;
 using System.IO;
 using MELRILIX.CommonUIFramework.Controls.DataGrid.Export;
 using MELRILIX.CommonUIFramework.Controls;
