@@ -200,9 +200,9 @@ namespace Melrilix.Document.Ui.Resources
         public static string SendEmail_Txt_EmailCc { get { return "SendEmail_Txt_EmailCc"; } }
         public static string SendEmail_Txt_EmailSubject { get { return "SendEmail_Txt_EmailSubject"; } }
         public static string SendEmail_Txt_EmailTo { get { return "SendEmail_Txt_EmailTo"; } }
-        public static string SendEmail_Txt_Excel { get { return "SendEmail_Txt_Excel"; } }
+        public static string SendEmail_Txt_Excel { get { return ".XLS"; } }
         public static string SendEmail_Txt_FileType { get { return "SendEmail_Txt_FileType"; } }
-        public static string SendEmail_Txt_PDF { get { return "SendEmail_Txt_PDF"; } }
+        public static string SendEmail_Txt_PDF { get { return ".PDF"; } }
         public static string SendtoSupport_Msg_EmailAddressesInvalid { get { return "SendtoSupport_Msg_EmailAddressesInvalid"; } }
         // Used as a string.Format format with 6 arguments.
         public static string SendtoSupport_Msg_MailFormat { get { return "SendtoSupport_Msg_MailFormat {0} {1} {2} {3} {4} {5}"; } }

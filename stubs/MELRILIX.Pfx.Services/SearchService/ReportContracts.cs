@@ -116,7 +116,8 @@ namespace MELRILIX.Pfx.Document.Services.SearchService
         public int DisplayOrder { get; set; }
     }
 
-    public class ReportColumnsList : List<ReportColumns>
+    /// <summary>Announces its changes: the column chooser's list boxes show these lists as they are edited.</summary>
+    public class ReportColumnsList : System.Collections.ObjectModel.ObservableCollection<ReportColumns>
     {
     }
 
