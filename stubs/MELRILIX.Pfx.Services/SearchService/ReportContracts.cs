@@ -131,7 +131,7 @@ namespace MELRILIX.Pfx.Document.Services.SearchService
     }
 
     /// <summary>One criterion of a standard report; the user fills FieldValue.</summary>
-    public class FieldCriteria
+    public partial class FieldCriteria
     {
         /// <summary>"Office", "Business Unit", "Class", "Subclass", "Client", "Published" or a date: "Check In Date", ...</summary>
         public string FieldName { get; set; }
