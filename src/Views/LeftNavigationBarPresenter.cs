@@ -7,14 +7,11 @@ using System.Text;
 using System.Windows;
 using MELRILIX.CommonUIFramework.Infrastructure.Interface;
 using MELRILIX.Pfx.Document.BusinessEntities;
-using MELRILIX.Pfx.Document.Business.Call;
 using MELRILIX.Pfx.Document.Services;
 using MELRILIX.Pfx.Document.Services.AdminService;
 using MELRILIX.Pfx.Document.Services.ClientService;
 using MELRILIX.Pfx.Document.Services.FileService;
 using MELRILIX.Pfx.Document.Services.SearchService;
-using MELRILIX.Pfx.Document.Services.InfoService;
-using MELRILIX.Pfx.Document.Services.ActionCenterService;
 using FileEntityType = MELRILIX.Pfx.Document.Services.FileService.EntityType;
 
 using MELRILIX.Document.UI.Common;
@@ -26,9 +23,8 @@ using Const = Melrilix.Document.Ui.Resources.Common;
 using MELRILIX.Document.UI.Common.Main;
 using static Melrilix.Document.Ui.Resources.Central;
 using Melrilix.ProSystemFx.Security;
-using Melrilix.ProSystemFx.Security.Authentication;
 using Melrilix.ProSystemFx.Security.Authorization;
-using Melrilix.ProSystemFx.Security.Authorization.Diagnostics;
+using Permissions = Melrilix.ProSystemFx.Security.Authorization.Permissions;
 using Microsoft.Practices.CompositeUI.EventBroker;
 using Microsoft.Practices.CompositeUI.Utility;
 using System.Globalization;
@@ -37,10 +33,9 @@ using static Melrilix.Document.Ui.Resources.Plugin;
 using MELRILIX.Document.UI.DocumentCentral.Interface;
 using MELRILIX.Document.UI.DocumentCentral.Interface.Entities;
 using MELRILIX.Document.UI.DocumentCentral.UIClasses;
+using DefaultMetadata = MELRILIX.Document.UI.DocumentCentral.Interface.Entities.DefaultMetadata;
 using ClientService = MELRILIX.Pfx.Document.Services.ClientService;
-using InfoService = MELRILIX.Pfx.Document.Services.InfoService;
 using SearchService = MELRILIX.Pfx.Document.Services.SearchService;
-using FileType = MELRILIX.Pfx.Document.FileProcessing.FileType;
 using Common = MELRILIX.Document.UI.Common.Main;
 using ELDETEC.Axcess.Document.Common.Models;
 namespace MELRILIX.Document.UI.DocumentCentral.Views
@@ -1132,19 +1127,19 @@ namespace MELRILIX.Document.UI.DocumentCentral.Views
 	        {
 		        WorkItem.Services.Get<IDocumentServices>().AddDocument(WorkItem, new MELRILIX.Document.UI.DocumentCentral.Interface.Entities.DefaultMetadata()
                 { FirmIntID = DocumentHelper.GetFirmIntID(), CurrentUserIntID = DocumentHelper.GetUser().UserIntID, CurrentUserGUID = DocumentHelper.GetUser().UserGuid
-                , EntityIntID = favouriteEntity.EntityIntID, EntityType = favouriteEntity.EntityType });
+                , EntityIntID = favouriteEntity.EntityIntID, EntityType = favouriteEntity.EntityType.ToChar().ConvertCharToAdminEntityType() });
 	        }
             else if (favouriteEntity.FolderType== FavouriteFolderType.Root || favouriteEntity.FolderType == FavouriteFolderType.GeneralStorage)
             {
                 WorkItem.Services.Get<IDocumentServices>().AddDocument(WorkItem, new MELRILIX.Document.UI.DocumentCentral.Interface.Entities.DefaultMetadata()
                 { FirmIntID = DocumentHelper.GetFirmIntID(), CurrentUserIntID = DocumentHelper.GetUser().UserIntID, CurrentUserGUID = DocumentHelper.GetUser().UserGuid
-                , EntityIntID = favouriteEntity.EntityIntID, EntityType = favouriteEntity.EntityType ,FolderGUID=(Guid)favouriteEntity.FolderGUID});
+                , EntityIntID = favouriteEntity.EntityIntID, EntityType = favouriteEntity.EntityType.ToChar().ConvertCharToAdminEntityType() ,FolderGUID=(Guid)favouriteEntity.FolderGUID});
             }
 			else{
 
                  WorkItem.Services.Get<IDocumentServices>().AddDocument(WorkItem, new MELRILIX.Document.UI.DocumentCentral.Interface.Entities.DefaultMetadata()
                 { FirmIntID = DocumentHelper.GetFirmIntID(), CurrentUserIntID = DocumentHelper.GetUser().UserIntID, CurrentUserGUID = DocumentHelper.GetUser().UserGuid
-                , EntityIntID = favouriteEntity.EntityIntID, EntityType = favouriteEntity.EntityType  });
+                , EntityIntID = favouriteEntity.EntityIntID, EntityType = favouriteEntity.EntityType.ToChar().ConvertCharToAdminEntityType()  });
 
 			}
                }

@@ -80,7 +80,7 @@ namespace MELRILIX.Pfx.Document.Services.ClientService
         }
     }
 
-    public class EntityFolderList : List<EntityFolderDetail>
+    public class EntityFolderList : List<EntityFolder>
     {
     }
 }

@@ -74,7 +74,7 @@ namespace MELRILIX.Pfx.Document.Services.SearchService
     }
 
     /// <summary>What the search service keeps for a user and a page: the saved grid layouts.</summary>
-    public class UserSearchDetails
+    public partial class UserSearchDetails
     {
         public SearchGridLayoutList SearchGridLayoutInfo { get; set; }
     }

@@ -5,7 +5,7 @@ namespace MELRILIX.Pfx.Document.Services.SearchService
     /// A search the user saved. ModuleController only passes it on to the document services; its members come with
     /// the callers that read them (saved searches are not written yet).
     /// </summary>
-    public class SavedSearch
+    public partial class SavedSearch
     {
     }
 }
