@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using System.Windows.Controls;
 using System.Windows;
 using MELRILIX.Pfx.Document.Services;
@@ -319,7 +320,13 @@ namespace MELRILIX.Document.UI.DocumentCentral.UIClasses
 
                     using (TopFramePresenter topFramePresenter = new TopFramePresenter())
                     {
-                        topFramePresenter.DeleteRecentEntity(favouriteEntity);
+                        // The node carries no favourite id: the stored favourite of the same entity and
+                        // folder is the one deleted.
+                        SearchService.FavouriteEntity storedFavourite = (_leftNaviagtionBar.Presenter.GetFavouriteEntites() ?? new SearchService.FavouriteEntityList())
+                            .FirstOrDefault(f => f.EntityType == favouriteEntity.EntityType && f.EntityIntID == favouriteEntity.EntityIntID
+                                && (f.FolderGUID ?? Guid.Empty) == (favouriteEntity.FolderGUID ?? Guid.Empty));
+                        if (storedFavourite != null)
+                            topFramePresenter.DeleteFavouriteEntity(storedFavourite);
                     }
 
                     // The refresh receives the removed entity so the navigation bar can update

@@ -492,7 +492,7 @@ namespace MELRILIX.Document.UI.DocumentCentral.Views
         {
             try
             {
-                BindLeftNavEntities(_nonClientFolderList, ResultType.Nonclient);
+                BindLeftNavEntities(_nonClientFolderList, ResultType.NonClient);
                 documentCentralSettings.NonclientSortOrder = LeftNavSortOrder.SortedAlphabetical;
             }
             catch (Exception ex)
@@ -511,7 +511,7 @@ namespace MELRILIX.Document.UI.DocumentCentral.Views
         {
             try
             {
-                BindLeftNavEntities(_nonClientFolderList, ResultType.Nonclient);
+                BindLeftNavEntities(_nonClientFolderList, ResultType.NonClient);
                 documentCentralSettings.NonclientSortOrder = LeftNavSortOrder.SortedRecent;
             }
             catch (Exception ex)

@@ -619,8 +619,8 @@ namespace MELRILIX.Document.UI.DocumentCentral.Views
                 // Only the incremental sync runs here. No server-wide SynchronizeEntities call is
                 // made, unlike the staff and business unit refreshes.
                 EntityHelper.DoIncrementalSync(_firmIntID);
-                _nonClientFolderList = Presenter.GetRecentlyAccessedClientsStaffs(ResultType.Client);
-                BindLeftNavEntities(_nonClientFolderList, ResultType.Client);
+                _nonClientFolderList = Presenter.GetRecentlyAccessedClientsStaffs(ResultType.NonClient);
+                BindLeftNavEntities(_nonClientFolderList, ResultType.NonClient);
 
             }
             catch (DocumentUIException ex)

@@ -67,10 +67,10 @@ namespace MELRILIX.Document.UI.DocumentCentral.Views
     {
         #region Private Variables
 
-        private readonly LeftTreeViewContextMenu leftTreeViewContextMenuFirm = null;
-        private readonly LeftTreeViewContextMenu leftTreeViewContextMenuOffice = null;
-        private readonly LeftTreeViewContextMenu leftTreeViewContextMenuBusinessUnit = null;
-        private readonly LeftTreeViewContextMenu leftTreeViewContextMenuStaff = null;
+        private LeftTreeViewContextMenu leftTreeViewContextMenuFirm = null;
+        private LeftTreeViewContextMenu leftTreeViewContextMenuOffice = null;
+        private LeftTreeViewContextMenu leftTreeViewContextMenuBusinessUnit = null;
+        private LeftTreeViewContextMenu leftTreeViewContextMenuStaff = null;
         private LeftTreeViewContextMenu leftTreeViewContextMenuClient = null;
         private LeftTreeViewContextMenu leftTreeViewContextMenuNonClient = null;
         private bool _activeContextMenu = false;
@@ -117,7 +117,7 @@ namespace MELRILIX.Document.UI.DocumentCentral.Views
         private List<EntityDetails> _officeFolderList = null;
         private List<DocEmailSavedSearch> _savedSearchList = null;
         private List<FavoriteEntity> _favouriteEntityList = null;
-        private List<EntityDetails> _deletedfavouriteEntity = null;
+        private FavouriteEntity _deletedfavouriteEntity = null;
         private bool _ignoreLostFocusClient = false;
         private bool _ignoreLostFocusStaff = false;
         private bool _ignoreLostFocusBU = false;
