@@ -98,26 +98,6 @@ namespace MELRILIX.Document.UI.Common.UIClasses
         }
     }
 
-    /// <summary>The firm's organisation as the entity lists show it.</summary>
-    public static partial class EntityHelper
-    {
-        public static EntityList GetOffices(long firmIntID)
-        {
-            return Of(firmIntID, AdminEntityType.Office);
-        }
-
-        public static EntityList GetBusinessUnits(long firmIntID)
-        {
-            return Of(firmIntID, AdminEntityType.BusinessUnit);
-        }
-
-        private static EntityList Of(long firmIntID, AdminEntityType entityType)
-        {
-            return ServiceStore.Read(() => ServiceStore.CopyAll<Entity, EntityList>(
-                ServiceStore.Entities.Where(e => e.FirmIntID == firmIntID && e.EntityType == entityType)));
-        }
-    }
-
     /// <summary>File and folder helpers of the upload paths.</summary>
     public static partial class FileServiceManager
     {

@@ -21,9 +21,6 @@ namespace MELRILIX.Pfx.Services.InMemory
         /// <summary>The signed-in firm (AdminServiceClient.GetFirmByFirmIntID).</summary>
         public static Firm Firm { get; set; }
 
-        /// <summary>The firm's offices, business units, staff, clients and non-clients (the entity lists of the bar).</summary>
-        public static List<Entity> Entities { get; } = NewList<Entity>();
-
         /// <summary>The storage areas of the entities' folder trees (ClientServiceClient.GetFolders).</summary>
         public static List<EntityFolder> EntityFolders { get; } = NewList<EntityFolder>();
 
