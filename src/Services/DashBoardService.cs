@@ -57,9 +57,9 @@ namespace MELRILIX.Document.UI.DocumentCentral.Services
                     // succeeds.
                     using (var proxy = new DocumentServiceClient("DocumentServiceEndpoint"))
                     {
-                        // Only entries whose ResultType is File are kept; anything else returned
+                        // Only entries whose ResultType is CheckOut are kept; anything else returned
                         // as recent is dropped before it reaches the list.
-                        var documents = proxy.GetRecentFiles(SecurityHelper.IsAccountLicensedForIntegratedPortal()).Where(c => c.ResultType == ResultType.File).ToCustomList<DocumentEntity, DocumentEntityList>();
+                        var documents = proxy.GetRecentFiles(SecurityHelper.IsAccountLicensedForIntegratedPortal()).Where(c => c.ResultType == ResultType.CheckOut).ToCustomList<DocumentEntity, DocumentEntityList>();
                         var thread = ((CheckedOutFiles)ui);
                         // The pool thread must not touch WPF controls, so the list is handed to
                         // the view through its own Dispatcher.

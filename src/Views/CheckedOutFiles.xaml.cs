@@ -26,7 +26,7 @@ namespace MELRILIX.Document.UI.DocumentCentral.Views
 
     [SmartPart]
     public sealed partial class CheckedOutFiles : UserControl, ICheckedOutFiles, IDisposable, IFileContextMenuCallback<MetadataList, StateInfo>,
-                                                  IXamGridExtensions
+                                                  UIClasses.IXamGridExtension
     {
         private long _firmIntID = 0;
         private long _userIntID = 0;
@@ -674,7 +674,7 @@ namespace MELRILIX.Document.UI.DocumentCentral.Views
                 // results are kept from the recent-files query.
                 using (DocumentServiceClient service = new DocumentServiceClient("DocumentServiceEndpoint"))
                 {
-                    datasource = (from c in service.GetRecentFiles(SecurityHelper.IsAccountLicensedForIntegratedPortal()) where c.ResultType == ResultType.Document select c).ToCustomList<DocumentEntity, DocumentEntityList>();
+                    datasource = (from c in service.GetRecentFiles(SecurityHelper.IsAccountLicensedForIntegratedPortal()) where c.ResultType == ResultType.CheckOut select c).ToCustomList<DocumentEntity, DocumentEntityList>();
                 }
 
                 ShowList(datasource);

@@ -13,7 +13,7 @@ namespace MELRILIX.Document.UI.DocumentCentral.Views
 {
   /// <summary>
   /// Presenter for the checked-out files list; it reads and saves that list's grid layout under
-  /// GridLayoutPages.CheckedoutFilesList and forwards context-menu results to the view.
+  /// GridLayoutPages.Checkout and forwards context-menu results to the view.
   /// </summary>
   public class CheckedOutFilesPresenter : Presenter<ICheckedOutFiles>
   {
@@ -37,6 +37,7 @@ namespace MELRILIX.Document.UI.DocumentCentral.Views
     }
 
     #region eventHandlers...
+    [EventSubscription("DocumentCentralContextMenuOperationCompleted", ThreadOption = ThreadOption.UserInterface)]
     [SuppressMessage("Microsoft.Design", "CA1031:DoNotCatchGeneralExceptionTypes")]
     public void DocumentCentralModuleContextMenuOperationCompleted(object sender, DataEventArgs<StateInfo> completedStateInfo)
     {
@@ -58,7 +59,7 @@ namespace MELRILIX.Document.UI.DocumentCentral.Views
     {
       // The layout comes from the cache rather than the search service and may be null; callers
       // must handle a missing result.
-      return CacheManager.GetUserSearchDetailsForFileList(GridLayoutPages.CheckedoutFilesList);
+      return CacheManager.GetUserSearchDetailsForFileList(GridLayoutPages.Checkout);
     }
 
     [SuppressMessage("Microsoft.Design", "CA1031:DoNotCatchGeneralExceptionTypes")]

@@ -30,7 +30,7 @@ namespace MELRILIX.Document.UI.DocumentCentral.Views
 	/// Discussions
 	/// </summary>
 	[SmartPart]
-	public sealed partial class Discussions : System.Windows.Controls.UserControl, IDiscussions, IXamGridExtensions, IDisposable
+	public sealed partial class Discussions : System.Windows.Controls.UserControl, IDiscussions, UIClasses.IXamGridExtension, IDisposable
 	{
 		#region Variable Declaration
 

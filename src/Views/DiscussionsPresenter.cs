@@ -8,7 +8,6 @@ using MELRILIX.CommonUIFramework.Controls;
 using MELRILIX.CommonUIFramework.Infrastructure.Interface;
 using MELRILIX.CommonUIFramework.Extensions;
 using MELRILIX.Document.UI.DocumentCentral.Interface;
-using MELRILIX.Document.UI.DocumentCentral.Interface.Global;
 using MELRILIX.Document.UI.Common.UIClasses;
 using MELRILIX.Document.UI.Common;
 using MELRILIX.Pfx.Document.Services.AdminService;

@@ -5,13 +5,9 @@ using Melrilix.Document.Ui.Resources;
 using MELRILIX.Document.UI.Common;
 using MELRILIX.Document.UI.Common.UIClasses;
 using MELRILIX.Document.UI.DocumentCentral.Interface.Callback;
-using MELRILIX.Document.UI.DocumentCentral.Interface.Commands;
-using MELRILIX.Document.UI.DocumentCentral.Interface.Enum;
 using MELRILIX.Document.UI.DocumentCentral.Interface.Entities;
-using MELRILIX.Document.UI.DocumentCentral.Interface.Events;
 using MELRILIX.Document.UI.DocumentCentral.Interface.Views;
 using MELRILIX.Document.UI.Layout.Interface.Services;
-using MELRILIX.Document.UI.Layout.Interface.Views;
 using MELRILIX.Pfx.Document.Services.AdminService;
 using MELRILIX.Pfx.Document.Services.FileService;
 using Infragistics.Windows.DataPresenter;
@@ -34,7 +30,7 @@ namespace MELRILIX.Document.UI.DocumentCentral.Views
 {
 
     [SmartPart]
-    public sealed partial class FileGroups : UserControl, IFileGroups, IFileContextMenuCallback<FileGroupWithDetail, StateInfo>, IFileContextMenuCallback<MetadataList, StateInfo>, IXamGridExtensions, IDisposable
+    public sealed partial class FileGroups : UserControl, IFileGroups, IFileContextMenuCallback<FileGroupWithDetail, StateInfo>, IFileContextMenuCallback<MetadataList, StateInfo>, UIClasses.IXamGridExtension, IDisposable
     {
         private long _firmIntID;
         private long _userIntID;

@@ -121,7 +121,7 @@ namespace MELRILIX.Document.UI.DocumentCentral.Views
         {
             // Reads cached settings for the file list layout and makes no remote call.
             return
-                CacheManager.GetUserSearchDetailsForFileList(GridLayoutPages.FileList);
+                CacheManager.GetUserSearchDetailsForFileList(GridLayoutPages.FileGroups);
         }
 
         /// <summary>

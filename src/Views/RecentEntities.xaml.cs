@@ -15,10 +15,7 @@ using MELRILIX.Document.UI.DocumentCentral.Interface.Entities;
 using MELRILIX.Pfx.Document.Services.FileService;
 using Infragistics.Windows.DataPresenter;
 using Infragistics.Windows.DataPresenter.Events;
-using Infragistics.Windows.DataPresenter.Selection;
 using Infragistics.Windows.Editors;
-using Infragistics.Windows.Helpers;
-using Infragistics.Windows.Selection;
 using Microsoft.Practices.CompositeUI.EventBroker;
 using Microsoft.Practices.CompositeUI.Utility;
 using Microsoft.Practices.ObjectBuilder;
@@ -30,7 +27,6 @@ using DocumentService = MELRILIX.Pfx.Document.Services.FileService;
 using Microsoft.Practices.CompositeUI.SmartParts;
 using System.Windows.Controls.Primitives;
 using MELRILIX.CommonUI.FAM.Interface.Services;
-using MELRILIX.Document.UI.Layout.Interface;
 
 namespace MELRILIX.Document.UI.DocumentCentral.Views
 {
@@ -38,7 +34,7 @@ namespace MELRILIX.Document.UI.DocumentCentral.Views
     /// Control to display Recent Entities
     /// </summary>
     [SmartPart]
-    public sealed partial class RecentEntities : UserControl, IRecentEntities, IXamGridExtensions, IDisposable
+    public sealed partial class RecentEntities : UserControl, IRecentEntities, UIClasses.IXamGridExtension, IDisposable
     {
 
         private long _firmIntID;
@@ -93,7 +89,7 @@ namespace MELRILIX.Document.UI.DocumentCentral.Views
         /// </summary>
         void RecentEntities_Unloaded(object sender, RoutedEventArgs e)
         {
-            GridLayout.UpdateSearchGridLayout(true, userSearchDetails, MELRILIX.Pfx.Document.Services.SearchService.GridLayoutPages.RecentFiles, xamGridRecentEntities, _isExpanded);
+            GridLayout.UpdateSearchGridLayout(true, userSearchDetails, MELRILIX.Pfx.Document.Services.SearchService.GridLayoutPages.RecentEntities, xamGridRecentEntities, _isExpanded);
         }
 
         [SuppressMessage("Microsoft.Design", "CA1031:DoNotCatchGeneralExceptionTypes")]
@@ -469,7 +465,7 @@ namespace MELRILIX.Document.UI.DocumentCentral.Views
                 {
                     // Only results whose type is File are kept. The licence flag is passed so that
                     // the service decides whether external-client entities are returned.
-                    list = client.GetRecentFiles(isExternalUserLicensed).Where(c => c.ResultType == ResultType.File).ToCustomList<DocumentEntity, DocumentEntityList>();
+                    list = client.GetRecentFiles(isExternalUserLicensed).Where(c => c.ResultType == ResultType.Recent).ToCustomList<DocumentEntity, DocumentEntityList>();
                 }
                 ShowList(list);
             }
@@ -741,7 +737,7 @@ namespace MELRILIX.Document.UI.DocumentCentral.Views
                 {
                     // The layout is saved before the grid is torn down below, because it is read
                     // from the live grid.
-                    GridLayout.UpdateSearchGridLayout(true, userSearchDetails, MELRILIX.Pfx.Document.Services.SearchService.GridLayoutPages.RecentFiles, xamGridRecentEntities, _isExpanded);
+                    GridLayout.UpdateSearchGridLayout(true, userSearchDetails, MELRILIX.Pfx.Document.Services.SearchService.GridLayoutPages.RecentEntities, xamGridRecentEntities, _isExpanded);
 
                     // Each new delegate made from the same method and target compares equal to the
                     // one that was added, so these removals do detach the original subscriptions.

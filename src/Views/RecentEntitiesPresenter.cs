@@ -39,7 +39,7 @@ namespace MELRILIX.Document.UI.DocumentCentral.Views
                 // The handler check stops a NullReferenceException when no subscriber is wired to
                 // the global publication.
                 if (EntityViewAllFilesClicked != null)
-                    EntityViewAllFilesClicked(this, new DataEventArgs<EntityViewAllFilesDetail>(new EntityViewAllFilesDetail() { EntityIntID = recentEntity.EntityIntID, EntityType = recentEntity.EntityType }));
+                    EntityViewAllFilesClicked(this, new DataEventArgs<EntityViewAllFilesDetail>(new EntityViewAllFilesDetail() { EntityIntID = recentEntity.EntityIntID, EntityType = (Pfx.Document.Services.SearchService.EntityType)recentEntity.EntityType }));
 
                 // The file list is loaded through the event above before it is activated, so the
                 // list is already filled for the right entity when it is brought forward.
@@ -131,6 +131,7 @@ namespace MELRILIX.Document.UI.DocumentCentral.Views
         /// <summary>
         ///  Refreshes the list when delete, change tab or move file is done from context menus
         /// </summary>
+        [EventSubscription("DocumentCentralContextMenuOperationCompleted", ThreadOption = ThreadOption.UserInterface)]
         [SuppressMessage("Microsoft.Design", "CA1031:DoNotCatchGeneralExceptionTypes")]
         public void DocumentCentralModuleContextMenuOperationCompleted(object sender, DataEventArgs<StateInfo> completedStateInfo)
         {
@@ -159,7 +160,7 @@ namespace MELRILIX.Document.UI.DocumentCentral.Views
                     RecentEntitiesList recentEntitiesList = new RecentEntitiesList();
                     foreach (DocumentEntity entity in docEntityList)
                     {
-                        RecentEntities tabEntity = new RecentEntities();
+                        Pfx.Document.Services.FileService.RecentEntities tabEntity = new Pfx.Document.Services.FileService.RecentEntities();
                         tabEntity.FirmIntID = entity.FirmIntID;
                         tabEntity.EntityIntID = entity.EntityIntID;
                         tabEntity.EntityType = entity.EntityType;

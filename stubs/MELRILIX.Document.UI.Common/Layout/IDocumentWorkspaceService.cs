@@ -1,0 +1,31 @@
+// Stand-in for the shell layout's document workspace service (MELRILIX.Document.UI.Layout.Interface.Services.IDocumentWorkspaceService) and an implementation the host registers.
+namespace MELRILIX.Document.UI.Layout.Interface.Services
+{
+    /// <summary>The status texts of the shell's document workspace that a list view sets.</summary>
+    public interface IDocumentWorkspaceService
+    {
+        /// <summary>Shows the folder path of the list (empty for a list without one).</summary>
+        void SetVirtualFolderPath(string path);
+
+        /// <summary>Shows the count of the list's records.</summary>
+        void SetFilterDataCount(string countText);
+    }
+
+    /// <summary>Keeps the texts the views set, for the host to show.</summary>
+    public class DocumentWorkspaceService : IDocumentWorkspaceService
+    {
+        public string VirtualFolderPath { get; private set; }
+
+        public string FilterDataCount { get; private set; }
+
+        public void SetVirtualFolderPath(string path)
+        {
+            this.VirtualFolderPath = path;
+        }
+
+        public void SetFilterDataCount(string countText)
+        {
+            this.FilterDataCount = countText;
+        }
+    }
+}
