@@ -47,6 +47,25 @@ namespace MELRILIX.Document.UI.DocumentCentral
             }
         }
 
+        /// <summary>
+        /// Show or hide the top buttons
+        /// </summary>
+        /// <param name="hasGroupBySortFields">whether the list is grouped</param>
+        /// <param name="listTopPanel">ListTopPanel</param>
+        [System.Diagnostics.CodeAnalysis.SuppressMessage("Microsoft.Design", "CA1031:DoNotCatchGeneralExceptionTypes")]
+        public static void ShowTopButtons(bool hasGroupBySortFields, ListTopPanel listTopPanel)
+        {
+            try
+            {
+                listTopPanel.btnCollapseAll.IsEnabled = hasGroupBySortFields;
+                listTopPanel.btnExpandAll.IsEnabled = hasGroupBySortFields;
+            }
+            catch (Exception ex)
+            {
+                ExceptionHelper.Handle(ex);
+            }
+        }
+
         #endregion
     }
 }
