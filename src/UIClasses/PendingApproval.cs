@@ -17,10 +17,7 @@ using MELRILIX.Document.UI.Common.UIClasses;
 using MELRILIX.Pfx.Document.Services.AdminService;
 using Infragistics.Windows.Editors;
 using Infragistics.Windows.Controls;
-using MELRILIX.Document.UI.PortalLicense.Services;
 using System.Diagnostics.CodeAnalysis;
-using MELRILIX.Document.UI.Layout.Interface.Forms;
-using MELRILIX.Document.UI.Layout.Interface.Panels;
 using Pfx = MELRILIX.Pfx.MDS.Proxies.AdminService;
 using MELRILIX.Document.Ui.Resources;
 

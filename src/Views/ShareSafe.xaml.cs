@@ -11,10 +11,8 @@ using MELRILIX.Pfx.Document.Services.AdminService;
 using MELRILIX.Pfx.Document.Services.FileService;
 using MELRILIX.Pfx.Document.Services.SearchService;
 using Infragistics.Windows;
-using Infragistics.Windows.Controls.Events;
 using Infragistics.Windows.DataPresenter;
 using Infragistics.Windows.DataPresenter.Events;
-using Infragistics.Windows.Selection;
 using Microsoft.Practices.CompositeUI.SmartParts;
 using Microsoft.Practices.CompositeUI.Utility;
 using Microsoft.Practices.ObjectBuilder;
@@ -37,11 +35,13 @@ using System.Threading;
 
 namespace MELRILIX.Document.UI.DocumentCentral.Views
 {
+    using ShareSafeFileView = ELDETEC.Axcess.Document.Common.Models.ShareSafeFileView;
+
     /// <summary>
     /// Interaction logic for ShareSafe.xaml
     /// </summary>
     [SmartPart]
-    public sealed partial class ShareSafe : UserControl, IShareSafe, IXamGridExtensions, IDisposable
+    public sealed partial class ShareSafe : UserControl, IShareSafe, IXamGridExtension, IDisposable
     {
         /// <summary>
         /// Staff user whose sent files fill the upper grid. It starts as the current user and

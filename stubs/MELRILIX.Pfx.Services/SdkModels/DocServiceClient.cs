@@ -14,7 +14,7 @@ namespace ELDETEC.Axcess.Document.Services.SDK.Clients
     /// The client of the distributed-storage document service. It works on the same <see cref="ServiceStore"/> as the
     /// file service's client and answers with the file service's result lists (the callers read the answer back by JSON).
     /// </summary>
-    public class DocServiceClient : ServiceClientBase
+    public partial class DocServiceClient : ServiceClientBase
     {
         public DocServiceClient()
             : base(null)

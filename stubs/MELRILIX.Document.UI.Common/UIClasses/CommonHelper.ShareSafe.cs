@@ -1,0 +1,85 @@
+// Stand-in for MELRILIX.Document.UI.Common.UIClasses.CommonHelper (continued): help, e-mail checks, unzipping and grid sorting and grouping.
+namespace MELRILIX.Document.UI.Common.UIClasses
+{
+    using System;
+    using System.Globalization;
+    using System.IO;
+    using System.IO.Compression;
+    using System.Linq;
+    using System.Net.Mail;
+    using System.Windows.Controls;
+    using Infragistics.Windows.DataPresenter;
+    using Microsoft.Practices.CompositeUI;
+    using Microsoft.Practices.CompositeUI.Windows.Workspaces;
+
+    public static partial class CommonHelper
+    {
+        /// <summary>The message for a service's error key (the stand-in's services answer with the message itself).</summary>
+        public static string GetServiceResourceMessage(string errorMessage)
+        {
+            return errorMessage;
+        }
+
+        /// <summary>Opens the help topic (traced, and shown when a WPF application is running).</summary>
+        public static void ShowPfxHelp(string topicId)
+        {
+            string message = string.Format(CultureInfo.CurrentCulture, "Help topic {0}", topicId);
+            UserNotification.TraceInformation("Help", message);
+            UserNotification.Show("Help", message, NotificationKind.Information);
+        }
+
+        /// <summary>Whether the text (surrounding blanks ignored) is one well-formed e-mail address.</summary>
+        public static bool ValidateEmailAddress(string emailAddress)
+        {
+            string address = (emailAddress ?? string.Empty).Trim();
+            MailAddress parsed;
+            return address.Length > 0 && MailAddress.TryCreate(address, out parsed) && parsed.Address == address;
+        }
+
+        /// <summary>Extracts the zip file into a new folder under the temporary folder and returns that folder.</summary>
+        public static string UnZipFiles(string zipFilePath)
+        {
+            string folder = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString());
+            ZipFile.ExtractToDirectory(zipFilePath, folder);
+            return folder;
+        }
+
+        /// <summary>Sorts the grid's records again by its sorted fields, after its data has changed.</summary>
+        public static void RefreshSorting(XamDataGrid grid)
+        {
+            FieldSortDescription[] sortedFields = grid.DefaultFieldLayout.SortedFields.ToArray();
+            grid.DefaultFieldLayout.SortedFields.Clear();
+            foreach (FieldSortDescription sortedField in sortedFields)
+            {
+                grid.DefaultFieldLayout.SortedFields.Add(sortedField);
+            }
+        }
+
+        /// <summary>Groups the grid by the given fields, each one once, after the groups it already has.</summary>
+        public static void ModifyGroupByType(FieldSortDescription[] groups, XamDataGrid grid)
+        {
+            foreach (FieldSortDescription group in groups)
+            {
+                string fieldName = group.Field != null ? group.Field.Name : group.FieldName;
+                FieldSortDescription existing = grid.DefaultFieldLayout.SortedFields[fieldName];
+                if (existing != null)
+                {
+                    existing.IsGroupBy = true;
+                }
+                else
+                {
+                    group.IsGroupBy = true;
+                    grid.DefaultFieldLayout.SortedFields.Add(group);
+                }
+            }
+        }
+
+        /// <summary>Whether the smart part is the tab shown in front in the work item's document content workspace.</summary>
+        public static bool IsActivaSmartPart(WorkItem workItem, object smartPart)
+        {
+            TabWorkspace workspace = workItem.Workspaces["DocumentContentWorkspace"] as TabWorkspace;
+            TabItem tab;
+            return workspace != null && workspace.TabItems.TryGetValue(smartPart, out tab) && ReferenceEquals(workspace.SelectedItem, tab);
+        }
+    }
+}

@@ -1,0 +1,12 @@
+// Stand-in for MELRILIX.Document.UI.Common.UIClasses.FilterData: a request to group or sort a grid by a column.
+namespace MELRILIX.Document.UI.Common.UIClasses
+{
+    public class FilterData
+    {
+        /// <summary>The column to act on.</summary>
+        public string ColumnName { get; set; }
+
+        /// <summary>What to do with it ("GroupBy", "SortBy").</summary>
+        public string TagValue { get; set; }
+    }
+}
