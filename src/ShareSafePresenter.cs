@@ -22,6 +22,8 @@ namespace MELRILIX.Document.UI.DocumentCentral
     using MELRILIX.Pfx.Document.Services.SearchService;
     using ELDETEC.Axcess.Document.Common.Models;
     using ELDETEC.Axcess.Document.Services.SDK.Clients;
+    using Microsoft.Practices.CompositeUI.EventBroker;
+    using Microsoft.Practices.CompositeUI.Utility;
 
     #endregion Using namespace
 
@@ -239,6 +241,17 @@ namespace MELRILIX.Document.UI.DocumentCentral
         }
 
         #endregion Get
+
+        /// <summary>
+        /// A file was added to the firm's files: it leaves the received files of the view.
+        /// </summary>
+        /// <param name="sender">The sender.</param>
+        /// <param name="pae">The file added.</param>
+        [EventSubscription("DocumentAdded", ThreadOption.UserInterface)]
+        public void DocumentAdded(object sender, DataEventArgs<Metadata> pae)
+        {
+            this.View.AddFilesFromShareSafeEvent(pae);
+        }
 
         /// <summary>
         /// This method gets the user by Staff Guid.

@@ -281,9 +281,9 @@ namespace MELRILIX.Document.UI.DocumentCentral.UIClasses
                                 //check if the file already exists if so delete it
                                 if (File.Exists(filePath))
                                 {
-                                    // The read-only flag cleared here is the one on the zip path,
-                                    // not on filePath.
-                                    File.SetAttributes(zipFilePath,File.GetAttributes(zipFilePath) & ~FileAttributes.ReadOnly);
+                                    // The read-only flag is cleared first, because File.Delete
+                                    // throws on a read-only file.
+                                    File.SetAttributes(filePath,File.GetAttributes(filePath) & ~FileAttributes.ReadOnly);
                                     File.Delete(filePath);
                                 }
 

@@ -2193,13 +2193,13 @@ namespace MELRILIX.Document.UI.DocumentCentral.Views
                 {
                     if (xamGridActiveFiles.ContextMenu != null && xamGridActiveFiles.ContextMenu.Visibility == Visibility.Collapsed) return;
                     int totalnoOfSelectedFiles = _selectedShareSafeActiveFiles.Count;
-                    xamGridActiveFiles.Visibility = totalnoOfSelectedFiles == 0 ? Visibility.Collapsed : Visibility.Visible; ;
+                    mnuShareSafeExpireFiles.Visibility = totalnoOfSelectedFiles == 0 ? Visibility.Collapsed : Visibility.Visible; ;
                     mnuExpireFile.IsEnabled = totalnoOfSelectedFiles != 0;
                     mnuExpireFile.Visibility = Visibility.Visible;
                 }
                 else
                 {
-                    xamGridActiveFiles.Visibility = Visibility.Collapsed;
+                    mnuShareSafeExpireFiles.Visibility = Visibility.Collapsed;
                 }
             }
             catch (Exception ex)

@@ -31,8 +31,9 @@ namespace MELRILIX.Pfx.Document.Services.FileService
         }
 
         /// <summary>
-        /// A zip of the given incoming ShareSafe files, each under its FileName with its bytes from
-        /// <see cref="ServiceStore.FileContents"/>; they are marked downloaded ("Yes"). Files not in ShareSafe are left out.
+        /// For one file, the file itself; for several, a zip of them, each under its FileName: the incoming ShareSafe
+        /// files' bytes from <see cref="ServiceStore.FileContents"/>; they are marked downloaded ("Yes"). Files not in
+        /// ShareSafe are left out.
         /// </summary>
         public Stream DownloadFilesFromShareSafe(guidList fileGuids)
         {
@@ -40,6 +41,19 @@ namespace MELRILIX.Pfx.Document.Services.FileService
             List<Guid> requested = (fileGuids ?? new guidList()).ToList();
             byte[] zipBytes = ServiceStore.Read(() =>
             {
+                if (requested.Count == 1)
+                {
+                    ShareSafeMetadata single = ServiceStore.ShareSafeIncomingFiles.FirstOrDefault(f => f.FileGUID == requested[0]);
+                    byte[] singleContent = null;
+                    if (single != null)
+                    {
+                        ServiceStore.FileContents.TryGetValue(single.FileGUID, out singleContent);
+                        single.IsDownloaded = "Yes";
+                    }
+
+                    return singleContent ?? new byte[0];
+                }
+
                 using (MemoryStream buffer = new MemoryStream())
                 {
                     using (ZipArchive zip = new ZipArchive(buffer, ZipArchiveMode.Create, true))
