@@ -119,6 +119,20 @@ namespace MELRILIX.Document.UI.DocumentCentral.Tests
             Assert.Equal(new[] { kept.FileGUID }, ServiceStore.ShareSafeIncomingFiles.Select(f => f.FileGUID));
         }
 
+        [Fact]
+        public void AClarificationRequestSendsTheEmailTypedInTheDialog()
+        {
+            ShareSafeMetadata file = AddIncomingFile("return.pdf", DateTime.Now, false);
+
+            // What the clarification dialog's OK does once its fields are valid.
+            using (MELRILIX.Document.UI.DocumentCentral.Views.PendingApprovalPresenter presenter = new MELRILIX.Document.UI.DocumentCentral.Views.PendingApprovalPresenter())
+            {
+                presenter.RequestClarificationFromShareSafe(file.FileGUID, new Email { To = "client@example.com", Subject = "Which year?" });
+            }
+
+            Assert.Equal(new[] { "client@example.com" }, ServiceStore.ApprovalEmails.Select(m => m.To));
+        }
+
         private static ShareSafeFileMetadata AddActiveFile(string name, Guid sender, long size, DateTime uploaded, bool downloaded)
         {
             ShareSafeFileMetadata file = new ShareSafeFileMetadata { FileGUID = Guid.NewGuid(), FileName = name, Size = size, UploadedtDateTime = uploaded, IsDownloaded = downloaded };
