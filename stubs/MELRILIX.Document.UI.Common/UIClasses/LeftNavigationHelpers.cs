@@ -20,6 +20,14 @@ namespace MELRILIX.Document.UI.Common.UIClasses
     /// </summary>
     public class UserOption
     {
+        public UserOption()
+        {
+            IsShowSuccessPrompt = true;
+        }
+
+        /// <summary>Whether a message confirms each operation that succeeded (true unless the user turned it off).</summary>
+        public bool IsShowSuccessPrompt { get; set; }
+
         public ArchieveFileOption DndArchiveFile { get; set; }
 
         public OutlookFileOption DndOutlookFile { get; set; }
