@@ -8,7 +8,6 @@ using System.Windows.Media.Imaging;
 using System.Windows.Data;
 using System.Globalization;
 using MELRILIX.Pfx.Document.Services.FileService;
-using MELRILIX.Document.UI.Layout.Interface;
 using Microsoft.Practices.CompositeUI;
 using MELRILIX.Pfx.Document.Services.ClientService;
 using Infragistics.Windows.DataPresenter;
@@ -17,10 +16,7 @@ using MELRILIX.Document.UI.Common.UIClasses;
 using MELRILIX.Pfx.Document.Services.AdminService;
 using Infragistics.Windows.Editors;
 using Infragistics.Windows.Controls;
-using MELRILIX.Document.UI.PortalLicense.Services;
 using System.Diagnostics.CodeAnalysis;
-using MELRILIX.Document.UI.Layout.Interface.Forms;
-using MELRILIX.Document.UI.Layout.Interface.Panels;
 using Pfx = MELRILIX.Pfx.MDS.Proxies.AdminService;
 using MELRILIX.Document.Ui.Resources;
 

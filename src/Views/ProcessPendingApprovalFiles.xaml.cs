@@ -22,7 +22,6 @@ using MELRILIX.Pfx.Document.Services.FileService;
 using MELRILIX.Document.UI.DocumentCentral.UIClasses;
 using MELRILIX.CommonUIFramework.Infrastructure.Library.PfxCursors;
 using ELDETEC.Axcess.Document.Services.SDK.Clients;
-using MELRILIX.Document.UI.Common.Window;
 using Newtonsoft.Json;
 using System.Diagnostics.CodeAnalysis;
 using System.IO;

@@ -7,7 +7,6 @@ using MELRILIX.Document.UI.Common.UIClasses;
 using MELRILIX.Document.UI.DocumentCentral.UIClasses;
 using MELRILIX.Pfx.Document.Services.FileService;
 using Melrilix.Document.Ui.Resources;
-using MELRILIX.Document.UI.Common.UIClasses.Presenters;
 using PFXLibrary = MELRILIX.CommonUIFramework.Infrastructure.Library.PfxCursors;
 namespace MELRILIX.Document.UI.DocumentCentral.Views
 {

@@ -3,7 +3,7 @@ namespace MELRILIX.Document.UI.Common.UIClasses
 {
     using System.Collections.Generic;
 
-    public static class CollectionExtensions
+    public static partial class CollectionExtensions
     {
         /// <summary>
         /// Copies the items, in order, into a new list of the given list type (a service contract list, a BindingList...).

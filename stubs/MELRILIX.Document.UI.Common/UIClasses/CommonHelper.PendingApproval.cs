@@ -1,0 +1,45 @@
+// Stand-in for the pending approval helpers of MELRILIX.Document.UI.Common.UIClasses.CommonHelper.
+namespace MELRILIX.Document.UI.Common.UIClasses
+{
+    using System.Globalization;
+    using System.Net.Mail;
+    using System.Reflection;
+    using Melrilix.Document.Service.Resources;
+
+    public static partial class CommonHelper
+    {
+        /// <summary>
+        /// The text of a service's resource key (e.g. "BL_File_Invalid") from the service's messages; a key they do
+        /// not hold, or a text that is not a key, is returned as it is.
+        /// </summary>
+        public static string GetServiceResourceMessage(this string resourceKey)
+        {
+            if (string.IsNullOrEmpty(resourceKey))
+            {
+                return resourceKey;
+            }
+
+            PropertyInfo property = typeof(InfoMessage).GetProperty(resourceKey, BindingFlags.Public | BindingFlags.Static);
+            return property == null ? resourceKey : (string)property.GetValue(null);
+        }
+
+        /// <summary>True when the text is one e-mail address (name@domain, with no display name).</summary>
+        public static bool ValidateEmailAddress(string emailAddress)
+        {
+            string address = emailAddress == null ? string.Empty : emailAddress.Trim();
+            MailAddress parsed;
+            return address.Length > 0 && MailAddress.TryCreate(address, out parsed) && parsed.Address == address && parsed.Host.Contains(".");
+        }
+
+        /// <summary>
+        /// Opens the help topic of the document help. No help content ships with this stand-in: the request is traced
+        /// and, when a WPF application is running, the topic asked for is shown.
+        /// </summary>
+        public static void ShowPfxHelp(string topicId)
+        {
+            string message = string.Format(CultureInfo.CurrentCulture, "Help topic {0}", topicId);
+            UserNotification.TraceInformation("Help", message);
+            UserNotification.Show("Help", message, NotificationKind.Information);
+        }
+    }
+}
