@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using MELRILIX.Document.UI.Common.UIClasses;
+using MELRILIX.Document.UI.DocumentCentral.UIClasses;
 using MELRILIX.Document.UI.DocumentCentral.Views;
 using MELRILIX.Pfx.Document.Services.AdminService;
 using MELRILIX.Pfx.Document.Services.FileService;
@@ -94,6 +95,23 @@ namespace MELRILIX.Document.UI.DocumentCentral.Tests
 
             Assert.Same(file, this.view.Approved.Single().Entity);
             Assert.Same(added, this.view.Added.Single().Data);
+        }
+
+        [Fact]
+        public void TheManagerPutsTheChosenFilesInReviewAndReportsAFileNoLongerWaiting()
+        {
+            FileSearchResult waiting = Pending(7, "Smith portal", "a.pdf");
+            Guid gone = Guid.NewGuid();
+            ServiceStore.Users.Add(DocumentHelper.SignedInUser);
+            var manager = this.workItem.Items.AddNew<ProcessPendingApprovalManager>();
+            var data = new DataForApproval { Entity = new Entity { EntityType = MELRILIX.Pfx.Document.Services.AdminService.EntityType.Client, EntityIntID = 3 }, WorkItem = this.workItem };
+
+            var results = manager.MarkFilesAsInReview(new[] { new PendingFile { FileGuid = waiting.FileGuid }, new PendingFile { FileGuid = gone } }, data);
+
+            Assert.Equal(Result.Success, results.Single(r => r.FileGuid == waiting.FileGuid).Result);
+            Assert.Equal(Result.Failure, results.Single(r => r.FileGuid == gone).Result);
+            Assert.Equal(("R", "reviewer@firm.example"), (waiting.FileStatus, waiting.ReviewedUser));
+            Assert.Null(manager.MarkFilesAsInReview(new PendingFile[0], data));
         }
 
         private static FileSearchResult Pending(long portalIntID, string portalName, string fileName, DateTime? modified = null)

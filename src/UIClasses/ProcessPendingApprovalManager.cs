@@ -14,6 +14,8 @@ using MELRILIX.Pfx.Document.Services.AdminService;
 using MELRILIX.Pfx.Document.Services.ClientService;
 using MELRILIX.Pfx.Document.Services.EmailService;
 using MELRILIX.Pfx.Document.Services.FileService;
+using DefaultMetadata = MELRILIX.Pfx.Document.Services.AdminService.DefaultMetadata;
+using EntityType = MELRILIX.Pfx.Document.Services.AdminService.EntityType;
 using Infragistics.Windows.DataPresenter;
 using Microsoft.Practices.CompositeUI.Utility;
 using Newtonsoft.Json;

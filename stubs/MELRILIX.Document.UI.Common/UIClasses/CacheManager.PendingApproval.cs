@@ -34,5 +34,21 @@ namespace MELRILIX.Document.UI.Common.UIClasses
                 return client.GetUserSearchDetails(user.FirmIntID, user.UserIntID, gridLayoutPage);
             }
         }
+        private static readonly UserOption SignedInUserOption = new UserOption { IsShowSuccessPrompt = true };
+
+        /// <summary>The firm's configuration.</summary>
+        public static FirmConfiguration GetFirmConfiguration()
+        {
+            using (AdminServiceClient client = new AdminServiceClient())
+            {
+                return client.GetFirmConfigurationByFirmIntID();
+            }
+        }
+
+        /// <summary>The signed-in user's options (success prompts are shown).</summary>
+        public static UserOption GetUserOption()
+        {
+            return SignedInUserOption;
+        }
     }
 }

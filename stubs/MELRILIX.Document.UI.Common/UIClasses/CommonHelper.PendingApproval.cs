@@ -2,6 +2,9 @@
 namespace MELRILIX.Document.UI.Common.UIClasses
 {
     using System.Globalization;
+    using System.IO;
+    using System.IO.Compression;
+    using System.Text.RegularExpressions;
     using System.Net.Mail;
     using System.Reflection;
     using Melrilix.Document.Service.Resources;
@@ -40,6 +43,41 @@ namespace MELRILIX.Document.UI.Common.UIClasses
             string message = string.Format(CultureInfo.CurrentCulture, "Help topic {0}", topicId);
             UserNotification.TraceInformation("Help", message);
             UserNotification.Show("Help", message, NotificationKind.Information);
+        }
+        /// <summary>Expands a zip into a new folder under the temporary folder and returns that folder.</summary>
+        public static string UnZipFiles(string zipFilePath)
+        {
+            string folder = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
+            ZipFile.ExtractToDirectory(zipFilePath, folder);
+            return folder;
+        }
+
+        /// <summary>
+        /// The tax year of a tax file named "SSTYYYY..." (two-letter state, one-letter return type, four-digit year,
+        /// e.g. "NYI2019V2_Client.pdf" gives "2019"); empty for other names.
+        /// </summary>
+        public static string GetReturnYearFromFileName(string fileName, bool isFullPath)
+        {
+            return TaxNamePart(fileName, "year");
+        }
+
+        /// <summary>The return version of a tax file name (the digits after "V" that follow the year: "2"); empty when none.</summary>
+        public static string GetReturnVersionFromFileName(string fileName, bool isFullPath)
+        {
+            return TaxNamePart(fileName, "version");
+        }
+
+        /// <summary>The copy of a tax file name (the text after the first "_": "Client"); empty when none.</summary>
+        public static string GetTaxCopyNameFromFileName(string fileName, bool isFullPath)
+        {
+            return TaxNamePart(fileName, "copy");
+        }
+
+        private static string TaxNamePart(string fileName, string part)
+        {
+            string name = Path.GetFileNameWithoutExtension(fileName ?? string.Empty);
+            Match match = Regex.Match(name, @"^[A-Za-z]{2}[A-Za-z](?<year>\d{4})(?:[Vv](?<version>\d+))?(?:_(?<copy>.*))?");
+            return match.Success ? match.Groups[part].Value : string.Empty;
         }
     }
 }

@@ -70,13 +70,13 @@ namespace MELRILIX.Pfx.Document.Services.AdminService
     {
         public long FirmIntID { get; set; }
 
-        public long ClassIntID { get; set; }
+        public long? ClassIntID { get; set; }
 
-        public long SubclassIntID { get; set; }
+        public long? SubclassIntID { get; set; }
 
         public long? DocumentTypeIntID { get; set; }
 
-        public long YearIntID { get; set; }
+        public long? YearIntID { get; set; }
 
         public string Keywords { get; set; }
 

@@ -9,7 +9,7 @@ namespace MELRILIX.Pfx.Document.Services.ClientService
     /// Works on <see cref="ServiceStore"/>; opens no connection. The portal report operations return the stored rows
     /// of their report; those that take a portal return that portal's rows, or every portal's for 0 (the "All" choice).
     /// </summary>
-    public class ClientServiceClient : ServiceClientBase
+    public partial class ClientServiceClient : ServiceClientBase
     {
         public ClientServiceClient()
             : base(null)
