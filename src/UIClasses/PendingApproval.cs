@@ -8,7 +8,6 @@ using System.Windows.Media.Imaging;
 using System.Windows.Data;
 using System.Globalization;
 using MELRILIX.Pfx.Document.Services.FileService;
-using MELRILIX.Document.UI.Layout.Interface;
 using Microsoft.Practices.CompositeUI;
 using MELRILIX.Pfx.Document.Services.ClientService;
 using Infragistics.Windows.DataPresenter;

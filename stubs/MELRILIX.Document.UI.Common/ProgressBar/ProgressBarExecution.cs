@@ -1,20 +1,30 @@
-// Stand-in for MELRILIX.Document.UI.Common.ProgressBar.ProgressBarExecution: the busy indicator shown during long operations.
+// Stand-in for MELRILIX.Document.UI.Common.ProgressBar.ProgressBarExecution: the busy indicator shown while a long step runs.
 namespace MELRILIX.Document.UI.Common.ProgressBar
 {
+    using System;
+    using System.Linq;
+    using System.Runtime.CompilerServices;
+    using System.Windows;
+    using System.Windows.Input;
+
     /// <summary>
-    /// Counts the operations that asked for the busy indicator and have not ended it yet; ending more often than
-    /// showing leaves it at zero.
+    /// Shows the wait cursor over the application from ShowProgressBar until the matching EndProgressBar; nested
+    /// calls keep it until the outermost one ends. Without a running application it shows nothing.
     /// </summary>
     public static class ProgressBarExecution
     {
         private static readonly object SyncRoot = new object();
-        private static int shownCount;
+        private static int openCount;
 
         public static void ShowProgressBar()
         {
             lock (SyncRoot)
             {
-                shownCount++;
+                openCount++;
+                if (openCount == 1)
+                {
+                    SetWaitCursor(true);
+                }
             }
         }
 
@@ -22,10 +32,34 @@ namespace MELRILIX.Document.UI.Common.ProgressBar
         {
             lock (SyncRoot)
             {
-                if (shownCount > 0)
+                if (openCount == 0)
                 {
-                    shownCount--;
+                    return;
                 }
+
+                openCount--;
+                if (openCount == 0)
+                {
+                    SetWaitCursor(false);
+                }
+            }
+        }
+
+        private static void SetWaitCursor(bool wait)
+        {
+            if (AppDomain.CurrentDomain.GetAssemblies().Any(a => a.GetName().Name == "PresentationFramework"))
+            {
+                SetCursorInRunningApplication(wait);
+            }
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private static void SetCursorInRunningApplication(bool wait)
+        {
+            Application application = Application.Current;
+            if (application != null)
+            {
+                application.Dispatcher.BeginInvoke(new Action(() => Mouse.OverrideCursor = wait ? Cursors.Wait : null));
             }
         }
     }

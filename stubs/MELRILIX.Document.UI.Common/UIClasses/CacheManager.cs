@@ -20,13 +20,4 @@ namespace MELRILIX.Document.UI.Common.UIClasses
             return portalCustomEntities.TryGetValue(portalIntID, out entity) ? entity : null;
         }
     }
-
-    /// <summary>The entity a portal belongs to.</summary>
-    public class PortalCustomEntity
-    {
-        public System.Guid EntityGuid { get; set; }
-
-        /// <summary>The entity's one-letter type code.</summary>
-        public char EntityType { get; set; }
-    }
 }

@@ -14,11 +14,6 @@ namespace MELRILIX.Document.UI.Common.UIClasses
 
     public static partial class CommonHelper
     {
-        /// <summary>The message for a service's error key (the stand-in's services answer with the message itself).</summary>
-        public static string GetServiceResourceMessage(string errorMessage)
-        {
-            return errorMessage;
-        }
 
         /// <summary>Extracts the zip file into a new folder under the temporary folder and returns that folder.</summary>
         public static string UnZipFiles(string zipFilePath)
