@@ -5,7 +5,7 @@ namespace MELRILIX.Document.UI.DocumentCentral
     using System.Windows;
     using System.Windows.Controls;
     using global::MELRILIX.Document.UI.Common.UIClasses;
-    using global::MELRILIX.Document.UI.DocumentCentral.UserControls;
+    using global::MELRILIX.Document.UI.Common.UserControls;
     using Infragistics.Windows.DataPresenter;
 
     /// <summary>
@@ -40,6 +40,25 @@ namespace MELRILIX.Document.UI.DocumentCentral
                     listTopPanel.btnCollapseAll.IsEnabled = false;
                     listTopPanel.btnExpandAll.IsEnabled = false;
                 }
+            }
+            catch (Exception ex)
+            {
+                ExceptionHelper.Handle(ex);
+            }
+        }
+
+        /// <summary>
+        /// Show or hide the top buttons by whether the list is grouped
+        /// </summary>
+        /// <param name="isGrouped">true when the list has a group-by field</param>
+        /// <param name="listTopPanel">ListTopPanel</param>
+        [System.Diagnostics.CodeAnalysis.SuppressMessage("Microsoft.Design", "CA1031:DoNotCatchGeneralExceptionTypes")]
+        public static void ShowTopButtons(bool isGrouped, ListTopPanel listTopPanel)
+        {
+            try
+            {
+                listTopPanel.btnCollapseAll.IsEnabled = isGrouped;
+                listTopPanel.btnExpandAll.IsEnabled = isGrouped;
             }
             catch (Exception ex)
             {

@@ -6,7 +6,6 @@ using System.ComponentModel;
 using System.Windows.Controls;
 using System.Windows;
 using Microsoft.Practices.CompositeUI.Utility;
-using Melrilix.CommonUI.FAM.Interface;
 using MELRILIX.Document.UI.Common.UIClasses;
 using MELRILIX.CommonUIFramework.Controls;
 using ELDETEC.Axcess.Document.Services.SDK;
@@ -14,7 +13,6 @@ using MELRILIX.Pfx.Document.Services.FileService;
 using MELRILIX.Document.UI.DocumentCentral.Views;
 using Microsoft.Practices.ObjectBuilder;
 using Microsoft.Practices.CompositeUI;
-using MELRILIX.Document.UI.Common.Processor;
 
 namespace MELRILIX.Document.UI.DocumentCentral.UIClasses
 {

@@ -14,13 +14,9 @@ namespace MELRILIX.Document.UI.DocumentCentral.Views
 
     using Melrilix.Document.Ui.Resources;
     using MELRILIX.CommonUIFramework.Controls;
-    using MELRILIX.Document.Ui.Common.Helpers;
     using MELRILIX.Document.UI.Common;
-    using MELRILIX.Document.UI.Common.Behaviors;
-    using MELRILIX.Document.UI.Common.Helpers;
     using MELRILIX.Document.UI.Common.UIClasses;
     using MELRILIX.Document.UI.Common.UserControls;
-    using MELRILIX.Document.UI.DocumentCentral.Handlers;
     using MELRILIX.Document.UI.DocumentCentral.UIClasses;
     using Infragistics.Windows.DataPresenter;
     using Infragistics.Windows.DataPresenter.Events;

@@ -20,15 +20,12 @@ namespace MELRILIX.Document.UI.DocumentCentral.Views
     using MELRILIX.Document.UI.DocumentCentral.Interface.Entities;
     using MELRILIX.Pfx.Document.Services.FileService;
     using MELRILIX.Pfx.Document.Services.SearchService;
-    using Infragistics.Controls.Interactions;
     using Infragistics.Windows.DataPresenter;
     using ELDETEC.Axcess.Document.Common.Models;
     using Melrilix.Document.Ui.Resources;
     using MELRILIX.Pfx.Document.Services.AdminService;
     using MELRILIX.Pfx.Document.Services.DocumentActivityService;
     using MELRILIX.Document.UI.DocumentCentral.UIClasses;
-    using MELRILIX.Document.UI.DocumentCentral.Views.DocumentManDownloads;
-    using MELRILIX.Document.UI.Common.ServiceManagement;
     using ProgressBarExecution = MELRILIX.Document.UI.Common.ProgressBar.ProgressBarExecution;
 
     #endregion using

@@ -18,7 +18,6 @@ using MELRILIX.Document.UI.Common;
 using MELRILIX.Document.UI.Common.UIClasses;
 using MELRILIX.Document.UI.Common.UserControls;
 using MELRILIX.Document.UI.DocumentCentral.UIClasses;
-using MELRILIX.Document.UI.DocumentCentral.ViewModels;
 using MELRILIX.Pfx.Document.BusinessEntities;
 using MELRILIX.Pfx.Document.Services.SearchService;
 using MELRILIX.Pfx.Document.Services.FileService;

@@ -204,7 +204,7 @@ namespace MELRILIX.Document.UI.DocumentCentral.Views
                 // A new presenter is created here, replacing any presenter assigned earlier
                 // through the Presenter property.
                 _presenter = new RecycleBinAutoPurgePresenter();
-                PfxPermission permission = Permissions.ProSystemfxDocument.DocumentCentral.RecycleBinEdit.Instance();
+                PfxPermission permission = Melrilix.ProSystemFx.Security.Authorization.Permissions.ProSystemfxDocument.DocumentCentral.RecycleBinEdit.Instance();
                 bool hasPermission = SecurityHelper.HasPermission(permission);
                 // The permission must be stored before any close attempt, because
                 // ParentWindow_Closing reads hasEditPermission.
@@ -882,6 +882,95 @@ namespace MELRILIX.Document.UI.DocumentCentral.Views
 
         }
 
+
+        /// <summary>
+        /// Saves the settings shown: the purge schedule through UpdatePurgeConfig and the recycle bin limits through
+        /// UpdateRecycleBinConfig, the reverse of what Loaded shows. Returns false, with a message, when a number
+        /// box does not hold a whole number, so the dialog stays open.
+        /// </summary>
+        private bool SaveConfiguration()
+        {
+            try
+            {
+                Func<string, int?> number = text => string.IsNullOrWhiteSpace(text) ? (int?)null : Convert.ToInt32(text.Trim(), System.Globalization.CultureInfo.CurrentCulture);
+                Func<ComboBox, DateTime> time = combo => DateTime.Parse(((ComboBoxItem)combo.SelectedItem).Content.ToString(), System.Globalization.CultureInfo.CurrentCulture);
+                var purgeConfigure = new PurgeConfigure
+                {
+                    AutoPurgeFlg = rdbtnOn.IsChecked == true,
+                    PurgeType = chkUserdeleted.IsChecked == true && chkExpired.IsChecked == true ? PurgeType.Both
+                        : chkExpired.IsChecked == true ? PurgeType.Expiration : PurgeType.RecycleBin,
+                    ExpiryDays = number(txtDays.Text),
+                    PurgeStartTime = time(cmbPurgeStart),
+                    BatchDeleteTime = time(cmbPurgeDelete),
+                    PurgeUserIntID = cmbPurgeUser.SelectedValue as long?
+                };
+                if (rdbtnDaily.IsChecked == true)
+                {
+                    purgeConfigure.Recurrence = PeriodType.PeriodTypeDaily;
+                    purgeConfigure.DailyAEveryNDay = rdbEvery.IsChecked == true ? number(txtEvery.Text) : null;
+                }
+                else if (rdbtnWeekly.IsChecked == true)
+                {
+                    purgeConfigure.Recurrence = PeriodType.PeriodTypeWeekly;
+                    purgeConfigure.WeekEveryNDay = number(txtWeely.Text);
+                    purgeConfigure.WeekDays = string.Concat(new[] { chkSunday, chkMonday, chkTuesday, chkWednesday, chkThursday, chkFriday, chkSaturday }.Select(day => day.IsChecked == true ? '1' : '0'));
+                }
+                else if (rdbtnMonthly.IsChecked == true)
+                {
+                    purgeConfigure.Recurrence = PeriodType.PeriodTypeMonthly;
+                    if (rdbMonthDay.IsChecked == true)
+                    {
+                        purgeConfigure.MonADayN = number(txtDayOf.Text);
+                        purgeConfigure.MonAOfEveryNMonth = number(txtMonthEvery.Text);
+                    }
+                    else
+                    {
+                        purgeConfigure.MonBDayN = cmdDay.SelectedIndex + 1;
+                        purgeConfigure.MonBNDays = (DaysOfWeek)cmdDay1.SelectedIndex;
+                        purgeConfigure.MonBOfEveryNMonth = number(txtMonthEveryNext.Text);
+                    }
+                }
+                else
+                {
+                    purgeConfigure.Recurrence = PeriodType.Years;
+                    if (chkDay2.IsChecked == true)
+                    {
+                        purgeConfigure.YearAMonthN = cmbMonth.SelectedIndex + 1;
+                        purgeConfigure.YearADayN = number(txtYearlyEvery.Text);
+                    }
+                    else
+                    {
+                        purgeConfigure.YearBNth = cmbWeekYear.SelectedIndex + 1;
+                        purgeConfigure.YearBNDays = (DaysOfWeek)cmbdayYear.SelectedIndex;
+                        purgeConfigure.YearBOfNMonth = cmbYear.SelectedIndex + 1;
+                    }
+                }
+
+                var recycleBinConfigure = new RecycleBinConfigure
+                {
+                    MaxDiskSpace = (number(txtSize.Text) ?? 0) * 1024L * 1024L,
+                    UsedDiskSpace = oldRecycleBinConfigure == null ? 0 : oldRecycleBinConfigure.UsedDiskSpace,
+                    DeleteOnFull = chkDeleteOnFull.IsChecked == true ? "T" : "F",
+                    FirmClientStaffAssignmentGUID = cmbClientResponsibleStaff.SelectedValue as Guid?
+                };
+                _presenter.UpdatePurgeConfig(purgeConfigure);
+                _presenter.UpdateRecycleBinConfig(recycleBinConfigure);
+                oldPurgeConfigure = purgeConfigure;
+                oldRecycleBinConfigure = recycleBinConfigure;
+                hasChanged = false;
+                return true;
+            }
+            catch (FormatException ex)
+            {
+                ExceptionHelper.DisplayErrorMessage(Melrilix.Document.Ui.Resources.Central.RecycleAutoPurge_Msg_Title, ex.Message);
+            }
+            catch (OverflowException ex)
+            {
+                ExceptionHelper.DisplayErrorMessage(Melrilix.Document.Ui.Resources.Central.RecycleAutoPurge_Msg_Title, ex.Message);
+            }
+
+            return false;
+        }
         #endregion
 
       

@@ -1,5 +1,6 @@
 using MELRILIX.CommonUIFramework.Controls.UIClasses.ProgressBar;
 using MELRILIX.CommonUIFramework.Infrastructure.Interface;
+using MELRILIX.Document.UI.Common;
 using MELRILIX.Document.UI.Common.Main;
 using MELRILIX.Document.UI.Common.ProgressBar;
 using MELRILIX.Document.UI.Common.UIClasses;

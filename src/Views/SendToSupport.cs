@@ -8,7 +8,6 @@ using System.Windows.Input;
 using MELRILIX.CommonUIFramework.Controls;
 using MELRILIX.Document.UI.Common;
 using MELRILIX.Document.UI.Common.UIClasses;
-using MELRILIX.Document.UI.Common.Windows;
 using MELRILIX.Pfx.Document.Services.AdminService;
 using Resources = Melrilix.Document.Ui.Resources;
 using MELRILIX.CommonUIFramework.Infrastructure.Library.PfxCursors;

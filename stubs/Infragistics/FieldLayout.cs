@@ -194,7 +194,7 @@ namespace Infragistics.Windows.DataPresenter
         public bool IsSealed { get; set; }
     }
 
-    public class FieldSortDescriptionCollection : Collection<FieldSortDescription>
+    public partial class FieldSortDescriptionCollection : Collection<FieldSortDescription>
     {
         // The sort description of the field with this name, or null.
         public FieldSortDescription this[string fieldName]

@@ -3,9 +3,7 @@ namespace MELRILIX.Document.UI.DocumentCentral.Module.UIClasses
     using Microsoft.Practices.CompositeUI;
 
     using MELRILIX.Document.UI.DocumentCentral.Views;
-    using MELRILIX.Document.UI.Common.Events;
     using MELRILIX.Document.UI.Common;
-    using MELRILIX.Document.UI.Common.UIElements;
     using global::MELRILIX.Document.UI.Common.UIClasses;
 
     /// <summary>

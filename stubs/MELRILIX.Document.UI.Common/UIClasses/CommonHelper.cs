@@ -8,7 +8,7 @@ namespace MELRILIX.Document.UI.Common.UIClasses
     using System.Windows.Controls;
     using Infragistics.Windows.DataPresenter;
 
-    public static class CommonHelper
+    public static partial class CommonHelper
     {
         private static readonly HashSet<Guid> DirectEditing = new HashSet<Guid>();
 

@@ -6,7 +6,7 @@ namespace MELRILIX.Document.UI.Common.UIClasses
     using System.Windows.Media;
     using MELRILIX.Pfx.Document.Services.AdminService;
 
-    public static class DocumentHelper
+    public static partial class DocumentHelper
     {
         private static readonly object SyncRoot = new object();
         private static User signedInUser;

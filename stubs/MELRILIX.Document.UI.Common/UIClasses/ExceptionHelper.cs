@@ -7,7 +7,7 @@ namespace MELRILIX.Document.UI.Common.UIClasses
     /// Every message is traced; a message box is shown only when a WPF application is running, so the helpers can be
     /// called from presenters and tests.
     /// </summary>
-    public static class ExceptionHelper
+    public static partial class ExceptionHelper
     {
         /// <summary>Reports an exception caught by a view or presenter, with no particular title.</summary>
         public static void Handle(Exception exception)

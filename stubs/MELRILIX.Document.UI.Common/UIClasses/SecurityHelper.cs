@@ -8,7 +8,7 @@ namespace MELRILIX.Document.UI.Common.UIClasses
     /// Permissions are those the host grants the signed-in user (GrantedPermissions, empty until the host fills it).
     /// Licences are not permissions: every "is this account licensed for ..." answer is false.
     /// </summary>
-    public static class SecurityHelper
+    public static partial class SecurityHelper
     {
         private static readonly HashSet<PfxPermission> Granted = new HashSet<PfxPermission>();
 

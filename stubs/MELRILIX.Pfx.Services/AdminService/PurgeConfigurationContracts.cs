@@ -8,6 +8,8 @@ namespace MELRILIX.Pfx.Document.Services.AdminService
     {
         RecycleBin,
         Expiration,
+        /// <summary>Both user-deleted and expired files.</summary>
+        Both,
     }
 
     /// <summary>How often something recurs, or a retention period's unit.</summary>
