@@ -82,6 +82,7 @@ namespace MELRILIX.Document.UI.DocumentCentral.Views
             this.grdCloudPurge.CellChanged += new EventHandler<CellChangedEventArgs>(this.grdCloudPurge_CellChanged);
             this.grdCloudPurge.Grouping += new EventHandler<GroupingEventArgs>(this.grdCloudPurge_Grouping);
             this.grdCloudPurge.InitializeRecord += new EventHandler<InitializeRecordEventArgs>(this.grdCloudPurge_InitializeRecord);
+            this.KeyDown += new KeyEventHandler(this.CloudPurge_KeyDown);
             // The resource instance is used so the header checkbox binding and this code share one
             // IsSelectAll object.
             this._headerCheckBoxInfo = this.Resources["headerCheckBoxInfo"] as HeaderCheckBoxInfo;
@@ -127,14 +128,14 @@ namespace MELRILIX.Document.UI.DocumentCentral.Views
                 gridLayoutInfoToBeUpdated = UserSearchDetailsLog.SearchGridLayoutInfo[0];
             }
 
-            gridLayoutInfoToBeUpdated.GridLayoutPage = GridLayoutPages.RecycleBin;
+            gridLayoutInfoToBeUpdated.GridLayoutPage = GridLayoutPages.CloudPurge;
             gridLayoutInfoToBeUpdated.LayoutDetailsEntity = this._recycleBin.GetGridLayoutInfo(this.grdCloudPurge, this._isExpanded);
             // Only when isDbUpdate is true is the layout written through the presenter. The cache
             // is refreshed either way.
             if (isDbUpdate) this._presenter.UpdateGridLayout(gridLayoutInfoToBeUpdated);
             // The cache is reread so UserSearchDetailsLog holds the layout just saved, including
             // its SearchGridLayoutIntID, which Reset needs.
-            UserSearchDetailsLog = CacheManager.GetUserSearchDetailsForFileList(GridLayoutPages.RecycleBin, true);
+            UserSearchDetailsLog = CacheManager.GetUserSearchDetailsForFileList(GridLayoutPages.CloudPurge, true);
         }
 
         [SuppressMessage("Microsoft.Design", "CA1031:DoNotCatchGeneralExceptionTypes")]

@@ -473,7 +473,7 @@ namespace MELRILIX.Document.UI.DocumentCentral.Views
         [System.Diagnostics.CodeAnalysis.SuppressMessage("Microsoft.Design", "CA1031:DoNotCatchGeneralExceptionTypes")]
         public UserSearchDetails GetUserSearchDetails()
         {
-            return CacheManager.GetUserSearchDetailsForFileList(GridLayoutPages.RecycleBin);
+            return CacheManager.GetUserSearchDetailsForFileList(GridLayoutPages.CloudPurge);
         }
 
 

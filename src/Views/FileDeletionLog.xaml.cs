@@ -145,12 +145,12 @@ namespace MELRILIX.Document.UI.DocumentCentral.Views
                 _SearchGridLayoutInfo.UserIntID = DocumentHelper.GetUser().UserIntID;
             }
 
-            _SearchGridLayoutInfo.GridLayoutPage = GridLayoutPages.PurgeHistory;
+            _SearchGridLayoutInfo.GridLayoutPage = GridLayoutPages.FileDeletionLog;
             _SearchGridLayoutInfo.LayoutDetailsEntity = RecycleBin.GetGridLayoutInfo(grdFileDeletionLog, _isExpanded);
 
             if (isDBUpdate) _presenter.UpdateGridLayout(_SearchGridLayoutInfo);
             //Update cache
-            userSearchDetailsLog = CacheManager.GetUserSearchDetailsForFileList(GridLayoutPages.PurgeHistory, true);
+            userSearchDetailsLog = CacheManager.GetUserSearchDetailsForFileList(GridLayoutPages.FileDeletionLog, true);
         }
         #region Events
 
@@ -889,6 +889,40 @@ namespace MELRILIX.Document.UI.DocumentCentral.Views
             }
         }
 
+
+        /// <summary>
+        /// Writes the log in view to an XML file and opens the dialog that sends it to support; the dialog works on
+        /// its own copy, so the file is removed once the dialog is closed.
+        /// </summary>
+        [SuppressMessage("Microsoft.Design", "CA1031:DoNotCatchGeneralExceptionTypes")]
+        private void FileDeletionLogSendToSupport_Click(object sender, RoutedEventArgs e)
+        {
+            string logFilePath = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString() + ".xml");
+            try
+            {
+                using (FileStream logFile = File.Create(logFilePath))
+                {
+                    new System.Xml.Serialization.XmlSerializer(typeof(List<PurgeHistory>)).Serialize(logFile, (grdFileDeletionLog.DataSource as BindingList<PurgeHistory>).ToList());
+                }
+
+                using (SendToSupport sendToSupport = new SendToSupport(logFilePath) { Owner = Window.GetWindow(this) })
+                {
+                    sendToSupport.ShowDialog();
+                }
+            }
+            catch (DocumentUIException ex)
+            {
+                ExceptionHelper.DisplayErrorMessage(Central.SendtoSupport_Title, ex);
+            }
+            catch (Exception ex)
+            {
+                ExceptionHelper.Handle(ex, Central.SendtoSupport_Title);
+            }
+            finally
+            {
+                File.Delete(logFilePath);
+            }
+        }
         
         private void FileDeletionLog_KeyDown(object sender, KeyEventArgs e)
         {

@@ -397,7 +397,7 @@ namespace MELRILIX.Document.UI.DocumentCentral.Views
         public UserSearchDetails GetUserSearchDetails()
         {
             // Reads from the cache for the recycle bin grid page, with no service call.
-            return CacheManager.GetUserSearchDetailsForFileList(GridLayoutPages.RECYCLEBIN);           
+            return CacheManager.GetUserSearchDetailsForFileList(GridLayoutPages.RecycleBin);           
         }
 
         [SuppressMessage("Microsoft.Design", "CA1031:DoNotCatchGeneralExceptionTypes")]

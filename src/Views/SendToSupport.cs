@@ -31,6 +31,7 @@ namespace MELRILIX.Document.UI.DocumentCentral.Views
             btnSend.Click += new RoutedEventHandler(BtnSend_Click);
             btnCancel.Click += new RoutedEventHandler(BtnCancel_Click);
             lblAttachFile.MouseLeftButtonDown += new MouseButtonEventHandler(LblAttachFile_MouseLeftButtonDown);
+            lblFileDeletionLog.MouseLeftButtonDown += new MouseButtonEventHandler(LblFileDeletionLog_MouseLeftButtonDown);
 
             if (reportFilePath == null || !File.Exists(reportFilePath))
             {
@@ -97,6 +98,7 @@ namespace MELRILIX.Document.UI.DocumentCentral.Views
                     btnSend.Click -= new RoutedEventHandler(BtnSend_Click);
                     btnCancel.Click -= new RoutedEventHandler(BtnCancel_Click);
                     lblAttachFile.MouseLeftButtonDown -= new MouseButtonEventHandler(LblAttachFile_MouseLeftButtonDown);
+                    lblFileDeletionLog.MouseLeftButtonDown -= new MouseButtonEventHandler(LblFileDeletionLog_MouseLeftButtonDown);
 
                     //Close Controls
                     btnSend.Dispose();
@@ -330,7 +332,7 @@ namespace MELRILIX.Document.UI.DocumentCentral.Views
                     // The attachment gets a fresh GUID name, so it does not reveal local temp file
                     // names.
                     _sendSupportEmail.AttachFileName = System.Guid.NewGuid().ToString() + ".zip";
-                    // The using blocks close the WCF client and the file stream before the
+                    // The using blocks close the file stream (the presenter closes its client) before the
                     // confirmation box and Close. This matters because the finally block deletes
                     // the file, and that delete needs the stream closed.
                     using (PfxCursorManager pCursor = new PfxCursorManager())
@@ -338,10 +340,7 @@ namespace MELRILIX.Document.UI.DocumentCentral.Views
                         //Open stream of report file and pass it to AdminService.SendSupportEmail service to dispatch email.
                         using (FileStream logFile = new FileStream(tmpCompressFile, FileMode.Open))
                         {
-                            using (AdminServiceClient client = new AdminServiceClient())
-                            {
-                                client.SendSupportEmail(true, _sendSupportEmail, logFile);
-                            }
+                            new SendToSupportPresenter().SendReportByEmail(_sendSupportEmail, logFile);
                         }
                     }
                     PFXMessageBox.Show(PFXMessageBoxType.OkCancel, Resources::Central.SendtoSupport_Title, confirmationMessage, false);
