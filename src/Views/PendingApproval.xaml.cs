@@ -32,7 +32,7 @@ namespace MELRILIX.Document.UI.DocumentCentral.Views
     /// </summary>
     [SmartPart]
 	public sealed partial class PendingApproval : UserControl, IPendingApproval,
-        IXamGridExtensions, IDisposable
+        IXamGridExtension, IDisposable
     {
         #region Declarations
 

@@ -42,7 +42,7 @@ namespace MELRILIX.Document.UI.DocumentCentral.Views
     /// <summary>
     /// Interaction logic for RecycleBin.xaml
     /// </summary>
-    public sealed partial class RecycleBin : Window, IRecycleBin, IXamGridExtensions, IDisposable
+    public sealed partial class RecycleBin : Window, IRecycleBin, IXamGridExtension, IDisposable
     {
         internal WorkItem _workItem;
         private bool hasEditPermission;

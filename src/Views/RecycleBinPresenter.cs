@@ -1,5 +1,6 @@
 using MELRILIX.CommonUIFramework.Controls.UIClasses.ProgressBar;
 using MELRILIX.CommonUIFramework.Infrastructure.Interface;
+using MELRILIX.Document.UI.Common;
 using MELRILIX.Document.UI.Common.Main;
 using MELRILIX.Document.UI.Common.ProgressBar;
 using MELRILIX.Document.UI.Common.UIClasses;
@@ -396,7 +397,7 @@ namespace MELRILIX.Document.UI.DocumentCentral.Views
         public UserSearchDetails GetUserSearchDetails()
         {
             // Reads from the cache for the recycle bin grid page, with no service call.
-            return CacheManager.GetUserSearchDetailsForFileList(GridLayoutPages.RECYCLEBIN);           
+            return CacheManager.GetUserSearchDetailsForFileList(GridLayoutPages.RecycleBin);           
         }
 
         [SuppressMessage("Microsoft.Design", "CA1031:DoNotCatchGeneralExceptionTypes")]
