@@ -1108,7 +1108,7 @@ namespace MELRILIX.Document.UI.DocumentCentral
                             // dialog returns false or null and no action runs.
                             if (hyperlinkOptions.ShowDialog() == true)
                             {
-                                if (hyperlinkOptions.SelectedAction == ContextMenuOperations.OpenEdit)
+                                if (hyperlinkOptions.SelectedAction == ContextMenuOperations.DirectEdit)
                                 {
                                     Trace.TraceInformation("\nHyperlink Direct Editing:" + fileNameFromTempValue);
                                     DirectEdit(fileGuidParam, fileNameFromTempValue, UrlAction.HyperLink);

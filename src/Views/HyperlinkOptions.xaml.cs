@@ -10,6 +10,9 @@ using MELRILIX.Document.UI.DocumentCentral.Interface.Entities;
 
 namespace MELRILIX.Document.UI.DocumentCentral.Views
 {
+    using Common = Melrilix.Document.Ui.Resources.Common;
+    using Module = Melrilix.Document.Ui.Resources.Module;
+
     internal sealed partial class HyperlinkOptions : IDisposable
     {
         private bool _isDisposed;
