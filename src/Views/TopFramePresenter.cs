@@ -10,11 +10,8 @@ namespace MELRILIX.Document.UI.DocumentCentral.Views
     using MELRILIX.Document.UI.DocumentCentral.Interface;
     using MELRILIX.Document.UI.DocumentCentral.Interface.Entities;
     using MELRILIX.Document.UI.DocumentCentral.Interface.Services;
-    using MELRILIX.Document.UI.DocumentCentral.Module.Common;
-    using MELRILIX.Document.UI.Common.Events;
     using MELRILIX.Document.UI.Common;
     using MELRILIX.Document.UI.Common.UIClasses;
-    using MELRILIX.Document.UI.Common.ViewPointsPane;
     using FileService = MELRILIX.Pfx.Document.Services.FileService;
     using AdminService = MELRILIX.Pfx.Document.Services.AdminService;
     using MELRILIX.Pfx.Document.Services.SearchService;

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using MELRILIX.Pfx.Document.Services.FileService;
-using AdminEntityType = MELRILIX.Pfx.Document.Services.AdminService.EntityType;
 
 namespace MELRILIX.Document.UI.DocumentCentral.Interface.Entities
 {
@@ -23,9 +22,10 @@ namespace MELRILIX.Document.UI.DocumentCentral.Interface.Entities
         public long EntityIntID { get; set; }
 
         /// <summary>
-        /// The type of the target entity; null when no entity is fixed.
+        /// The type of the target entity, in the enumeration of the service the caller took the entity from (the admin
+        /// service's EntityType, or the search service's for a favourite); null when no entity is fixed.
         /// </summary>
-        public AdminEntityType? EntityType { get; set; }
+        public Enum EntityType { get; set; }
 
         public Guid FolderGUID { get; set; }
 
