@@ -1,4 +1,4 @@
-// Stand-in for the shell layout's document workspace service (MELRILIX.Document.UI.Layout.Interface.Services.IDocumentWorkspaceService) and an implementation the host registers.
+// Stand-in for the shell layout's document workspace service (MELRILIX.Document.UI.Layout.Interface.Services.IDocumentWorkspaceService): the members the list views use.
 namespace MELRILIX.Document.UI.Layout.Interface.Services
 {
     using MELRILIX.Pfx.Document.Services.SearchService;
@@ -14,30 +14,5 @@ namespace MELRILIX.Document.UI.Layout.Interface.Services
 
         /// <summary>Shows the count of the list's records.</summary>
         void SetFilterDataCount(string countText);
-    }
-
-    /// <summary>Keeps the texts the views set, for the host to show.</summary>
-    public class DocumentWorkspaceService : IDocumentWorkspaceService
-    {
-        public string VirtualFolderPath { get; private set; }
-
-        public string FilterDataCount { get; private set; }
-
-        public SavedSearch SavedSearch { get; private set; }
-
-        public void SetSavedSearchInfo(SavedSearch savedSearch)
-        {
-            this.SavedSearch = savedSearch;
-        }
-
-        public void SetVirtualFolderPath(string path)
-        {
-            this.VirtualFolderPath = path;
-        }
-
-        public void SetFilterDataCount(string countText)
-        {
-            this.FilterDataCount = countText;
-        }
     }
 }
