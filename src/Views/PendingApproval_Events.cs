@@ -17,6 +17,7 @@ using System.Windows.Input;
 using Microsoft.Practices.CompositeUI.EventBroker;
 using Microsoft.Practices.CompositeUI.Utility;
 using System.Windows.Threading;
+using EntityType = MELRILIX.Pfx.Document.Services.AdminService.EntityType;
 
 namespace MELRILIX.Document.UI.DocumentCentral.Views
 {
@@ -706,7 +707,7 @@ namespace MELRILIX.Document.UI.DocumentCentral.Views
                     MetadataList metaDataList = new MetadataList();
                     metaDataList.Add(metaData);
                     MELRILIX.Document.UI.DocumentCentral.Interface.Entities.StateInfo stateinfo = new MELRILIX.Document.UI.DocumentCentral.Interface.Entities.StateInfo() { Documents = metaDataList, CurrentUser = DocumentHelper.GetUser() };
-                    FileServiceManager.DownloadPreviousVersionFileFromPortal(stateinfo);
+                    FileServiceManager.DownloadPreviousVersionFileFromPortal(stateinfo.Documents);
                 }
             }
             catch (Exception ex)

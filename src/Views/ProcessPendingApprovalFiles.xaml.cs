@@ -244,7 +244,7 @@ namespace MELRILIX.Document.UI.DocumentCentral.Views
             {
                 this.DataContext = _processPendingApprovalFilesInfo;
 
-				PfxPermission permission = Authorization.Permissions.ProSystemfxDocument.Client.FileManagement.ArchivedFilesAdd.Instance();
+				PfxPermission permission = Melrilix.ProSystemFx.Security.Authorization.Permissions.ProSystemfxDocument.Client.FileManagement.ArchivedFilesAdd.Instance();
                 hasPermissionToAddArchivedFiles = MELRILIX.Document.UI.Common.UIClasses.SecurityHelper.HasPermission(permission,
                  _dataForApproval.Entity.OfficeGuid,
                  _dataForApproval.Entity.BusinessUnitGuid,
@@ -1352,8 +1352,7 @@ namespace MELRILIX.Document.UI.DocumentCentral.Views
                 else
                 {
                     // Retention is the subclass's effective retention, or 0 when unset, with Years
-                    // as the default period. The cast between the two PeriodType enums goes by
-                    // underlying value. RetentionBasedOn uses the first letter pair when the
+                    // as the default period. RetentionBasedOn uses the first letter pair when the
                     // subclass Retention differs from the effective one and the second pair
                     // otherwise; the firm's calendar retention type chooses within each pair. A
                     // null Retention compared with an effective 0 counts as different, so it takes
@@ -1378,7 +1377,7 @@ namespace MELRILIX.Document.UI.DocumentCentral.Views
                         SubclassIntID = pendingFile.SubclassIntID,
                         SubclassName = pendingFile.FileSubclass.Name,
                         Retention = pendingFile.FileSubclass.EffectiveRetention ?? 0,
-                        RetentionperiodType = (Pfx.Document.Services.FileService.PeriodType)(pendingFile.FileSubclass.EffectivePeriodType ?? Pfx.Document.Services.AdminService.PeriodType.Years),
+                        RetentionperiodType = pendingFile.FileSubclass.EffectivePeriodType ?? Pfx.Document.Services.AdminService.PeriodType.Years,
                         RetentionBasedOn = pendingFile.FileSubclass.Retention != (pendingFile.FileSubclass.EffectiveRetention ?? 0) ?
                             (_firmConfiguration.RetentionType.Value == Pfx.Document.Services.AdminService.RetentionType.Calendar ? 'C' : 'D') :
                              (_firmConfiguration.RetentionType.Value == Pfx.Document.Services.AdminService.RetentionType.Calendar ? 'S' : 'E'),                            

@@ -24,7 +24,7 @@ namespace MELRILIX.Document.UI.Common.UIClasses
         }
 
         /// <summary>Sorts the grid's records again by its sorted fields, after its data has changed.</summary>
-        public static void RefreshSorting(XamDataGrid grid)
+        public static void RefreshSorting(this XamDataGrid grid)
         {
             FieldSortDescription[] sortedFields = grid.DefaultFieldLayout.SortedFields.ToArray();
             grid.DefaultFieldLayout.SortedFields.Clear();
@@ -54,7 +54,7 @@ namespace MELRILIX.Document.UI.Common.UIClasses
         }
 
         /// <summary>Whether the smart part is the tab shown in front in the work item's document content workspace.</summary>
-        public static bool IsActivaSmartPart(WorkItem workItem, object smartPart)
+        public static bool IsActivaSmartPart(this WorkItem workItem, object smartPart)
         {
             TabWorkspace workspace = workItem.Workspaces["DocumentContentWorkspace"] as TabWorkspace;
             TabItem tab;

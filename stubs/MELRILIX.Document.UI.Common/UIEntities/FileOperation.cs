@@ -5,5 +5,6 @@ namespace MELRILIX.Document.UI.Common.UIEntities
     {
         Restore,
         ManageHistoricalVersions,
+        OpenForApproval,
     }
 }

@@ -10,7 +10,9 @@ namespace MELRILIX.Pfx.Document.Services.FileService
         Success,
         Successful,
         Failure,
-        Failed,
+
+        /// <summary>The same outcome as Failure: the service sets Failure, and some callers read it under this name.</summary>
+        Failed = Failure,
     }
 
     /// <summary>How the service is to prepare a download.</summary>
