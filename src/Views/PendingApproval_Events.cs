@@ -102,6 +102,9 @@ namespace MELRILIX.Document.UI.DocumentCentral.Views
                     }
                     return;
                 }
+                // The manager's own presenter is in no work item: the tab's work item tells the
+                // other screens of the files the menu actions change.
+                _dataForApproval.WorkItem = _presenter.WorkItem;
 
                 processPendingApprovalFilesInfo =_processPendingApprovalManager.GetSelectedPendingFileList(_dataForApproval);
 
