@@ -8,8 +8,10 @@ namespace MELRILIX.Pfx.Document.Services.FileService
     public enum Result
     {
         Success,
-        Successful,
         Failure,
+
+        /// <summary>The same outcome as Success: the service sets Success, and some callers read it under this name.</summary>
+        Successful = Success,
 
         /// <summary>The same outcome as Failure: the service sets Failure, and some callers read it under this name.</summary>
         Failed = Failure,
