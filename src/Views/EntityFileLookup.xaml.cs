@@ -451,7 +451,7 @@ namespace MELRILIX.Document.UI.DocumentCentral.Views
                     if (selectedEntry != null)
                     {
 
-                        EntityType entityType = selectedEntry.EntityType;
+                        EntityType entityType = (EntityType)selectedEntry.EntityType;
                         LoadAllEntityFiles(entityType, selectedEntry.EntityIntID);
 
                     }

@@ -5,23 +5,24 @@ namespace MELRILIX.Pfx.Document.Services.AdminService
     using System.Collections.Generic;
     using MELRILIX.Pfx.Document.Services.FileService;
 
-    /// <summary>The kind of an organisational entity, as the admin service names it.</summary>
+    /// <summary>The kind of an organisational entity, as the admin service names it. A kind the search service also names has the same value there
+    /// (the module casts between the services' entity types).</summary>
     public enum EntityType
     {
-        All,
-        Firm,
-        Office,
-        BusinessUnit,
-        BUSINESSUNIT,
-        Staff,
-        STAFF,
-        Client,
-        CLIENT,
-        ExternalClient,
-        NonClient,
-        NONCLIENT,
-        PortalCustom,
-        File,
+        All = 0,
+        Firm = 1,
+        Office = 4,
+        BusinessUnit = 7,
+        BUSINESSUNIT = 8,
+        Staff = 10,
+        STAFF = 11,
+        Client = 16,
+        CLIENT = 17,
+        ExternalClient = 100,
+        NonClient = 21,
+        NONCLIENT = 22,
+        PortalCustom = 104,
+        File = 34,
     }
 
     /// <summary>A firm, office, business unit, staff member or client.</summary>
