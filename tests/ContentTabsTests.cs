@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using MELRILIX.Document.UI.Common.UIClasses;
+using MELRILIX.Document.UI.Common.UIEntities;
 using MELRILIX.Document.UI.DocumentCentral.Interface.Entities;
 using MELRILIX.Document.UI.DocumentCentral.Views;
 using MELRILIX.Pfx.Document.Services.AdminService;
@@ -169,10 +170,32 @@ namespace MELRILIX.Document.UI.DocumentCentral.Tests
             Assert.Empty(presenter.GetAllDocumentSearchResultListByEntity(SearchEntityType.Client, 10));
         }
 
-        /// <summary>Listens to the RecentEntitiesRemoved topic as the other lists do.</summary>
+        [Fact]
+        public void ViewingARecentEntitysFilesNamesTheSameKindOfEntityToTheFileList()
+        {
+            var listener = workItem.Items.AddNew<RemovedListener>();
+            var presenter = workItem.Items.AddNew<RecentEntitiesPresenter>();
+            presenter.View = view;
+
+            presenter.LoadFileList(new DocumentEntity { EntityIntID = 10, EntityType = FileEntityType.Client }, false);
+            presenter.LoadFileList(new DocumentEntity { EntityIntID = 20, EntityType = FileEntityType.Staff }, false);
+
+            Assert.Equal(new[] { SearchEntityType.Client, SearchEntityType.Staff }, listener.Viewed.Select(d => d.EntityType));
+            Assert.Equal(new long[] { 10, 20 }, listener.Viewed.Select(d => d.EntityIntID));
+        }
+
+        /// <summary>Listens to the RecentEntitiesRemoved and EntityViewAllFilesClicked topics as the other lists do.</summary>
         public class RemovedListener
         {
             public List<DocumentEntity> Removed { get; private set; }
+
+            public List<EntityViewAllFilesDetail> Viewed { get; } = new List<EntityViewAllFilesDetail>();
+
+            [EventSubscription("EntityViewAllFilesClicked")]
+            public void OnViewAllFiles(object sender, DataEventArgs<EntityViewAllFilesDetail> e)
+            {
+                Viewed.Add(e.Data);
+            }
 
             [EventSubscription("RecentEntitiesRemoved")]
             public void OnRemoved(object sender, DataEventArgs<List<DocumentEntity>> e)

@@ -55,7 +55,7 @@ namespace MELRILIX.Document.UI.DocumentCentral.Views
             this.xamGridCheckedOutFiles.MouseDoubleClick += this.xamGridCheckedOutFiles_MouseDoubleClick;
             this.xamGridCheckedOutFiles.Grouped += this.xamGridCheckedOutFiles_Grouped;
             this.xamGridCheckedOutFiles.InitializeRecord += this.xamGridCheckedOutFiles_InitializeRecord;
-            this.xamGridCheckedOutFiles.ContextMenuOpening += this.xamGridCheckedOutFiles_ContextMenuOpening;
+            this.xamGridCheckedOutFiles.ContextMenuOpening += xamGridCheckedOutFiles_ContextMenuOpening;
             this.xamGridCheckedOutFiles.MouseRightButtonUp += this.xamGridCheckedOutFiles_MouseRightButtonUp;
             this.xamGridCheckedOutFiles.FieldPositionChanging += new EventHandler<Infragistics.Windows.DataPresenter.Events.FieldPositionChangingEventArgs>(this.xamGridCheckedOutFiles_FieldPositionChanging);
 

@@ -463,7 +463,7 @@ namespace MELRILIX.Document.UI.DocumentCentral.Views
                 DocumentEntityList list;
                 using (DocumentServiceClient client = new DocumentServiceClient("DocumentServiceEndpoint"))
                 {
-                    // Only results whose type is File are kept. The licence flag is passed so that
+                    // Only results whose type is Recent are kept. The licence flag is passed so that
                     // the service decides whether external-client entities are returned.
                     list = client.GetRecentFiles(isExternalUserLicensed).Where(c => c.ResultType == ResultType.Recent).ToCustomList<DocumentEntity, DocumentEntityList>();
                 }
@@ -617,12 +617,12 @@ namespace MELRILIX.Document.UI.DocumentCentral.Views
                     {
                         EntityDisplayName = myDocEntity.EntityName,
                         FirmIntID = this._firmIntID,
-                        EntityType = myDocEntity.EntityType,
+                        EntityType = (MELRILIX.Pfx.Document.Services.SearchService.EntityType)myDocEntity.EntityType,
                         EntityIntID = myDocEntity.EntityIntID,
                         FolderType = null,
                         FolderGUID = Guid.Empty,
                         CreatedBy = DocumentHelper.GetUserGuidAsString(),
-                        DisplayOrder = FavoriteEntityHelper.GetDisplayOrder(myDocEntity.EntityType)
+                        DisplayOrder = FavoriteEntityHelper.GetDisplayOrder((MELRILIX.Pfx.Document.Services.SearchService.EntityType)myDocEntity.EntityType)
                     });
                 }
                 // The service call is made even when every selected row was denied and the list is

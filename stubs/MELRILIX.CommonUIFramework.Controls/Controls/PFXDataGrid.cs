@@ -15,7 +15,7 @@ namespace MELRILIX.CommonUIFramework.Controls
     /// The grid of the module's lists and reports. Beyond the XamDataGrid it marks faulty rows, writes its layout as XML,
     /// exports itself to PDF and prints itself on <see cref="DataGridCommands.Print"/> when the view has no handler of its own.
     /// </summary>
-    public class PFXDataGrid : XamDataGrid, IDisposable
+    public partial class PFXDataGrid : XamDataGrid, IDisposable
     {
         private readonly List<FaultRecords> _faultRecords = new List<FaultRecords>();
 

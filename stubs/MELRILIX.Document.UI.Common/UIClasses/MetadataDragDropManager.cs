@@ -5,7 +5,7 @@ namespace MELRILIX.Document.UI.Common.UIClasses
     using MELRILIX.Pfx.Document.Services.FileService;
 
     /// <summary>A drag from a document list carries its files as a MetadataList in the drag data.</summary>
-    public static class MetadataDragDropManager
+    public static partial class MetadataDragDropManager
     {
         public static bool IsMetadataDropped(DragEventArgs e)
         {
