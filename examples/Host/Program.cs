@@ -37,6 +37,7 @@ namespace MELRILIX.Document.UI.DocumentCentral.Host
             rootWorkItem.Services.Add<IDocumentWorkspaceService>(new DocumentWorkspaceService(window));
             rootWorkItem.Services.Add<IDocumentServices>(new DocumentServices());
             rootWorkItem.Services.Add<IDocumentCentralServices>(new DocumentCentralServices());
+            rootWorkItem.Services.Add<IClientProfileService>(new ClientProfileService());
 
             ContentWorkspace top = new ContentWorkspace();
             ContentWorkspace left = new ContentWorkspace { Width = 280 };
