@@ -79,7 +79,7 @@ namespace MELRILIX.Document.UI.Shell.Services
 
         public object GetEntityFileLookupSmartPart(WorkItem workItem, string smartPartName)
         {
-            return workItem.SmartParts.AddNew<FileListPart>(smartPartName);
+            return workItem.SmartParts.AddNew<EntityFileListPart>(smartPartName);
         }
     }
 }
