@@ -14,7 +14,6 @@ using MELRILIX.Document.UI.Common.UIEntities;
 using MELRILIX.Pfx.Document.Services.AdminService;
 using MELRILIX.Pfx.Document.Services.FileService;
 using Melrilix.Document.Ui.Resources;
-using EntityGroupingType = MELRILIX.Document.UI.Common.UIEntities.EntityGroupingType;
 using EntityType = MELRILIX.Pfx.Document.Services.AdminService.EntityType;
 
 namespace MELRILIX.Document.UI.DocumentCentral.Views

@@ -7,6 +7,7 @@ using MELRILIX.Document.UI.DocumentCentral.Interface.Services;
 using MELRILIX.Document.UI.Layout.Interface.Services;
 using MELRILIX.Pfx.Document.Services;
 using Microsoft.Practices.CompositeUI.SmartParts;
+using FileService = MELRILIX.Pfx.Document.Services.FileService;
 
 namespace MELRILIX.Document.UI.DocumentCentral.Views
 {

@@ -27,8 +27,8 @@ using Infragistics.Windows.OutlookBar;
 using Infragistics.Windows.Editors;
 using Melrilix.ProSystemFx.Security.Authorization;
 using Telerik.Windows.Controls;
-using Telerik.Windows.Controls.TreeView;
 using Resources = Melrilix.Document.Ui.Resources;
+using SearchService = MELRILIX.Pfx.Document.Services.SearchService;
 
 namespace MELRILIX.Document.UI.DocumentCentral.Views
 {

@@ -11,12 +11,12 @@ using MELRILIX.Document.UI.Common.UIEntities;
 using Melrilix.Document.Ui.Resources;
 using MELRILIX.Document.UI.Common.UIClasses;
 using Melrilix.ProSystemFx.Security.Sso;
-using MELRILIX.Document.UI.PortalLicense.Services;
 using Microsoft.Practices.CompositeUI;
 using Microsoft.Practices.CompositeUI.SmartParts;
 using System.Diagnostics.CodeAnalysis;
 using Telerik.Windows.Controls;
 using MELRILIX.CommonUIFramework.Controls;
+using SearchService = MELRILIX.Pfx.Document.Services.SearchService;
 #endregion
 
 namespace MELRILIX.Document.UI.DocumentCentral.Views

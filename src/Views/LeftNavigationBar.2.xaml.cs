@@ -12,20 +12,19 @@ using MELRILIX.Document.UI.Common.UIClasses;
 using MELRILIX.CommonUIFramework.Infrastructure.Library.PfxCursors;
 using MELRILIX.Pfx.Document.Services;
 using Telerik.Windows.Controls;
-using Telerik.Windows.Controls.TreeView;
 using CommonHelper = MELRILIX.Document.UI.Common.UIClasses.CommonHelper;
 using Melrilix.ProSystemFx.Security;
 using MELRILIX.CommonUIFramework.Controls;
 using Melrilix.ProSystemFx.Security.Sso.Session;
 using Melrilix.ProSystemFx.Security.Authorization;
-using Melrilix.Pfx.MDS.Proxies;
 using MELRILIX.Document.UI.DocumentCentral.Interface.Services;
 using Melrilix.Document.Service.Resources;
-using MELRILIX.Document.UI.PortalLicense.Services;
 using Newtonsoft.Json;
 using Melrilix.Pfx.Portal.Services;
 using System.Windows.Threading;
 using System.ComponentModel;
+using FileService = MELRILIX.Pfx.Document.Services.FileService;
+using SearchService = MELRILIX.Pfx.Document.Services.SearchService;
 
 namespace MELRILIX.Document.UI.DocumentCentral.Views
 {

@@ -22,7 +22,6 @@ using MELRILIX.Pfx.Document.Services.SearchService;
 using Infrastructure.Library;
 using ActiproSoftware.Windows;
 using ActiproSoftware.Windows.Controls.Navigation;
-using ActiproSoftware.Windows.Controls.Ribbon;
 using MELRILIX.Document.UI.Common;
 using Microsoft.Practices.CompositeUI.SmartParts;
 using Microsoft.Practices.ObjectBuilder;

@@ -2,12 +2,10 @@ namespace MELRILIX.Document.UI.DocumentCentral.Views
 {
     using MELRILIX.CommonUI.FAM.Interface;
     using MELRILIX.CommonUIFramework.Controls;
-    using MELRILIX.Document.Service.Resources;
     using MELRILIX.Document.UI.Common;
     using MELRILIX.Document.UI.Common.UIClasses;
     using MELRILIX.Document.UI.Common.UIEntities;
     using MELRILIX.Document.UI.DocumentCentral.Interface;
-    using MELRILIX.Document.UI.DocumentCentral.Presenters;
     using MELRILIX.Pfx.Document.Services.SearchService;
     using Microsoft.Practices.CompositeUI.Windows.Workspaces;
     using System;
@@ -22,7 +20,6 @@ namespace MELRILIX.Document.UI.DocumentCentral.Views
     using Telerik.Windows.Controls;
     using Melrilix.Document.Ui.Resources;
     using MELRILIX.Pfx.Document.Services.FileService;
-    using MELRILIX.Document.UI.PortalLicense.Interface;
     using SearchEntityType = MELRILIX.Pfx.Document.Services.SearchService.EntityType;
     using FileEntityType = MELRILIX.Pfx.Document.Services.FileService.EntityType;
 

@@ -1,8 +1,5 @@
 using MELRILIX.Document.UI.Common;
-using MELRILIX.Document.UI.Common.Behaviors;
 using MELRILIX.Document.UI.Common.UIClasses;
-using MELRILIX.Document.UI.Common.UIInterfaces;
-using MELRILIX.Document.UI.DocumentCentral.ViewInterfaces;
 using MELRILIX.Pfx.Document.Services.ClientService;
 using Microsoft.Practices.CompositeUI;
 using Microsoft.Practices.CompositeUI.SmartParts;
@@ -13,8 +10,6 @@ using System.Diagnostics.CodeAnalysis;
 using System.Linq;
 using System.Windows;
 using MELRILIX.Document.UI.Common.UIEntities;
-using ContextMenuEvent = MELRILIX.Document.UI.Common.UIClasses.ContextMenuEvent;
-using MELRILIX.Document.UI.Common.UIControls;
 using Telerik.Windows.Controls;
 
 namespace MELRILIX.Document.UI.DocumentCentral.Views

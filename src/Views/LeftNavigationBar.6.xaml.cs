@@ -1,13 +1,9 @@
 using MELRILIX.Document.UI.Common;
 using MELRILIX.Document.UI.Common.UIClasses;
-using MELRILIX.Document.UI.DocumentCentral.UIHelpers;
-using MELRILIX.Document.UI.DocumentCentral.UIHelpers.UIInterfaces;
 using MELRILIX.Pfx.Document.BusinessEntities;
-using MELRILIX.Pfx.Document.BusinessEntities.FileModel;
 using MELRILIX.Pfx.Document.Services;
 using MELRILIX.Pfx.Document.Services.ClientService;
 using MELRILIX.Document.UI.Common.UIEntities;
-using Melrilix.Pfx.Portal.BusinessEntities;
 using Microsoft.Practices.CompositeUI;
 using Microsoft.Practices.CompositeUI.SmartParts;
 using System;
@@ -16,13 +12,11 @@ using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
 using Telerik.Windows.Controls;
+using Telerik.Windows;
 using FileServices = MELRILIX.Pfx.Document.Services.FileService;
 using StorageType = MELRILIX.Pfx.Document.Services.ClientService.StorageType;
 using EntityType = MELRILIX.Pfx.Document.Services.SearchService.EntityType;
 using FavouriteEntityDisplayOrder = MELRILIX.Pfx.Document.Services.SearchService.FavouriteEntityDisplayOrder;
-using StorageDestination = MELRILIX.Pfx.Document.Services.FileService.StorageDestination;
-using FolderNode = MELRILIX.Document.UI.DocumentCentral.UIHelpers.UIEntities.FolderNode;
-using MELRILIX.Document.UI.DocumentCentral.UIHelpers.UIEnum;
 
 namespace MELRILIX.Document.UI.DocumentCentral.Views
 {

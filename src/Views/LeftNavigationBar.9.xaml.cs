@@ -11,15 +11,12 @@ using MELRILIX.CommonUIFramework.Controls;
 using MELRILIX.Document.UI.Common;
 using MELRILIX.Document.UI.Common.UIClasses;
 using MELRILIX.Document.UI.Common.UIEntities;
-using MELRILIX.Document.UI.Common.UIEvents;
 using MELRILIX.Document.UI.DocumentCentral.Interface;
 using MELRILIX.Document.UI.DocumentCentral.Module;
-using MELRILIX.Document.UI.DocumentCentral.Presenters;
+using MELRILIX.Document.UI.DocumentCentral.Interface.Entities;
 using MELRILIX.Pfx.Document.Services.ClientService;
-using MELRILIX.Pfx.Document.Services.OfflineService;
 using MELRILIX.Pfx.Document.Services.SearchService;
 
-using MELRILIX.Document.Service.Resources;
 
 using Melrilix.Document.Ui.Resources;
 

@@ -4,7 +4,7 @@ namespace MELRILIX.Document.UI.DocumentCentral.Views {
     using System.Linq;
     using MELRILIX.Document.UI.Common.UIClasses;
 
-    public sealed partial class LeftNavigationBar : System.Windows.Controls.UserControl, ILeftNavigationBar, System.IDisposable, System.Windows.Markup.IComponentConnector {
+    public sealed partial class LeftNavigationBar : System.Windows.Controls.UserControl, ILeftNavigationBar, System.IDisposable {
 
         [System.Diagnostics.CodeAnalysis.SuppressMessage("Microsoft.Design", "CA1031:DoNotCatchGeneralExceptionTypes")]
         private void xamOutlookBarLeftNavigation_SelectedGroupChanged(object sender, System.Windows.RoutedEventArgs e) {

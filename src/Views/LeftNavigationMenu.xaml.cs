@@ -8,25 +8,15 @@ namespace MELRILIX.Document.UI.DocumentCentral.Views
     using System.Windows.Media.Animation;
     using MELRILIX.Document.UI.Common.UIClasses;
     using MELRILIX.Document.UI.Common.UIEntities;
-    using MELRILIX.Document.UI.PortalLicense.Interface.Services.Common.Models;
-    using MELRILIX.Document.UI.PortalLicense.Interface.Services.Common.RequestModels;
-    using MELRILIX.Pfx.Document.Services.DocumentService;
-    using MELRILIX.Pfx.Document.Services.Entities;
     using MELRILIX.Pfx.Document.Services.FileService;
-    using MELRILIX.Pfx.Portal.Services.PortalService;
     using Melrilix.ProSystemFx.Security;
     using Microsoft.Practices.CompositeUI;
     using Microsoft.Practices.CompositeUI.EventBroker;
     using Microsoft.Practices.CompositeUI.SmartParts;
     using Microsoft.Practices.CompositeUI.Utility;
-    using PFX = MELRILIX.Document.UI.Common.UIConstants.PFXModuleConst;
     using Telerik.Windows.Controls;
-    using Common = MELRILIX.Document.UI.Common.UIConstants.CommonConst;
-    using MELRILIX.Document.UI.Common.UIConstants;
     using System.Windows.Controls.Primitives;
     using MELRILIX.CommonUIFramework.Controls;
-    using MELRILIX.Document.UI.DocumentCentral.Module.Services.Types;
-    using MELRILIX.Document.UI.Common.UITypes;
 
     /// <summary>
     /// Interaction logic for LeftNavigationMenu.xaml
@@ -40,41 +30,6 @@ namespace MELRILIX.Document.UI.DocumentCentral.Views
         /// it affects every bar at once.
         /// </summary>
         private static DocumentCentralSettings documentCentralSettings;
-
-        /// <summary>
-        /// Holds the previous selection object.
-        /// </summary>
-        private LeftNavigationBar.Selection previousSelection = new LeftNavigationBar.Selection
-                                                    {
-                                                        Entity = new UIEntity
-                                                        {
-                                                            ParentItem = LeftRibbon.Client.ToString(),
-                                                            Type = LeftRibbon.Client.ToString(),
-                                                            ParentIntID = default(long),
-                                                            Name = string.Empty
-                                                        },
-                                                        EntityIDCsv = Convert.ToString(default(long))
-                                                    };
-
-        /// <summary>
-        /// Holds the selection object.
-        /// </summary>
-        private LeftNavigationBar.Selection currentSelection = new LeftNavigationBar.Selection
-        {
-            Entity = new UIEntity
-            {
-                ParentItem = LeftRibbon.Client.ToString(),
-                Type = LeftRibbon.Client.ToString(),
-                ParentIntID = default(long),
-                Name = string.Empty
-            },
-            EntityIDCsv = Convert.ToString(default(long))
-        };
-
-        /// <summary>
-        /// Holds the select action object
-        /// </summary>
-        private LeftNavigationBar.SelectAction selectAction = new LeftNavigationBar.SelectAction();
 
         /// <summary>
         /// Holds the Firm ID of the current logged user.
@@ -91,10 +46,6 @@ namespace MELRILIX.Document.UI.DocumentCentral.Views
         /// </summary>
         private Guid _userGuid;
 
-        /// <summary>
-        /// Holds the document central presenter.
-        /// </summary>
-        private LeftNavigationBarPresenter _presenter;
         #endregion
 
         #region Public Properties

@@ -6,7 +6,7 @@ using System.Collections.ObjectModel;
 namespace Microsoft.Practices.CompositeUI.SmartParts
 {
     /// <summary>Marks a class whose objects are views (smart parts) of a WorkItem.</summary>
-    [AttributeUsage(AttributeTargets.Class, Inherited = true)]
+    [AttributeUsage(AttributeTargets.Class, Inherited = true, AllowMultiple = true)]
     public sealed class SmartPartAttribute : Attribute
     {
     }
