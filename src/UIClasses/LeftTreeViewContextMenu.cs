@@ -6,6 +6,7 @@ using MELRILIX.Pfx.Document.Services;
 using MELRILIX.Document.UI.DocumentCentral.Views;
 using Melrilix.ProSystemFx.Security;
 using Melrilix.ProSystemFx.Security.Authorization;
+using Permissions = Melrilix.ProSystemFx.Security.Authorization.Permissions;
 using MELRILIX.Document.UI.Common.UIClasses;
 using MELRILIX.Pfx.Document.Services.AdminService;
 using Telerik.Windows.Controls;

@@ -29,6 +29,8 @@ using Melrilix.ProSystemFx.Security.Authorization;
 using Telerik.Windows.Controls;
 using Resources = Melrilix.Document.Ui.Resources;
 using SearchService = MELRILIX.Pfx.Document.Services.SearchService;
+using FileService = MELRILIX.Pfx.Document.Services.FileService;
+using AdminService = MELRILIX.Pfx.Document.Services.AdminService;
 
 namespace MELRILIX.Document.UI.DocumentCentral.Views
 {

@@ -17,6 +17,7 @@ using System.Diagnostics.CodeAnalysis;
 using Telerik.Windows.Controls;
 using MELRILIX.CommonUIFramework.Controls;
 using SearchService = MELRILIX.Pfx.Document.Services.SearchService;
+using MELRILIX.Document.UI.DocumentCentral.Interface.Entities;
 #endregion
 
 namespace MELRILIX.Document.UI.DocumentCentral.Views

@@ -25,6 +25,7 @@ using System.Windows.Threading;
 using System.ComponentModel;
 using FileService = MELRILIX.Pfx.Document.Services.FileService;
 using SearchService = MELRILIX.Pfx.Document.Services.SearchService;
+using ClientService = MELRILIX.Pfx.Document.Services.ClientService;
 
 namespace MELRILIX.Document.UI.DocumentCentral.Views
 {

@@ -23,7 +23,7 @@ namespace MELRILIX.Document.UI.Common.UIClasses
     }
 
     /// <summary>The user's document central layout, kept between sessions.</summary>
-    public class DocumentCentralSettings
+    public partial class DocumentCentralSettings
     {
         public long SelectedEntityIntID { get; set; }
 

@@ -32,22 +32,22 @@ namespace MELRILIX.Document.UI.Common.UIEntities
     }
 
     /// <summary>A node of the trees: the entity it belongs to and, once loaded, its folders.</summary>
-    public abstract class EntityFolderNode
+    public abstract class EntityFolderNode : EntityBase
     {
         private Guid uniqueGuid = Guid.NewGuid();
 
         /// <summary>The node's own id in the trees, new for each node.</summary>
-        public Guid UniqueGuid
+        public override Guid UniqueGuid
         {
             get { return this.uniqueGuid; }
             set { this.uniqueGuid = value; }
         }
 
-        public Guid EntityGuid { get; set; }
+        public override Guid EntityGuid { get; set; }
 
-        public Guid OfficeGuid { get; set; }
+        public override Guid OfficeGuid { get; set; }
 
-        public Guid BusinessUnitGuid { get; set; }
+        public override Guid BusinessUnitGuid { get; set; }
 
         /// <summary>The picture shown beside the node.</summary>
         public string EntityImage { get; set; }
@@ -56,14 +56,14 @@ namespace MELRILIX.Document.UI.Common.UIEntities
         public List<UIEntityFolderDetail> UIEntityFolderDetailList { get; set; }
     }
 
-    public class FirmFolderEntity : EntityFolderNode
+    public partial class FirmFolderEntity : EntityFolderNode
     {
         public long FirmIntID { get; set; }
 
         public string FirmName { get; set; }
     }
 
-    public class OfficeFolderEntity : EntityFolderNode
+    public partial class OfficeFolderEntity : EntityFolderNode
     {
         public OfficeEntity OfficeEntity { get; set; }
 
@@ -74,7 +74,7 @@ namespace MELRILIX.Document.UI.Common.UIEntities
         public string OfficeName { get; set; }
     }
 
-    public class BusinessUnitFolderEntity : EntityFolderNode
+    public partial class BusinessUnitFolderEntity : EntityFolderNode
     {
         public MELRILIX.Pfx.Document.Services.SearchService.BusinessUnit BusinessUnitEnity { get; set; }
 
@@ -86,7 +86,7 @@ namespace MELRILIX.Document.UI.Common.UIEntities
     }
 
     /// <summary>A staff member, client, non-client or business unit of the lists and trees.</summary>
-    public class StaffClientFolderEntity : EntityFolderNode
+    public partial class StaffClientFolderEntity : EntityFolderNode
     {
         public long EntityIntID { get; set; }
 
@@ -100,9 +100,9 @@ namespace MELRILIX.Document.UI.Common.UIEntities
     }
 
     /// <summary>A folder node (or a storage or portal node) of an entity's folder tree.</summary>
-    public class UIEntityFolderDetail
+    public partial class UIEntityFolderDetail : EntityBase
     {
-        public Guid UniqueGuid { get; set; }
+        public override Guid UniqueGuid { get; set; }
 
         /// <summary>The kind of the entity the folder belongs to (the client service's or the file service's entity type).</summary>
         public Enum Entitytype { get; set; }
@@ -133,11 +133,11 @@ namespace MELRILIX.Document.UI.Common.UIEntities
 
         public long FolderYearIntID { get; set; }
 
-        public Guid EntityGuid { get; set; }
+        public override Guid EntityGuid { get; set; }
 
-        public Guid OfficeGuid { get; set; }
+        public override Guid OfficeGuid { get; set; }
 
-        public Guid BusinessUnitGuid { get; set; }
+        public override Guid BusinessUnitGuid { get; set; }
 
         public long FirmIntID { get; set; }
 
@@ -155,7 +155,7 @@ namespace MELRILIX.Document.UI.Common.UIEntities
     }
 
     /// <summary>The entity or folder the file list is to show.</summary>
-    public class EntityChangedDetail
+    public partial class EntityChangedDetail
     {
         public long EntityIntID { get; set; }
 

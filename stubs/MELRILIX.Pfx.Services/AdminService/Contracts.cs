@@ -25,7 +25,7 @@ namespace MELRILIX.Pfx.Document.Services.AdminService
     }
 
     /// <summary>A firm, office, business unit, staff member or client.</summary>
-    public class Entity
+    public partial class Entity
     {
         public EntityType EntityType { get; set; }
 

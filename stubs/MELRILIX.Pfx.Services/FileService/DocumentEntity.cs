@@ -5,7 +5,7 @@ namespace MELRILIX.Pfx.Document.Services.FileService
     using System.Collections.Generic;
 
     /// <summary>An entry of the signed-in user's recent list: a file recently opened, or checked out.</summary>
-    public class DocumentEntity
+    public partial class DocumentEntity
     {
         public ResultType ResultType { get; set; }
 
