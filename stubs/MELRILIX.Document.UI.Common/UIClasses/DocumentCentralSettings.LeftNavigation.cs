@@ -20,6 +20,17 @@ namespace MELRILIX.Document.UI.Common.UIClasses
 
     public partial class DocumentCentralSettings
     {
+        // The group visibilities are kept as numbers, so that the settings load without the WPF assemblies.
+        private int outlookBarFirmVisibility;
+        private int outlookBarOfficesVisibility;
+        private int outlookBarBuVisibility;
+        private int outlookBarStaffVisibility;
+        private int outlookBarClientVisibility;
+        private int outlookBarNonclientVisibility;
+        private int outlookBarSavedSearchVisibility;
+        private int outlookBarFavoritesVisibility;
+        private int outlookBarEntityListSettingVisibility;
+
         public long UserIntID { get; set; }
 
         /// <summary>The bar's saved group layout ("" when none is saved).</summary>
@@ -29,23 +40,59 @@ namespace MELRILIX.Document.UI.Common.UIClasses
 
         public bool OutlookBarIsMinimized { get; set; }
 
-        public Visibility OutlookBarFirmVisibility { get; set; }
+        public Visibility OutlookBarFirmVisibility
+        {
+            get { return (Visibility)outlookBarFirmVisibility; }
+            set { outlookBarFirmVisibility = (int)value; }
+        }
 
-        public Visibility OutlookBarOfficesVisibility { get; set; }
+        public Visibility OutlookBarOfficesVisibility
+        {
+            get { return (Visibility)outlookBarOfficesVisibility; }
+            set { outlookBarOfficesVisibility = (int)value; }
+        }
 
-        public Visibility OutlookBarBuVisibility { get; set; }
+        public Visibility OutlookBarBuVisibility
+        {
+            get { return (Visibility)outlookBarBuVisibility; }
+            set { outlookBarBuVisibility = (int)value; }
+        }
 
-        public Visibility OutlookBarStaffVisibility { get; set; }
+        public Visibility OutlookBarStaffVisibility
+        {
+            get { return (Visibility)outlookBarStaffVisibility; }
+            set { outlookBarStaffVisibility = (int)value; }
+        }
 
-        public Visibility OutlookBarClientVisibility { get; set; }
+        public Visibility OutlookBarClientVisibility
+        {
+            get { return (Visibility)outlookBarClientVisibility; }
+            set { outlookBarClientVisibility = (int)value; }
+        }
 
-        public Visibility OutlookBarNonclientVisibility { get; set; }
+        public Visibility OutlookBarNonclientVisibility
+        {
+            get { return (Visibility)outlookBarNonclientVisibility; }
+            set { outlookBarNonclientVisibility = (int)value; }
+        }
 
-        public Visibility OutlookBarSavedSearchVisibility { get; set; }
+        public Visibility OutlookBarSavedSearchVisibility
+        {
+            get { return (Visibility)outlookBarSavedSearchVisibility; }
+            set { outlookBarSavedSearchVisibility = (int)value; }
+        }
 
-        public Visibility OutlookBarFavoritesVisibility { get; set; }
+        public Visibility OutlookBarFavoritesVisibility
+        {
+            get { return (Visibility)outlookBarFavoritesVisibility; }
+            set { outlookBarFavoritesVisibility = (int)value; }
+        }
 
-        public Visibility OutlookBarEntityListSettingVisibility { get; set; }
+        public Visibility OutlookBarEntityListSettingVisibility
+        {
+            get { return (Visibility)outlookBarEntityListSettingVisibility; }
+            set { outlookBarEntityListSettingVisibility = (int)value; }
+        }
 
         public OutlookBarType SelectedOutlookBar { get; set; }
 
