@@ -27,8 +27,10 @@ using Infragistics.Windows.OutlookBar;
 using Infragistics.Windows.Editors;
 using Melrilix.ProSystemFx.Security.Authorization;
 using Telerik.Windows.Controls;
-using Telerik.Windows.Controls.TreeView;
 using Resources = Melrilix.Document.Ui.Resources;
+using SearchService = MELRILIX.Pfx.Document.Services.SearchService;
+using FileService = MELRILIX.Pfx.Document.Services.FileService;
+using AdminService = MELRILIX.Pfx.Document.Services.AdminService;
 
 namespace MELRILIX.Document.UI.DocumentCentral.Views
 {
