@@ -7,12 +7,6 @@ namespace MELRILIX.Document.UI.Common.UIClasses
 
     public static partial class DocumentHelper
     {
-        /// <summary>The signed-in user's GUID as text (what a record's CreatedBy/LastUpdatedBy holds).</summary>
-        public static string GetUserGuidAsString()
-        {
-            return GetUser().UserGuid.ToString();
-        }
-
         /// <summary>Whether this is a Canadian installation (clients are also found by tax id); this stand-in's is not.</summary>
         public static bool IsCanadaInstall
         {
@@ -22,12 +16,6 @@ namespace MELRILIX.Document.UI.Common.UIClasses
 
     public static partial class EntityHelper
     {
-        /// <summary>The firm's non-clients.</summary>
-        public static EntityList GetNonclients(long firmIntID)
-        {
-            return ServiceStore.GetEntities(firmIntID, EntityType.NonClient).ToCustomList<Entity, EntityList>();
-        }
-
         /// <summary>
         /// Brings the client's copy of the firm's entities up to date. The stand-in keeps no copy: every read goes to
         /// the in-memory server, so there is nothing to bring up to date.
