@@ -11,7 +11,6 @@ using MELRILIX.CommonUIFramework.Controls;
 using MELRILIX.CommonUIFramework.Infrastructure.Interface;
 using MELRILIX.CommonUIFramework.Infrastructure.Interface.Services;
 using MELRILIX.CommonUI.FAM.Interface.Services;
-using MELRILIX.Document.UI.Common.Enums;
 using MELRILIX.Document.UI.Common.Main;
 using MELRILIX.Document.UI.Common.UIClasses;
 using MELRILIX.Document.UI.DocumentCentral.Interface.Callback;
@@ -19,10 +18,10 @@ using MELRILIX.Document.UI.DocumentCentral.Interface.Entities;
 using MELRILIX.Document.UI.DocumentCentral.Interface.Services;
 using MELRILIX.Document.UI.DocumentCentral.Services;
 using MELRILIX.Document.UI.DocumentCentral.Views;
+using RecentEntities = MELRILIX.Document.UI.DocumentCentral.Views.RecentEntities;
 using MELRILIX.Document.UI.DocumentCentral.UIClasses;
 using MELRILIX.Document.UI.Layout.Interface.Services;
 using MELRILIX.Document.UI.PortalLicense.Interface;
-using MELRILIX.Document.UI.PortalLicense.Interface.ProxiesWcf;
 using Melrilix.ProSystemFx.Security.Authorization;
 using Infragistics.Windows.DataPresenter;
 using Microsoft.Practices.CompositeUI;
@@ -30,13 +29,10 @@ using Microsoft.Practices.CompositeUI.EventBroker;
 using Microsoft.Practices.CompositeUI.SmartParts;
 using Microsoft.Practices.CompositeUI.Utility;
 using Microsoft.Practices.CompositeUI.Windows;
-using Microsoft.Practices.CompositeUI.Windows.Forms;
 using Microsoft.Practices.CompositeUI.Windows.Workspaces;
 using Microsoft.Practices.ObjectBuilder;
-using ActiproSoftware.Windows.Shell;
 using MELRILIX.Pfx.MDS.Proxies;
 using MELRILIX.Document.UI.Common;
-using MELRILIX.Document.UI.Common.Models;
 
 using Melrilix.Document.Ui.Resources;
 using ELDETEC.Axcess.Document.Common.Models;
@@ -45,8 +41,6 @@ using MELRILIX.Pfx.Document.Services.SearchService;
 using MELRILIX.Pfx.Document.Services.FileDiscussionService;
 using MELRILIX.Pfx.Portal.Services.PortalLicenseService;
 using MELRILIX.Pfx.Portal.Services.PortalActivationService;
-using ProSystemfx.MELRILIX.Document.UI.Document.Common;
-using ProSystemfx.MELRILIX.Document.UI.Document.Common.Ui;
 
 namespace MELRILIX.Document.UI.DocumentCentral
 {
