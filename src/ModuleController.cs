@@ -23,6 +23,7 @@ using MELRILIX.Document.UI.DocumentCentral.UIClasses;
 using MELRILIX.Document.UI.Layout.Interface.Services;
 using MELRILIX.Document.UI.PortalLicense.Interface;
 using Melrilix.ProSystemFx.Security.Authorization;
+using Permissions = Melrilix.ProSystemFx.Security.Authorization.Permissions;
 using Infragistics.Windows.DataPresenter;
 using Microsoft.Practices.CompositeUI;
 using Microsoft.Practices.CompositeUI.EventBroker;
@@ -1218,7 +1219,7 @@ namespace MELRILIX.Document.UI.DocumentCentral
                 // The work item is cleared just before the download, overriding the value assigned
                 // a few lines earlier.
                 stateInfo.WorkItem = null;
-                FileServiceManager.DownloadPermittedFiles(stateInfo);
+                FileServiceManager.DownloadPermittedFiles(stateInfo.Documents);
             }
         }
 

@@ -22,6 +22,7 @@ using MELRILIX.Document.UI.Common.Windows;
 using Melrilix.Pfx.Portal.Services;
 using MELRILIX.Document.UI.PortalLicense.Services;
 using System.Diagnostics.CodeAnalysis;
+using EntityType = MELRILIX.Pfx.Document.Services.SearchService.EntityType;
 
 namespace MELRILIX.Document.UI.DocumentCentral.Views
 {

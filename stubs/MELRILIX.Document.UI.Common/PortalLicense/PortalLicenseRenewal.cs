@@ -12,6 +12,9 @@ namespace MELRILIX.Document.UI.PortalLicense.Interface
 
         /// <summary>Asks the user to resolve the issue; true when the portal operation may go ahead.</summary>
         bool ResolvePortalLicense();
+
+        /// <summary>Asks the user at sign-in to resolve the issue.</summary>
+        void ResolvePortalLicenseForLogin();
     }
 
     /// <summary>Loads the portal licence module into a work item.</summary>
@@ -43,6 +46,10 @@ namespace MELRILIX.Document.UI.PortalLicense.Services
         public bool ResolvePortalLicense()
         {
             return false;
+        }
+
+        public void ResolvePortalLicenseForLogin()
+        {
         }
     }
 }

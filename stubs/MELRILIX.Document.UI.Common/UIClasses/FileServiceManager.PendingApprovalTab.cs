@@ -66,7 +66,21 @@ namespace MELRILIX.Document.UI.Common.UIClasses
         /// </summary>
         public static void DownloadPreviousVersionFileFromPortal(MetadataList documents)
         {
-            string folderPath = GetFolderPathFromUser(Melrilix.Document.Ui.Resources.Central.ProcPendingApproval_Msg_DownloadSelectedFile);
+            SaveStoredCopies(documents, Melrilix.Document.Ui.Resources.Central.ProcPendingApproval_Msg_DownloadSelectedFile);
+        }
+
+        /// <summary>
+        /// Saves the files the signed-in user may download (the service checks each one) into a folder the user
+        /// chooses, as <see cref="DownloadPreviousVersionFileFromPortal"/> does.
+        /// </summary>
+        public static void DownloadPermittedFiles(MetadataList documents)
+        {
+            SaveStoredCopies(documents, "Download");
+        }
+
+        private static void SaveStoredCopies(MetadataList documents, string folderPrompt)
+        {
+            string folderPath = GetFolderPathFromUser(folderPrompt);
             if (string.IsNullOrEmpty(folderPath) || documents == null || documents.Count == 0)
             {
                 return;

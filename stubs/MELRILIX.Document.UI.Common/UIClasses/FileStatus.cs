@@ -6,6 +6,11 @@ namespace MELRILIX.Document.UI.Common.UIClasses
     {
         CheckedOut = 'O',
         PendingCheckIn = 'P',
+        Missing = 'M',
+        Orphan = 'X',
+        HideFlagged = 'H',
+        Repair = 'R',
+        RemovedFromDocumentManagement = 'D',
     }
 
     public static class FileStatusExtensions

@@ -20,5 +20,29 @@ namespace MELRILIX.Document.UI.Common.UIClasses
                 return metadata != null && Granted.Any(p => p.ToString() == name);
             }
         }
+
+        /// <summary>Whether the signed-in user may do the operation on every one of the files.</summary>
+        public static bool HasPermission(MetadataList metadataList, FileOperation operation)
+        {
+            return metadataList != null && metadataList.All(metadata => HasPermission(metadata, operation));
+        }
+
+        /// <summary>
+        /// The server's answer whether the signed-in user holds the file permission on the file: the file must be on the
+        /// server, and the host must have granted "FilePermission.&lt;permission&gt;" (no per-file rights are kept here).
+        /// </summary>
+        public static bool HasServerSidePermission(System.Guid fileGuid, FilePermission permission)
+        {
+            string name = "FilePermission." + permission;
+            if (FileServiceManager.GetDocumentByFileGUID(fileGuid) == null)
+            {
+                return false;
+            }
+
+            lock (Granted)
+            {
+                return Granted.Any(p => p.ToString() == name);
+            }
+        }
     }
 }

@@ -6,5 +6,6 @@ namespace MELRILIX.Document.UI.Common.UIEntities
         Restore,
         ManageHistoricalVersions,
         OpenForApproval,
+        Delete,
     }
 }

@@ -120,5 +120,8 @@ namespace MELRILIX.Pfx.Document.Services.AdminService
         public bool AllowAddToEntityRootFlg { get; set; }
 
         public RetentionType? RetentionType { get; set; }
+
+        /// <summary>True when the quick search also searches the words inside the files.</summary>
+        public bool AllowWordSearchFlg { get; set; }
     }
 }
