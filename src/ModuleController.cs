@@ -40,8 +40,6 @@ using ELDETEC.Axcess.Document.Common.Models;
 using MELRILIX.Pfx.Document.Services.FileService;
 using MELRILIX.Pfx.Document.Services.SearchService;
 using MELRILIX.Pfx.Document.Services.FileDiscussionService;
-using MELRILIX.Pfx.Portal.Services.PortalLicenseService;
-using MELRILIX.Pfx.Portal.Services.PortalActivationService;
 
 namespace MELRILIX.Document.UI.DocumentCentral
 {

@@ -17,7 +17,6 @@ using MELRILIX.Pfx.Document.Services.AdminService;
 using Infragistics.Windows.Editors;
 using Infragistics.Windows.Controls;
 using System.Diagnostics.CodeAnalysis;
-using Pfx = MELRILIX.Pfx.MDS.Proxies.AdminService;
 using MELRILIX.Document.Ui.Resources;
 
 #endregion

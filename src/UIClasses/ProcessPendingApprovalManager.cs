@@ -12,7 +12,6 @@ using MELRILIX.Pfx.Document.BusinessEntities.Common;
 using MELRILIX.Pfx.Document.Services;
 using MELRILIX.Pfx.Document.Services.AdminService;
 using MELRILIX.Pfx.Document.Services.ClientService;
-using MELRILIX.Pfx.Document.Services.EmailService;
 using MELRILIX.Pfx.Document.Services.FileService;
 using DefaultMetadata = MELRILIX.Pfx.Document.Services.AdminService.DefaultMetadata;
 using EntityType = MELRILIX.Pfx.Document.Services.AdminService.EntityType;

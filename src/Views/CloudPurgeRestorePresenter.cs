@@ -24,7 +24,6 @@ namespace MELRILIX.Document.UI.DocumentCentral.Views
     using ELDETEC.Axcess.Document.Common.Models;
     using Melrilix.Document.Ui.Resources;
     using MELRILIX.Pfx.Document.Services.AdminService;
-    using MELRILIX.Pfx.Document.Services.DocumentActivityService;
     using MELRILIX.Document.UI.DocumentCentral.UIClasses;
     using ProgressBarExecution = MELRILIX.Document.UI.Common.ProgressBar.ProgressBarExecution;
 

@@ -10,7 +10,6 @@ using Microsoft.Practices.ObjectBuilder;
 using Infragistics.Windows;
 using Infragistics.Windows.DataPresenter;
 using Infragistics.Windows.DataPresenter.Events;
-using MELRILIX.CommonUIFramework.Extensions;
 using MELRILIX.Document.UI.Common;
 using MELRILIX.Document.UI.Common.UIClasses;
 using MELRILIX.Document.UI.Common.UserControls;

@@ -6,7 +6,6 @@ using Microsoft.Practices.CompositeUI.Utility;
 using Microsoft.Practices.CompositeUI.Windows;
 using MELRILIX.CommonUIFramework.Controls;
 using MELRILIX.CommonUIFramework.Infrastructure.Interface;
-using MELRILIX.CommonUIFramework.Extensions;
 using MELRILIX.Document.UI.DocumentCentral.Interface;
 using MELRILIX.Document.UI.Common.UIClasses;
 using MELRILIX.Document.UI.Common;

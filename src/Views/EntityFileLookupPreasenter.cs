@@ -1,6 +1,5 @@
 using System;
 using System.Diagnostics.CodeAnalysis;
-using MELRILIX.CommonUIFramework.Controls.Dialogs;
 using MELRILIX.CommonUIFramework.Infrastructure.Interface;
 using MELRILIX.Document.UI.Common;
 using MELRILIX.Document.UI.Common.Main;

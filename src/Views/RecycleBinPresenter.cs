@@ -1,4 +1,3 @@
-using MELRILIX.CommonUIFramework.Controls.UIClasses.ProgressBar;
 using MELRILIX.CommonUIFramework.Infrastructure.Interface;
 using MELRILIX.Document.UI.Common;
 using MELRILIX.Document.UI.Common.Main;

@@ -1,31 +1,7 @@
 // Stand-in for CommonUIFramework namespaces that files of the module import (using directives) but take no type from.
 // A namespace exists in an assembly only through a type in it, so each one holds an empty internal marker class.
 
-namespace MELRILIX.CommonUIFramework.Extensions
-{
-    /// <summary>Marks the namespace; nothing in it is used.</summary>
-    internal static class NamespaceMarker
-    {
-    }
-}
-
-namespace MELRILIX.CommonUIFramework.Controls.Dialogs
-{
-    /// <summary>Marks the namespace; nothing in it is used.</summary>
-    internal static class NamespaceMarker
-    {
-    }
-}
-
 namespace MELRILIX.CommonUIFramework.Controls.Mvvm
-{
-    /// <summary>Marks the namespace; nothing in it is used.</summary>
-    internal static class NamespaceMarker
-    {
-    }
-}
-
-namespace MELRILIX.CommonUIFramework.Controls.UIClasses.ProgressBar
 {
     /// <summary>Marks the namespace; nothing in it is used.</summary>
     internal static class NamespaceMarker
