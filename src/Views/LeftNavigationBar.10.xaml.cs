@@ -174,7 +174,7 @@ namespace MELRILIX.Document.UI.DocumentCentral.Views
                 // On any failure the selected favourite is reset to null, so no favourite from an
                 // earlier selection is left behind. The exception is then passed to the shared
                 // handler.
-                favouriteService.SetSelectedFavoriteEntity(null);
+                favouriteService.SetSelectedFavoriteEntity((FavouriteEntity)null);
                 ExceptionHelper.Handle(ex);
             }
         }
@@ -600,7 +600,7 @@ namespace MELRILIX.Document.UI.DocumentCentral.Views
                 {
                     FirmIntID = DocumentHelper.GetFirmIntID(),
                     EntityIntID = selectedEntity.EntityIntID,
-                    EntityType = selectedEntity.EntityType,
+                    EntityType = (Pfx.Document.Services.FileService.EntityType)selectedEntity.EntityType,
                     UserIntID = DocumentHelper.GetUser().UserIntID
                 };
 

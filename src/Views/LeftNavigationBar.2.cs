@@ -172,16 +172,16 @@ namespace MELRILIX.Document.UI.DocumentCentral.Views
                             {
                                 if (singleEntityFolderSelectedItem.Type == UIEntityFolderDetailType.Storage)
                                 {
-                                    SetSelectedEntityItem(singleEntitySelectedItem.OfficeGuid, singleEntitySelectedItem.BusinessUnitGuid, singleEntitySelectedItem.EntityGuid, singleEntitySelectedItem.BaseEntityType, singleEntitySelectedItem.BaseEntityIntID, Guid.Empty, null, favouriteEntityDisplayOrder, singleEntityFolderSelectedItem.FolderType);
+                                    SetSelectedEntityItem(singleEntitySelectedItem.OfficeGuid, singleEntitySelectedItem.BusinessUnitGuid, singleEntitySelectedItem.EntityGuid, (SearchService.EntityType)singleEntitySelectedItem.BaseEntityType, singleEntitySelectedItem.BaseEntityIntID, Guid.Empty, null, favouriteEntityDisplayOrder, singleEntityFolderSelectedItem.FolderType);
                                 }
                                 else
                                 {
-                                    SetSelectedEntityItem(singleEntitySelectedItem.OfficeGuid, singleEntitySelectedItem.BusinessUnitGuid, singleEntitySelectedItem.EntityGuid, singleEntitySelectedItem.BaseEntityType, singleEntitySelectedItem.BaseEntityIntID, singleEntityFolderSelectedItem.FolderGuid, null, favouriteEntityDisplayOrder, singleEntityFolderSelectedItem.FolderType);
+                                    SetSelectedEntityItem(singleEntitySelectedItem.OfficeGuid, singleEntitySelectedItem.BusinessUnitGuid, singleEntitySelectedItem.EntityGuid, (SearchService.EntityType)singleEntitySelectedItem.BaseEntityType, singleEntitySelectedItem.BaseEntityIntID, singleEntityFolderSelectedItem.FolderGuid, null, favouriteEntityDisplayOrder, singleEntityFolderSelectedItem.FolderType);
                                 }
                             }
                             else
                             {
-                                SetSelectedEntityItem(singleEntitySelectedItem.OfficeGuid, singleEntitySelectedItem.BusinessUnitGuid, singleEntitySelectedItem.EntityGuid, singleEntitySelectedItem.BaseEntityType, singleEntitySelectedItem.BaseEntityIntID, Guid.Empty, null, favouriteEntityDisplayOrder, FolderType.General);
+                                SetSelectedEntityItem(singleEntitySelectedItem.OfficeGuid, singleEntitySelectedItem.BusinessUnitGuid, singleEntitySelectedItem.EntityGuid, (SearchService.EntityType)singleEntitySelectedItem.BaseEntityType, singleEntitySelectedItem.BaseEntityIntID, Guid.Empty, null, favouriteEntityDisplayOrder, FolderType.General);
                             }
 
                         }
@@ -195,7 +195,7 @@ namespace MELRILIX.Document.UI.DocumentCentral.Views
                             singleSelectedItem = treeView.SelectedItems[treeView.SelectedItems.Count() - 1] as UIEntityFolderDetail;
                             if (singleSelectedItem != null)
                             {
-                                SetSelectedEntityItem(singleEntitySelectedItem.OfficeGuid, singleEntitySelectedItem.BusinessUnitGuid, singleEntitySelectedItem.EntityGuid, singleEntitySelectedItem.BaseEntityType, singleEntitySelectedItem.BaseEntityIntID, singleSelectedItem.FolderTemplateDetailGUID, (singleSelectedItem.CurrentEntityFolderDetail == null || !singleSelectedItem.CurrentEntityFolderDetail.IsCustomFolder) ? SearchService.FavouriteFolderType.System : SearchService.FavouriteFolderType.Custom, favouriteEntityDisplayOrder, singleSelectedItem.FolderType);
+                                SetSelectedEntityItem(singleEntitySelectedItem.OfficeGuid, singleEntitySelectedItem.BusinessUnitGuid, singleEntitySelectedItem.EntityGuid, (SearchService.EntityType)singleEntitySelectedItem.BaseEntityType, singleEntitySelectedItem.BaseEntityIntID, singleSelectedItem.FolderTemplateDetailGUID, (singleSelectedItem.CurrentEntityFolderDetail == null || !singleSelectedItem.CurrentEntityFolderDetail.IsCustomFolder) ? SearchService.FavouriteFolderType.System : SearchService.FavouriteFolderType.Custom, favouriteEntityDisplayOrder, singleSelectedItem.FolderType);
                             }
                         }
 

@@ -504,7 +504,7 @@ namespace MELRILIX.Document.UI.DocumentCentral.Views
                         var favouriteService = _presenter.WorkItem.Services.Get<IFavouriteService>();
                         favouriteService.SetSelectedEntity(_deletedfavouriteEntity);
                         // The selected favorite is cleared every time the selected entity is set.
-                        favouriteService.SetSelectedFavoriteEntity(null);
+                        favouriteService.SetSelectedFavoriteEntity((SearchService.FavouriteEntity)null);
                     }
 
                 }

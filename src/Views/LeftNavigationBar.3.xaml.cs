@@ -450,7 +450,7 @@ namespace MELRILIX.Document.UI.DocumentCentral.Views
                             {
                                 StateInfo state = _presenter.AddFilesFromShareSafe(entityIntID, entityType, folderTemplateDetailGUID, folderName,
                                     dropMetadata);
-                                if (state.MenuOperation != MenuOperation.None)
+                                if (state.MenuOperation != ContextMenuOperations.Undefined)
                                 {
                                     SetSelectedEntity(radTreeViewItem);
                                 }
@@ -458,7 +458,7 @@ namespace MELRILIX.Document.UI.DocumentCentral.Views
                             else
                             {
                                 StateInfo state = _presenter.CopyMoveFiles(entityIntID, entityType, folderTemplateDetailGUID, dropMetadata);
-                                if (state.MenuOperation != MenuOperation.None)
+                                if (state.MenuOperation != ContextMenuOperations.Undefined)
                                 {
                                     SetSelectedEntity(radTreeViewItem);
                                 }

@@ -516,13 +516,13 @@ namespace MELRILIX.Document.UI.DocumentCentral.Views
             if (favouriteEntity != null && favouriteEntity.FolderType == FavouriteFolderType.Firm)
             {
                 // A Firm favourite must carry a FolderGUID, since .Value is read without a check.
-                _presenter.InvokeEntityChangedEventFavorite(favouriteEntity.EntityType, favouriteEntity.EntityIntID,
+                _presenter.InvokeEntityChangedEventFavorite((FileService.EntityType)favouriteEntity.EntityType, favouriteEntity.EntityIntID,
                     Guid.Empty, favouriteEntity.FolderGUID.Value, string.Empty, favouriteEntity.EntityName);
             }
             else if (favouriteEntity != null && (favouriteEntity.FolderType == FavouriteFolderType.Client ||
                              favouriteEntity.FolderType == FavouriteFolderType.NonClient))
             {
-                _presenter.InvokeEntityChangedEventFavorite(favouriteEntity.EntityType, favouriteEntity.EntityIntID,
+                _presenter.InvokeEntityChangedEventFavorite((FileService.EntityType)favouriteEntity.EntityType, favouriteEntity.EntityIntID,
                     favouriteEntity.FolderGUID,
                     favouriteEntity.DocumentOrFolderName, favouriteEntity.FolderType.Value,
                     favouriteEntity.EntityName + " - " + favouriteEntity.DocumentOrFolderName);
@@ -542,14 +542,14 @@ namespace MELRILIX.Document.UI.DocumentCentral.Views
                     tabHeaderText = favouriteEntity.EntityName + " - Portal - " + favouriteEntity.DocumentOrFolderName;
                 }
 
-                _presenter.InvokeEntityChangedEventFavorite(favouriteEntity.EntityType, favouriteEntity.EntityIntID,
+                _presenter.InvokeEntityChangedEventFavorite((FileService.EntityType)favouriteEntity.EntityType, favouriteEntity.EntityIntID,
                     favouriteEntity.FolderGUID,
                     favouriteEntity.DocumentOrFolderName,
                     favouriteEntity.FolderType.Value, tabHeaderText);
             }
             else
             {
-                _presenter.InvokeEntityChangedEventFavorite(favouriteEntity.EntityType, favouriteEntity.EntityIntID,
+                _presenter.InvokeEntityChangedEventFavorite((FileService.EntityType)favouriteEntity.EntityType, favouriteEntity.EntityIntID,
                     Guid.Empty, string.Empty, FavouriteFolderType.Client, favouriteEntity.EntityName);
             }
         }

@@ -1562,7 +1562,7 @@ namespace MELRILIX.Document.UI.DocumentCentral.Views
         /// </summary>
         /// <param name="recentEntities"></param>
         [SuppressMessage("Microsoft.Design", "CA1031:DoNotCatchGeneralExceptionTypes")]
-        public void SaveRecentEntities(RecentEntities recentEntities)
+        public void SaveRecentEntities(Pfx.Document.Services.FileService.RecentEntities recentEntities)
         {
             try
             {

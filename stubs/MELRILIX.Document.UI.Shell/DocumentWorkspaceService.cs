@@ -6,7 +6,7 @@ namespace MELRILIX.Document.UI.Shell.Services
     using MELRILIX.Pfx.Document.Services.SearchService;
 
     /// <summary>The document workspace is the host's main window; it keeps the status texts the views set.</summary>
-    public class DocumentWorkspaceService : IDocumentWorkspaceService
+    public partial class DocumentWorkspaceService : IDocumentWorkspaceService
     {
         private readonly Window _window;
         private bool _allowWordSearch;

@@ -32,6 +32,8 @@ namespace MELRILIX.Pfx.Document.Services.ClientService
         Extended,
         Staging,
         MDM,
+        Matter,
+        Engagement,
     }
 
     /// <summary>A folder of an entity's folder tree.</summary>
