@@ -247,6 +247,7 @@ namespace MELRILIX.Document.UI.DocumentCentral.Views
             txtClientFilter.TextChanged += txtClientFilter_TextChanged;
             listClient.PreviewMouseLeftButtonUp += listClient_PreviewMouseLeftButtonUp;
             txtClientFilter.LostFocus += txtClientFilter_LostFocus;
+            txtClientFilter.GotFocus += txtClientFilter_GotFocus;
             listClient.LostFocus += listClient_LostFocus;
             listClient.PreviewMouseLeftButtonDown += listClient_PreviewMouseLeftButtonDown;
 
@@ -258,11 +259,13 @@ namespace MELRILIX.Document.UI.DocumentCentral.Views
             txtStaffFilter.TextChanged += txtStaffFilter_TextChanged;
             listStaff.PreviewMouseLeftButtonUp += listStaff_PreviewMouseLeftButtonUp;
             txtStaffFilter.LostFocus += txtStaffFilter_LostFocus;
+            txtStaffFilter.GotFocus += txtStaffFilter_GotFocus;
             listStaff.LostFocus += listStaff_LostFocus;
             listStaff.PreviewMouseLeftButtonDown += listStaff_PreviewMouseLeftButtonDown;
 
             // Added for existing search functionality for the Offices and BusinessUnit
             txtOfficeBusinessUnitFilter.LostFocus += txtOfficeBusinessUnitFilter_LostFocus;
+            txtOfficeBusinessUnitFilter.GotFocus += txtOfficeBusinessUnitFilter_GotFocus;
             listBusinessUnit.LostFocus += listBusinessUnit_LostFocus;
             txtOfficeBusinessUnitFilter.PreviewKeyDown += txtOfficeBusinessUnitFilter_PreviewKeyDown;
             listBusinessUnit.PreviewKeyDown += listBusinessUnit_PreviewKeyDown;
@@ -278,6 +281,7 @@ namespace MELRILIX.Document.UI.DocumentCentral.Views
             txtNonClientFilter.TextChanged += txtNonClientFilter_TextChanged;
             listNonclient.PreviewMouseLeftButtonUp += listNonclient_PreviewMouseLeftButtonUp;
             txtNonClientFilter.LostFocus += txtNonClientFilter_LostFocus;
+            txtNonClientFilter.GotFocus += txtNonClientFilter_GotFocus;
             listNonclient.LostFocus += listNonclient_LostFocus;
             listNonclient.PreviewMouseLeftButtonDown += listNonclient_PreviewMouseLeftButtonDown;
 
