@@ -28,7 +28,6 @@ using Infragistics.Windows.OutlookBar;
 using Microsoft.Practices.CompositeUI.EventBroker;
 using Microsoft.Practices.CompositeUI.SmartParts;
 using Microsoft.Practices.CompositeUI.Utility;
-using Infrastructure.Interface;
 using Telerik.Windows.Controls;
 using TextBox = System.Windows.Controls.TextBox;
 using UserControl = System.Windows.Controls.UserControl;

@@ -19,7 +19,6 @@ using MELRILIX.Document.UI.DocumentCentral.ValueConverter;
 using MELRILIX.Pfx.Document.Services.AdminService;
 using MELRILIX.Pfx.Document.Services.FileService;
 using MELRILIX.Pfx.Document.Services.SearchService;
-using Infrastructure.Library;
 using ActiproSoftware.Windows;
 using ActiproSoftware.Windows.Controls.Navigation;
 using MELRILIX.Document.UI.Common;
