@@ -16,6 +16,12 @@ namespace MELRILIX.Document.UI.Common.UIClasses
         SavedSearches,
         Favorites,
         Settings,
+
+        // The bar's groups are keyed "Firm", "Non-Clients" (read as "NonClients") and "EntityListSetting"; the selected
+        // group's key is parsed into this type, so each key names the same value as the group's member above.
+        Firm = Firms,
+        NonClients = NonClient,
+        EntityListSetting = Settings,
     }
 
     public partial class DocumentCentralSettings
