@@ -215,29 +215,7 @@ namespace MELRILIX.Document.UI.Common.UIClasses
         /// <summary>The one-letter code of a search service entity type (as for the admin service's); '\0' for a kind without one.</summary>
         public static char ToChar(this SearchEntityType entityType)
         {
-            switch (entityType)
-            {
-                case SearchEntityType.Firm:
-                case SearchEntityType.FIRM:
-                    return 'F';
-                case SearchEntityType.Office:
-                case SearchEntityType.OFFICE:
-                    return 'O';
-                case SearchEntityType.BusinessUnit:
-                case SearchEntityType.BUSINESSUNIT:
-                    return 'B';
-                case SearchEntityType.Staff:
-                case SearchEntityType.STAFF:
-                    return 'S';
-                case SearchEntityType.Client:
-                case SearchEntityType.CLIENT:
-                    return 'C';
-                case SearchEntityType.NonClient:
-                case SearchEntityType.NONCLIENT:
-                    return 'N';
-                default:
-                    return default(char);
-            }
+            return EntityTypeCodes.ToCode(entityType);
         }
 
         /// <summary>The admin service's entity type of a one-letter code (All for an unknown code).</summary>
