@@ -31,6 +31,50 @@ namespace MELRILIX.Document.UI.DocumentCentral.Views
         /// </summary>
         private static DocumentCentralSettings documentCentralSettings;
 
+        // The repeats below stay out of the build: LeftNavigationBar.2.cs declares previousSelection,
+        // currentSelection, selectAction and _presenter, and Selection is the enum of LeftNavigationBar.17.xaml.cs.
+#if LEFTNAVIGATIONMENU_REPEATS
+        /// <summary>
+        /// Holds the previous selection object.
+        /// </summary>
+        private LeftNavigationBar.Selection previousSelection = new LeftNavigationBar.Selection
+                                                    {
+                                                        Entity = new UIEntity
+                                                        {
+                                                            ParentItem = LeftRibbon.Client.ToString(),
+                                                            Type = LeftRibbon.Client.ToString(),
+                                                            ParentIntID = default(long),
+                                                            Name = string.Empty
+                                                        },
+                                                        EntityIDCsv = Convert.ToString(default(long))
+                                                    };
+
+        /// <summary>
+        /// Holds the selection object.
+        /// </summary>
+        private LeftNavigationBar.Selection currentSelection = new LeftNavigationBar.Selection
+        {
+            Entity = new UIEntity
+            {
+                ParentItem = LeftRibbon.Client.ToString(),
+                Type = LeftRibbon.Client.ToString(),
+                ParentIntID = default(long),
+                Name = string.Empty
+            },
+            EntityIDCsv = Convert.ToString(default(long))
+        };
+
+        /// <summary>
+        /// Holds the select action object
+        /// </summary>
+        private LeftNavigationBar.SelectAction selectAction = new LeftNavigationBar.SelectAction();
+
+        /// <summary>
+        /// Holds the document central presenter.
+        /// </summary>
+        private LeftNavigationBarPresenter _presenter;
+#endif
+
         /// <summary>
         /// Holds the Firm ID of the current logged user.
         /// </summary>
