@@ -1,24 +1,30 @@
 namespace MELRILIX.Document.UI.DocumentCentral.Host
 {
     using System;
+    using System.Collections.Generic;
     using System.Windows;
     using System.Windows.Controls;
     using MELRILIX.CommonUI.FAM.Interface.Services;
     using MELRILIX.CommonUIFramework.Infrastructure.Interface;
     using MELRILIX.CommonUIFramework.Infrastructure.Interface.Services;
     using MELRILIX.Document.UI.Common.UIClasses;
+    using MELRILIX.Document.UI.Common.UIEntities;
     using MELRILIX.Document.UI.DocumentCentral.Interface.Services;
     using MELRILIX.Document.UI.Layout.Interface.Services;
     using MELRILIX.Document.UI.Shell.Services;
     using MELRILIX.Pfx.Document.Services.AdminService;
+    using MELRILIX.Pfx.Document.Services.FileService;
+    using Melrilix.ProSystemFx.Security;
+    using Melrilix.ProSystemFx.Security.Authorization.Permissions;
     using Microsoft.Practices.CompositeUI;
     using Microsoft.Practices.CompositeUI.EventBroker;
     using Microsoft.Practices.CompositeUI.Windows.Workspaces;
 
     /// <summary>
     /// Does the shell's part and no more: the root WorkItem, the shell's services (stand-ins), the three workspaces
-    /// the module shows its views in, the module's controller added through its WorkItem, Run, then LoadDocumentCentral.
-    /// The signed-in user is a local one; no licence is made (every licence check of the stand-ins refuses).
+    /// the module shows its views in, the module's controller added through its WorkItem, Run, then LoadDocumentCentral;
+    /// DocumentCentralClosing when the window closes. The signed-in user is a local one, granted the module's permissions;
+    /// no licence is made (every licence check of the stand-ins refuses).
     /// </summary>
     public static class Program
     {
@@ -26,9 +32,31 @@ namespace MELRILIX.Document.UI.DocumentCentral.Host
         public static void Main(string[] args)
         {
             Application application = new Application();
+            application.Resources.MergedDictionaries.Add(new ResourceDictionary { Source = new Uri("pack://application:,,,/MELRILIX.CommonUIFramework.Controls;component/Themes/ApplicationStyles.xaml") });
             Window window = new Window { Title = "Document Central", Width = 1280, Height = 800 };
 
             DocumentHelper.SignedInUser = new User { UserIntID = 1, UserGuid = Guid.NewGuid(), FirmIntID = 1, DisplayName = Environment.UserName };
+            ISet<PfxPermission> granted = SecurityHelper.GrantedPermissions;
+            granted.Add(ProSystemfxDocument.DocumentCentral.FileGroupsView.Instance());
+            granted.Add(ProSystemfxDocument.DocumentCentral.FileGroupsAdd.Instance());
+            granted.Add(ProSystemfxDocument.DocumentCentral.FileGroupsEdit.Instance());
+            granted.Add(ProSystemfxDocument.DocumentCentral.FileGroupsDelete.Instance());
+            granted.Add(ProSystemfxDocument.DocumentCentral.RecycleBinView.Instance());
+            granted.Add(ProSystemfxDocument.DocumentCentral.RecycleBinEdit.Instance());
+            granted.Add(ProSystemfxDocument.DocumentCentral.RecycleBin.RestoreEdit.Instance());
+            granted.Add(ProSystemfxDocument.DocumentCentral.RecycleBin.PermanentlyDeleteEdit.Instance());
+            granted.Add(ProSystemfxDocument.Document.RecycleBin.RecycleBinOptionsEdit.Instance());
+            granted.Add(ProSystemfxDocument.DocumentCentral.ReportsView.Instance());
+            granted.Add(ProSystemfxDocument.DocumentCentral.Reports.ExportEdit.Instance());
+            granted.Add(ProSystemfxDocument.DocumentCentral.Reports.PrintEdit.Instance());
+            granted.Add(ProSystemfxDocument.DocumentCentral.Reports.SendasattachmentEdit.Instance());
+            granted.Add(ProSystemfxDocument.Firm.FileManagement.FilesView.Instance());
+            granted.Add(ProSystemfxDocument.Client.FileManagement.FilesView.Instance());
+            granted.Add(ProSystemfxDocument.Client.FileManagement.ArchivedFilesAdd.Instance());
+            foreach (FileOperation operation in Enum.GetValues<FileOperation>())
+                granted.Add(PfxPermission.Named("FileOperation." + operation));
+            foreach (FilePermission permission in Enum.GetValues<FilePermission>())
+                granted.Add(PfxPermission.Named("FilePermission." + permission));
 
             WorkItem rootWorkItem = new WorkItem();
             rootWorkItem.Services.Add<IApplicationService>(new ApplicationService(args));
@@ -60,6 +88,7 @@ namespace MELRILIX.Document.UI.DocumentCentral.Host
             module.Controller.Run();
 
             window.Loaded += (sender, e) => rootWorkItem.EventTopics["LoadDocumentCentral"].Fire(window, EventArgs.Empty, null, PublicationScope.Global);
+            window.Closing += (sender, e) => rootWorkItem.EventTopics["DocumentCentralClosing"].Fire(window, EventArgs.Empty, null, PublicationScope.Global);
             application.Run(window);
         }
     }

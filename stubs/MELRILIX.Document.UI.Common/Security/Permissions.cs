@@ -11,14 +11,14 @@ namespace Melrilix.ProSystemFx.Security.Authorization.Permissions
             {
                 public static class ArchivedFilesAdd
                 {
-                    private static readonly PfxPermission Permission = new PfxPermission("ProSystemfxDocument.Client.FileManagement.ArchivedFilesAdd");
+                    private static readonly PfxPermission Permission = PfxPermission.Named("ProSystemfxDocument.Client.FileManagement.ArchivedFilesAdd");
 
                     public static PfxPermission Instance() { return Permission; }
                 }
 
                 public static class FilesView
                 {
-                    private static readonly PfxPermission Permission = new PfxPermission("ProSystemfxDocument.Client.FileManagement.FilesView");
+                    private static readonly PfxPermission Permission = PfxPermission.Named("ProSystemfxDocument.Client.FileManagement.FilesView");
 
                     public static PfxPermission Instance() { return Permission; }
                 }
@@ -31,7 +31,7 @@ namespace Melrilix.ProSystemFx.Security.Authorization.Permissions
             {
                 public static class FilesView
                 {
-                    private static readonly PfxPermission Permission = new PfxPermission("ProSystemfxDocument.Firm.FileManagement.FilesView");
+                    private static readonly PfxPermission Permission = PfxPermission.Named("ProSystemfxDocument.Firm.FileManagement.FilesView");
 
                     public static PfxPermission Instance() { return Permission; }
                 }
@@ -44,7 +44,7 @@ namespace Melrilix.ProSystemFx.Security.Authorization.Permissions
             {
                 public static class RecycleBinOptionsEdit
                 {
-                    private static readonly PfxPermission Permission = new PfxPermission("ProSystemfxDocument.Document.RecycleBin.RecycleBinOptionsEdit");
+                    private static readonly PfxPermission Permission = PfxPermission.Named("ProSystemfxDocument.Document.RecycleBin.RecycleBinOptionsEdit");
 
                     public static PfxPermission Instance() { return Permission; }
                 }
@@ -55,28 +55,28 @@ namespace Melrilix.ProSystemFx.Security.Authorization.Permissions
         {
             public static class FileGroupsAdd
             {
-                private static readonly PfxPermission Permission = new PfxPermission("ProSystemfxDocument.DocumentCentral.FileGroupsAdd");
+                private static readonly PfxPermission Permission = PfxPermission.Named("ProSystemfxDocument.DocumentCentral.FileGroupsAdd");
 
                 public static PfxPermission Instance() { return Permission; }
             }
 
             public static class FileGroupsDelete
             {
-                private static readonly PfxPermission Permission = new PfxPermission("ProSystemfxDocument.DocumentCentral.FileGroupsDelete");
+                private static readonly PfxPermission Permission = PfxPermission.Named("ProSystemfxDocument.DocumentCentral.FileGroupsDelete");
 
                 public static PfxPermission Instance() { return Permission; }
             }
 
             public static class FileGroupsEdit
             {
-                private static readonly PfxPermission Permission = new PfxPermission("ProSystemfxDocument.DocumentCentral.FileGroupsEdit");
+                private static readonly PfxPermission Permission = PfxPermission.Named("ProSystemfxDocument.DocumentCentral.FileGroupsEdit");
 
                 public static PfxPermission Instance() { return Permission; }
             }
 
             public static class FileGroupsView
             {
-                private static readonly PfxPermission Permission = new PfxPermission("ProSystemfxDocument.DocumentCentral.FileGroupsView");
+                private static readonly PfxPermission Permission = PfxPermission.Named("ProSystemfxDocument.DocumentCentral.FileGroupsView");
 
                 public static PfxPermission Instance() { return Permission; }
             }
@@ -85,14 +85,14 @@ namespace Melrilix.ProSystemFx.Security.Authorization.Permissions
             {
                 public static class PermanentlyDeleteEdit
                 {
-                    private static readonly PfxPermission Permission = new PfxPermission("ProSystemfxDocument.DocumentCentral.RecycleBin.PermanentlyDeleteEdit");
+                    private static readonly PfxPermission Permission = PfxPermission.Named("ProSystemfxDocument.DocumentCentral.RecycleBin.PermanentlyDeleteEdit");
 
                     public static PfxPermission Instance() { return Permission; }
                 }
 
                 public static class RestoreEdit
                 {
-                    private static readonly PfxPermission Permission = new PfxPermission("ProSystemfxDocument.DocumentCentral.RecycleBin.RestoreEdit");
+                    private static readonly PfxPermission Permission = PfxPermission.Named("ProSystemfxDocument.DocumentCentral.RecycleBin.RestoreEdit");
 
                     public static PfxPermission Instance() { return Permission; }
                 }
@@ -100,14 +100,14 @@ namespace Melrilix.ProSystemFx.Security.Authorization.Permissions
 
             public static class RecycleBinEdit
             {
-                private static readonly PfxPermission Permission = new PfxPermission("ProSystemfxDocument.DocumentCentral.RecycleBinEdit");
+                private static readonly PfxPermission Permission = PfxPermission.Named("ProSystemfxDocument.DocumentCentral.RecycleBinEdit");
 
                 public static PfxPermission Instance() { return Permission; }
             }
 
             public static class RecycleBinView
             {
-                private static readonly PfxPermission Permission = new PfxPermission("ProSystemfxDocument.DocumentCentral.RecycleBinView");
+                private static readonly PfxPermission Permission = PfxPermission.Named("ProSystemfxDocument.DocumentCentral.RecycleBinView");
 
                 public static PfxPermission Instance() { return Permission; }
             }
@@ -116,21 +116,21 @@ namespace Melrilix.ProSystemFx.Security.Authorization.Permissions
             {
                 public static class ExportEdit
                 {
-                    private static readonly PfxPermission Permission = new PfxPermission("ProSystemfxDocument.DocumentCentral.Reports.ExportEdit");
+                    private static readonly PfxPermission Permission = PfxPermission.Named("ProSystemfxDocument.DocumentCentral.Reports.ExportEdit");
 
                     public static PfxPermission Instance() { return Permission; }
                 }
 
                 public static class PrintEdit
                 {
-                    private static readonly PfxPermission Permission = new PfxPermission("ProSystemfxDocument.DocumentCentral.Reports.PrintEdit");
+                    private static readonly PfxPermission Permission = PfxPermission.Named("ProSystemfxDocument.DocumentCentral.Reports.PrintEdit");
 
                     public static PfxPermission Instance() { return Permission; }
                 }
 
                 public static class SendasattachmentEdit
                 {
-                    private static readonly PfxPermission Permission = new PfxPermission("ProSystemfxDocument.DocumentCentral.Reports.SendasattachmentEdit");
+                    private static readonly PfxPermission Permission = PfxPermission.Named("ProSystemfxDocument.DocumentCentral.Reports.SendasattachmentEdit");
 
                     public static PfxPermission Instance() { return Permission; }
                 }
@@ -138,7 +138,7 @@ namespace Melrilix.ProSystemFx.Security.Authorization.Permissions
 
             public static class ReportsView
             {
-                private static readonly PfxPermission Permission = new PfxPermission("ProSystemfxDocument.DocumentCentral.ReportsView");
+                private static readonly PfxPermission Permission = PfxPermission.Named("ProSystemfxDocument.DocumentCentral.ReportsView");
 
                 public static PfxPermission Instance() { return Permission; }
             }

@@ -1,6 +1,9 @@
 // Stand-in for the left navigation bar's part of MELRILIX.Document.UI.Common.UIClasses.DocumentCentralSettings, OutlookBarType and DocumentCentralSettingsHelper.
 namespace MELRILIX.Document.UI.Common.UIClasses
 {
+    using System;
+    using System.IO;
+    using System.Text.Json;
     using System.Windows;
     using MELRILIX.Pfx.Document.Services.SearchService;
 
@@ -116,10 +119,14 @@ namespace MELRILIX.Document.UI.Common.UIClasses
         public LeftNavSortOrder NonclientSortOrder { get; set; }
     }
 
-    /// <summary>Keeps the user's document central settings between sessions (here: for the life of the process).</summary>
+    /// <summary>
+    /// Keeps the user's document central settings between sessions, in a JSON file in the user's application data
+    /// folder, read at the first load.
+    /// </summary>
     public static class DocumentCentralSettingsHelper
     {
-        private static DocumentCentralSettings saved;
+        private static readonly string SettingsFile = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), "MELRILIX", "DocumentCentralSettings.json");
+        private static DocumentCentralSettings saved = File.Exists(SettingsFile) ? JsonSerializer.Deserialize<DocumentCentralSettings>(File.ReadAllText(SettingsFile)) : null;
 
         /// <summary>The settings saved last; null when none were saved.</summary>
         public static DocumentCentralSettings Get()
@@ -130,6 +137,8 @@ namespace MELRILIX.Document.UI.Common.UIClasses
         public static void Save(DocumentCentralSettings settings)
         {
             saved = settings;
+            Directory.CreateDirectory(Path.GetDirectoryName(SettingsFile));
+            File.WriteAllText(SettingsFile, JsonSerializer.Serialize(settings));
         }
     }
 }

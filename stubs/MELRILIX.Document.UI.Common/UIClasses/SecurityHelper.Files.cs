@@ -9,7 +9,7 @@ namespace MELRILIX.Document.UI.Common.UIClasses
     {
         /// <summary>
         /// True when the host granted the signed-in user the operation's file permission, named
-        /// "FileOperation.&lt;operation&gt;" in GrantedPermissions (a PfxPermission of that name). The stand-in keeps no per-entity rights, so the
+        /// "FileOperation.&lt;operation&gt;" in GrantedPermissions (PfxPermission.Named). The stand-in keeps no per-entity rights, so the
         /// answer is the same for every file.
         /// </summary>
         public static bool HasPermission(Metadata metadata, FileOperation operation)
@@ -29,7 +29,7 @@ namespace MELRILIX.Document.UI.Common.UIClasses
 
         /// <summary>
         /// The server's answer whether the signed-in user holds the file permission on the file: the file must be on the
-        /// server, and the host must have granted "FilePermission.&lt;permission&gt;" (no per-file rights are kept here).
+        /// server, and the host must have granted PfxPermission.Named("FilePermission.&lt;permission&gt;") (no per-file rights are kept here).
         /// </summary>
         public static bool HasServerSidePermission(System.Guid fileGuid, FilePermission permission)
         {
