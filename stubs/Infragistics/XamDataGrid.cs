@@ -1,6 +1,9 @@
 // Stand-in for Infragistics' WPF data grid (XamDataGrid): field layouts, settings, records, selection, commands and the grid events the module and PFXDataGrid use.
 using System;
 using System.Collections;
+using System.Collections.Generic;
+using System.ComponentModel;
+using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
@@ -145,9 +148,19 @@ namespace Infragistics.Windows.DataPresenter
             IEnumerable items = e.NewValue as IEnumerable;
             if (items == null)
             {
+                grid.RaiseRecordsInViewChanged();
                 return;
             }
             FieldLayout layout = grid.DefaultFieldLayout;
+            // A layout without fields gets one per public property of the items, unless AutoGenerateFields is false.
+            Type itemType = ItemType(items);
+            if (layout.Fields.Count == 0 && grid.FieldLayoutSettings.AutoGenerateFields != false && itemType != null)
+            {
+                foreach (PropertyDescriptor property in TypeDescriptor.GetProperties(itemType))
+                {
+                    layout.Fields.Add(new Field { Name = property.Name });
+                }
+            }
             foreach (object item in items)
             {
                 DataRecord record = new DataRecord(item, layout, null);
@@ -158,6 +171,29 @@ namespace Infragistics.Windows.DataPresenter
                 {
                     handler(grid, new InitializeRecordEventArgs(record));
                 }
+            }
+            grid.RaiseRecordsInViewChanged();
+        }
+
+        // The type of the source's items: the first item's, or for an empty source the T of its IEnumerable<T>.
+        private static Type ItemType(IEnumerable items)
+        {
+            object first = items.Cast<object>().FirstOrDefault(item => item != null);
+            if (first != null)
+            {
+                return first.GetType();
+            }
+            Type enumerable = items.GetType().GetInterfaces().FirstOrDefault(i => i.IsGenericType && i.GetGenericTypeDefinition() == typeof(IEnumerable<>));
+            return enumerable == null ? null : enumerable.GetGenericArguments()[0];
+        }
+
+        // Raised after the records were built anew from DataSource.
+        private void RaiseRecordsInViewChanged()
+        {
+            EventHandler<RecordsInViewChangedEventArgs> handler = RecordsInViewChanged;
+            if (handler != null)
+            {
+                handler(this, new RecordsInViewChangedEventArgs());
             }
         }
     }
