@@ -162,9 +162,9 @@ namespace MELRILIX.Document.UI.DocumentCentral
         [SuppressMessage("Microsoft.Design", "CA1031:DoNotCatchGeneralExceptionTypes")]
         public UserSearchDetails GetUserSearchDetails()
         {
-            // The details come from the cache for the ShareSafe page, and no service call is made
+            // The details come from the cache for the ManagedFilesShareSafe page, and no service call is made
             // here.
-            return CacheManager.GetUserSearchDetailsForFileList(GridLayoutPages.ShareSafe);
+            return CacheManager.GetUserSearchDetailsForFileList(GridLayoutPages.ManagedFilesShareSafe);
         }
 
         /// <summary>

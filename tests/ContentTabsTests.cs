@@ -95,7 +95,7 @@ namespace MELRILIX.Document.UI.DocumentCentral.Tests
         {
             using (var search = new SearchServiceClient("SearchServiceEndpoint"))
             {
-                foreach (var page in new[] { GridLayoutPages.RecentEntities, GridLayoutPages.Checkout, GridLayoutPages.FileGroups, GridLayoutPages.DiscussionsList })
+                foreach (var page in new[] { GridLayoutPages.RecentEntities, GridLayoutPages.Checkout, GridLayoutPages.FileGroups, GridLayoutPages.DiscussionsList, GridLayoutPages.PendingApproval, GridLayoutPages.ManagedFilesShareSafe })
                 {
                     search.UpdateSearchGridLayout(new SearchGridLayout { FirmIntID = 1, UserIntID = 7, GridLayoutPage = page });
                 }
@@ -106,10 +106,12 @@ namespace MELRILIX.Document.UI.DocumentCentral.Tests
                 workItem.Items.AddNew<RecentEntitiesPresenter>().GetUserSearchDetails(),
                 workItem.Items.AddNew<CheckedOutFilesPresenter>().GetUserSearchDetails(),
                 workItem.Items.AddNew<FileGroupsPresenter>().GetUserSearchDetails(),
-                workItem.Items.AddNew<DiscussionsPresenter>().GetUserSearchDetails()
+                workItem.Items.AddNew<DiscussionsPresenter>().GetUserSearchDetails(),
+                workItem.Items.AddNew<PendingApprovalPresenter>().GetUserSearchDetails(),
+                workItem.Items.AddNew<ShareSafePresenter>().GetUserSearchDetails()
             };
 
-            Assert.Equal(new[] { GridLayoutPages.RecentEntities, GridLayoutPages.Checkout, GridLayoutPages.FileGroups, GridLayoutPages.DiscussionsList },
+            Assert.Equal(new[] { GridLayoutPages.RecentEntities, GridLayoutPages.Checkout, GridLayoutPages.FileGroups, GridLayoutPages.DiscussionsList, GridLayoutPages.PendingApproval, GridLayoutPages.ManagedFilesShareSafe },
                 layouts.Select(l => l.SearchGridLayoutInfo.Single().GridLayoutPage));
         }
 

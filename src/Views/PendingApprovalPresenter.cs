@@ -231,7 +231,7 @@ namespace MELRILIX.Document.UI.DocumentCentral.Views
         [SuppressMessage("Microsoft.Design", "CA1031:DoNotCatchGeneralExceptionTypes")]
         public UserSearchDetails GetUserSearchDetails()
         {            
-            return CacheManager.GetUserSearchDetailsForFileList(GridLayoutPages.PendingApprovalFilesList);
+            return CacheManager.GetUserSearchDetailsForFileList(GridLayoutPages.PendingApproval);
         }
 
         /// <summary>

@@ -914,13 +914,13 @@ namespace MELRILIX.Document.UI.DocumentCentral.Views
             if (isDBUpdate)
                 _presenter.UpdateGridLayout(layoutInfo);
 
-            // Each call refreshes the cache for one page. userSearchDetails ends holding the cloud
-            // purge details from the last call.
-            userSearchDetails = CacheManager.GetUserSearchDetailsForFileList(GridLayoutPages.RecycleBin, true);
-
+            // Each call refreshes the cache for one page. userSearchDetails ends holding the recycle
+            // bin's details from the last call.
             userSearchDetails = CacheManager.GetUserSearchDetailsForFileList(GridLayoutPages.FileDeletionLog, true);
 
             userSearchDetails = CacheManager.GetUserSearchDetailsForFileList(GridLayoutPages.CloudPurge, true);
+
+            userSearchDetails = CacheManager.GetUserSearchDetailsForFileList(GridLayoutPages.RecycleBin, true);
             
         }
 
