@@ -184,7 +184,7 @@ namespace MELRILIX.Document.UI.DocumentCentral.Views
 
         private void btnDeleteFileGroup_Click(object sender, RoutedEventArgs e)
         {
-
+            ApplicationCommands.Delete.Execute(null, this);
         }
 
 

@@ -372,10 +372,10 @@ namespace MELRILIX.Document.UI.DocumentCentral.Views
                 switch (selectedValue)
                 {
                     case "ReportIssue":
-                        System.Diagnostics.Process.Start(Melrilix.Document.Ui.Resources.Branding.Feedback_Site_ReportIssue);
+                        System.Diagnostics.Process.Start(new System.Diagnostics.ProcessStartInfo(Melrilix.Document.Ui.Resources.Branding.Feedback_Site_ReportIssue) { UseShellExecute = true });
                         break;
                     case "RequestNewFeature":
-                        System.Diagnostics.Process.Start(Melrilix.Document.Ui.Resources.Branding.Feedback_Site_RequestNewFeature);
+                        System.Diagnostics.Process.Start(new System.Diagnostics.ProcessStartInfo(Melrilix.Document.Ui.Resources.Branding.Feedback_Site_RequestNewFeature) { UseShellExecute = true });
                         break;
                     // The default case also covers SomeThingDontLike, which opens the feedback
                     // dialog instead of a site link.
