@@ -175,6 +175,7 @@ namespace MELRILIX.Document.UI.DocumentCentral.Views
         private void txtClientFilter_GotFocus(object sender, RoutedEventArgs e)
         {
             TextBox_GotFocus(txtClientFilter);
+            LoadEntityLists();
         }
 
         private void txtClientFilter_LostFocus(object sender, RoutedEventArgs e)

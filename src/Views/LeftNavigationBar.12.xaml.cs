@@ -107,6 +107,7 @@ namespace MELRILIX.Document.UI.DocumentCentral.Views
         private void txtStaffFilter_GotFocus(object sender, RoutedEventArgs e)
         {
             TextBox_GotFocus(txtStaffFilter);
+            LoadEntityLists();
         }
 
         private void txtOfficeBusinessUnitFilter_GotFocus(object sender, RoutedEventArgs e)
@@ -375,6 +376,7 @@ namespace MELRILIX.Document.UI.DocumentCentral.Views
         private void txtNonClientFilter_GotFocus(object sender, RoutedEventArgs e)
         {
             TextBox_GotFocus(txtNonClientFilter);
+            LoadEntityLists();
         }
 
         private void txtNonClientFilter_LostFocus(object sender, RoutedEventArgs e)

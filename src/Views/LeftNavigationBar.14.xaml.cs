@@ -324,9 +324,18 @@ namespace MELRILIX.Document.UI.DocumentCentral.Views
                             userOption.UpdateListOption(ListOptionState.BusinessUnit, true);
                         }
 
-            // The entity lists are loaded once, on the first expansion of any section; later
-            // expansions only record the list option above. The check looks only at the client
-            // list, so the staff and non-client lists are loaded or skipped together with it.
+            LoadEntityLists();
+        }
+
+        /// <summary>
+        /// Loads the type-ahead lists of the client, staff and non-client filter boxes.
+        /// </summary>
+        [SuppressMessage("Microsoft.Design", "CA1031:DoNotCatchGeneralExceptionTypes")]
+        private void LoadEntityLists()
+        {
+            // The entity lists are loaded once, on the first expansion of any section or the
+            // first focus of a filter box; later calls do nothing. The check looks only at the
+            // client list, so the staff and non-client lists are loaded or skipped together with it.
             if (_entities != null)
             {
                 return;

@@ -5,6 +5,7 @@ using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Controls.Primitives;
+using System.Windows.Data;
 using System.Windows.Documents;
 using System.Windows.Input;
 using System.Windows.Media.Animation;
@@ -14,6 +15,7 @@ using MELRILIX.CommonUIFramework.Infrastructure.Library.PfxCursors;
 using MELRILIX.Document.UI.Common.UIClasses;
 using MELRILIX.Document.UI.Common.UIEntities;
 using MELRILIX.Document.UI.Common;
+using MELRILIX.Document.UI.DocumentCentral.ValueConverter;
 using Microsoft.Practices.CompositeUI;
 using Microsoft.Practices.CompositeUI.EventBroker;
 using Microsoft.Practices.CompositeUI.SmartParts;
@@ -142,13 +144,13 @@ namespace MELRILIX.Document.UI.DocumentCentral.Views
             xamOutlookBarLeftNavigation.SizeChanged += xamOutlookBarLeftNavigation_SizeChanged;
 
             //Firm
-            radTreeViewFirm = new RadTreeView { Name = "radTreeViewFirm" };
+            radTreeViewFirm = new RadTreeView { Name = "radTreeViewFirm", ItemTemplate = CreateEntityTreeTemplate("FirmName", "FirmIntID") };
             scrollFirmEntity = new ScrollViewer { Name = "scrollFirmEntity", Content = radTreeViewFirm };
             outlookBarGroupFirm = CreateOutlookBarGroup("outlookBarGroupFirm", "Firm", scrollFirmEntity);
 
             //Offices
             txtCustomizeValue = new PFXTextBlock { Name = "txtCustomizeValue" };
-            radTreeViewOffices = new RadTreeView { Name = "radTreeViewOffices" };
+            radTreeViewOffices = new RadTreeView { Name = "radTreeViewOffices", ItemTemplate = CreateEntityTreeTemplate("OfficeName", "OfficeID") };
             scrollOfficeEntity = new ScrollViewer { Name = "scrollOfficeEntity", Content = radTreeViewOffices };
             outlookBarGroupOffice = CreateOutlookBarGroup("outlookBarGroupOffice", "Offices",
                 CreateStackPanel(txtCustomizeValue, scrollOfficeEntity));
@@ -167,7 +169,7 @@ namespace MELRILIX.Document.UI.DocumentCentral.Views
             listBusinessUnit = new PFXListBox { Name = "listBusinessUnit" };
             entityBusinessUnitCanvas = new Canvas { Name = "entityBusinessUnitCanvas" };
             entityBusinessUnitCanvas.Children.Add(listBusinessUnit);
-            radTreeViewBusinessUnits = new RadTreeView { Name = "radTreeViewBusinessUnits" };
+            radTreeViewBusinessUnits = new RadTreeView { Name = "radTreeViewBusinessUnits", ItemTemplate = CreateEntityTreeTemplate("Name", "EntityID") };
             scrollBusinessUnitEntity = new ScrollViewer { Name = "scrollBusinessUnitEntity", Content = radTreeViewBusinessUnits };
             outlookBarGroupBusinesslUnits = CreateOutlookBarGroup("outlookBarGroupBusinesslUnits", "BusinessUnits",
                 CreateStackPanel(expanderBU, grdBusinessUnitFilter, entityBusinessUnitCanvas, scrollBusinessUnitEntity));
@@ -186,7 +188,7 @@ namespace MELRILIX.Document.UI.DocumentCentral.Views
             listStaff = new PFXListBox { Name = "listStaff" };
             entityStaffCanvas = new Canvas { Name = "entityStaffCanvas" };
             entityStaffCanvas.Children.Add(listStaff);
-            radTreeViewStaff = new RadTreeView { Name = "radTreeViewStaff" };
+            radTreeViewStaff = new RadTreeView { Name = "radTreeViewStaff", ItemTemplate = CreateEntityTreeTemplate("Name", "EntityID") };
             scrollStaffEntity = new ScrollViewer { Name = "scrollStaffEntity", Content = radTreeViewStaff };
             outlookBarGroupStaff = CreateOutlookBarGroup("outlookBarGroupStaff", "Staff",
                 CreateStackPanel(expanderStaffListOptions, grdStaffFilter, entityStaffCanvas, scrollStaffEntity));
@@ -205,7 +207,7 @@ namespace MELRILIX.Document.UI.DocumentCentral.Views
             listClient = new PFXListBox { Name = "listClient" };
             entityCanvas = new Canvas { Name = "entityCanvas" };
             entityCanvas.Children.Add(listClient);
-            radTreeViewClients = new RadTreeView { Name = "radTreeViewClients" };
+            radTreeViewClients = new RadTreeView { Name = "radTreeViewClients", ItemTemplate = CreateEntityTreeTemplate("Name", "EntityID") };
             scrollEntity = new ScrollViewer { Name = "scrollEntity", Content = radTreeViewClients };
             loadingAnimation = new Control { Name = "loadingAnimation" };
             outlookBarGroupClients = CreateOutlookBarGroup("outlookBarGroupClients", "Clients",
@@ -225,13 +227,13 @@ namespace MELRILIX.Document.UI.DocumentCentral.Views
             listNonclient = new PFXListBox { Name = "listNonclient" };
             entityNonclientCanvas = new Canvas { Name = "entityNonclientCanvas" };
             entityNonclientCanvas.Children.Add(listNonclient);
-            radTreeViewNonClients = new RadTreeView { Name = "radTreeViewNonClients" };
+            radTreeViewNonClients = new RadTreeView { Name = "radTreeViewNonClients", ItemTemplate = CreateEntityTreeTemplate("Name", "EntityID") };
             scrollNonclientEntity = new ScrollViewer { Name = "scrollNonclientEntity", Content = radTreeViewNonClients };
             outlookBarGroupNonClients = CreateOutlookBarGroup("outlookBarGroupNonClients", "Non-Clients",
                 CreateStackPanel(expanderNonClientListOptions, grdNonClientFilter, entityNonclientCanvas, scrollNonclientEntity));
 
             //Saved Searches
-            radTreeViewSavedSearch = new RadTreeView { Name = "radTreeViewSavedSearch" };
+            radTreeViewSavedSearch = new RadTreeView { Name = "radTreeViewSavedSearch", DisplayMemberPath = "Name" };
             outlookBarGroupSavedSearches = CreateOutlookBarGroup("outlookBarGroupSavedSearches", "SavedSearches", radTreeViewSavedSearch);
 
             //Favorites
@@ -244,7 +246,7 @@ namespace MELRILIX.Document.UI.DocumentCentral.Views
             contextMenuForEntities.Items.Add(mnuViewAllFiles);
             contextMenuForEntities.Items.Add(mnuRemoveFavorite);
             contextMenuForEntities.Items.Add(mnuManagePortal);
-            lbxFavoriteEntities = new PFXListBox { Name = "lbxFavoriteEntities", ContextMenu = contextMenuForEntities };
+            lbxFavoriteEntities = new PFXListBox { Name = "lbxFavoriteEntities", ContextMenu = contextMenuForEntities, DisplayMemberPath = "EntityDisplayName" };
             outlookBarGroupFavorites = CreateOutlookBarGroup("outlookBarGroupFavorites", "Favorites", lbxFavoriteEntities);
 
             //Entity List Setting
@@ -317,6 +319,27 @@ namespace MELRILIX.Document.UI.DocumentCentral.Views
             RadioButton radioButton = new RadioButton { Name = name };
             radioButton.Click += EnumRadioButton_Click;
             return radioButton;
+        }
+
+        /// <summary>
+        /// An entity tree's nodes: the text from EntityNameConvertor (name, number, this bar), the children from the
+        /// folder list that the tree's Expanded handler fills. Folder nodes show their name and their own folders.
+        /// </summary>
+        private HierarchicalDataTemplate CreateEntityTreeTemplate(string namePath, string numberPath)
+        {
+            MultiBinding text = new MultiBinding { Converter = new EntityNameConvertor() };
+            text.Bindings.Add(new Binding(namePath));
+            text.Bindings.Add(new Binding(numberPath));
+            text.Bindings.Add(new Binding { Source = this });
+            HierarchicalDataTemplate folderTemplate = new HierarchicalDataTemplate { VisualTree = CreateTextBlock(new Binding("Name")), ItemsSource = new Binding("UIEntityFolderDetailList") };
+            return new HierarchicalDataTemplate { VisualTree = CreateTextBlock(text), ItemsSource = new Binding("UIEntityFolderDetailList"), ItemTemplate = folderTemplate };
+        }
+
+        private static FrameworkElementFactory CreateTextBlock(BindingBase text)
+        {
+            FrameworkElementFactory textBlock = new FrameworkElementFactory(typeof(TextBlock));
+            textBlock.SetBinding(TextBlock.TextProperty, text);
+            return textBlock;
         }
 
         #endregion
