@@ -879,7 +879,7 @@ namespace MELRILIX.Document.UI.DocumentCentral.UIClasses
                                         //Make the tax document readonly
                                         File.SetAttributes(destFilePath, File.GetAttributes(destFilePath) | FileAttributes.ReadOnly);
                                         //Open the destination location of tax documents
-                                        Process.Start(destFilePath);
+                                        Process.Start(new ProcessStartInfo(destFilePath) { UseShellExecute = true });
                                     }
                                     else
                                     {

@@ -397,7 +397,7 @@ namespace MELRILIX.Document.UI.DocumentCentral.Views
         [SuppressMessage("Microsoft.Design", "CA1031:DoNotCatchGeneralExceptionTypes", Justification = "Used during unit testing")]
         private void LblFileDeletionLog_MouseLeftButtonDown(object sender, MouseButtonEventArgs e)
         {
-            Process.Start(reportFilePath);
+            Process.Start(new ProcessStartInfo(reportFilePath) { UseShellExecute = true });
         }
         #endregion
     }
