@@ -4,7 +4,6 @@ namespace MELRILIX.Document.UI.Common.UIClasses
     using System;
     using System.Globalization;
     using System.IO;
-    using System.Linq;
     using Microsoft.Win32;
     using MELRILIX.Pfx.Document.Services.FileService;
     using MELRILIX.Pfx.Services.InMemory;
@@ -12,13 +11,14 @@ namespace MELRILIX.Document.UI.Common.UIClasses
     public static partial class FileServiceManager
     {
         /// <summary>
-        /// The firm's file with this GUID (from the firm's searchable files); null when the firm has no such file.
+        /// The firm's file record with this GUID (from the file service); null when the firm has no such file.
         /// </summary>
         public static Metadata GetDocumentByFileGUID(Guid fileGuid)
         {
-            MELRILIX.Pfx.Document.Services.SearchService.DocumentSearchResult document =
-                ServiceStore.SearchDocuments.ToList().FirstOrDefault(d => d.FileGuid == fileGuid);
-            return document == null ? null : document.ToMetadata();
+            using (DocumentServiceClient client = new DocumentServiceClient("DocumentServiceEndpoint"))
+            {
+                return client.GetDocumentByFileGUID(fileGuid);
+            }
         }
 
         /// <summary>
