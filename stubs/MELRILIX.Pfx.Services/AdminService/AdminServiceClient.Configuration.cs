@@ -14,11 +14,11 @@ namespace MELRILIX.Pfx.Document.Services.AdminService
             return ServiceStore.Read(() => ServiceStore.Copy(ServiceStore.FirmConfiguration));
         }
 
-        /// <summary>The firm's automatic purge schedule (null when none is saved).</summary>
+        /// <summary>The firm's automatic purge schedule (until one is saved, the firm's default: automatic purge off).</summary>
         public PurgeConfigure GetPurgeConfigureByFirmIntID()
         {
             this.EnsureOpen();
-            return ServiceStore.Read(() => ServiceStore.Copy(ServiceStore.PurgeConfiguration));
+            return ServiceStore.Read(() => ServiceStore.Copy(ServiceStore.PurgeConfiguration) ?? new PurgeConfigure());
         }
 
         /// <summary>Saves the firm's automatic purge schedule in place of the stored one.</summary>
@@ -35,20 +35,17 @@ namespace MELRILIX.Pfx.Document.Services.AdminService
         }
 
         /// <summary>
-        /// The firm's recycle bin settings (null when none are saved), with UsedDiskSpace worked out from the sizes
-        /// of the files now in the recycle bin.
+        /// The firm's recycle bin settings (until some are saved, the firm's default: a 1 GB bin that does not delete
+        /// on full), with UsedDiskSpace worked out from the sizes of the files now in the recycle bin.
         /// </summary>
         public RecycleBinConfigure GetRecycleBinConfigByFirmIntID()
         {
             this.EnsureOpen();
             return ServiceStore.Read(() =>
             {
-                RecycleBinConfigure configure = ServiceStore.Copy(ServiceStore.RecycleBinConfiguration);
-                if (configure != null)
-                {
-                    configure.UsedDiskSpace = ServiceStore.RecycleBinFiles.Sum(f => f.Size);
-                }
-
+                RecycleBinConfigure configure = ServiceStore.Copy(ServiceStore.RecycleBinConfiguration) ??
+                    new RecycleBinConfigure { MaxDiskSpace = 1024L * 1024 * 1024, DeleteOnFull = "F" };
+                configure.UsedDiskSpace = ServiceStore.RecycleBinFiles.Sum(f => f.Size);
                 return configure;
             });
         }

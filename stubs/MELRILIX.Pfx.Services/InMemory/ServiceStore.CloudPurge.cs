@@ -34,10 +34,10 @@ namespace MELRILIX.Pfx.Services.InMemory
         /// <summary>The firm's settings (AdminServiceClient.GetFirmConfigurationByFirmIntID); null: none stored.</summary>
         public static FirmConfiguration FirmConfiguration { get; set; }
 
-        /// <summary>The firm's automatic purge schedule (AdminServiceClient.Get/UpdatePurgeConfigure...); null: none saved.</summary>
+        /// <summary>The firm's automatic purge schedule (AdminServiceClient.Get/UpdatePurgeConfigure...); null: none saved (the firm's default is answered).</summary>
         public static PurgeConfigure PurgeConfiguration { get; set; }
 
-        /// <summary>The firm's recycle bin settings (AdminServiceClient.GetRecycleBinConfigByFirmIntID/UpdateRecycleBinConfig); null: none saved.</summary>
+        /// <summary>The firm's recycle bin settings (AdminServiceClient.GetRecycleBinConfigByFirmIntID/UpdateRecycleBinConfig); null: none saved (the firm's default is answered).</summary>
         public static RecycleBinConfigure RecycleBinConfiguration { get; set; }
 
         /// <summary>The users' saved grid layouts, one per firm, user and page (SearchServiceClient.UpdateSearchGridLayout/DeleteSearchGridLayout).</summary>
