@@ -16,8 +16,9 @@ namespace MELRILIX.Pfx.Document.Services.AdminService
 
         /// <summary>
         /// The default properties of the folder: those stored for this template, template folder, entity type and
-        /// entity, or else for the template and template folder alone (an entry of <see cref="ServiceStore.FolderDefaults"/>
-        /// without an entity). With none stored the answer is an empty DefaultMetadata (FirmIntID 0).
+        /// entity (a portal's entity, PortalCustom, by the entity id alone), or else for the template and template folder
+        /// alone (an entry of <see cref="ServiceStore.FolderDefaults"/> without an entity). With none stored the answer is an
+        /// empty DefaultMetadata (FirmIntID 0).
         /// </summary>
         public DefaultMetadata GetDefaultMetaDataByEntity(long templateIntID, Guid folderTemplateDetailGuid, EntityType entityType, long entityIntID)
         {
@@ -26,7 +27,7 @@ namespace MELRILIX.Pfx.Document.Services.AdminService
             {
                 FolderDefaultMetadata entry = ServiceStore.FolderDefaults
                     .Where(d => d.TemplateIntID == templateIntID && d.FolderTemplateDetailGuid == folderTemplateDetailGuid)
-                    .Where(d => !d.EntityIntID.HasValue || (d.EntityIntID == entityIntID && d.EntityType == entityType))
+                    .Where(d => !d.EntityIntID.HasValue || (d.EntityIntID == entityIntID && (d.EntityType == entityType || entityType == EntityType.PortalCustom)))
                     .OrderByDescending(d => d.EntityIntID.HasValue)
                     .FirstOrDefault();
                 return entry == null ? new DefaultMetadata() : ServiceStore.Copy(entry.DefaultMetadata);

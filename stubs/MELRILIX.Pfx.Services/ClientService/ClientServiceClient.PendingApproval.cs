@@ -7,12 +7,16 @@ namespace MELRILIX.Pfx.Document.Services.ClientService
 
     public partial class ClientServiceClient
     {
-        /// <summary>The storage areas of one entity's folder tree (the admin service's entity type, matched by name).</summary>
+        /// <summary>
+        /// The storage areas of one entity's folder tree (the admin service's entity type, matched by name in any case;
+        /// a portal's entity, PortalCustom, by the entity id alone).
+        /// </summary>
         public EntityFolderList GetEntityFolders(AdminEntityType entityType, long entityIntID)
         {
             this.EnsureOpen();
             return ServiceStore.Read(() => ServiceStore.CopyAll<EntityFolder, EntityFolderList>(ServiceStore.EntityFolders
-                .Where(f => f.EntityType.ToString() == entityType.ToString() && f.EntityIntID == entityIntID)));
+                .Where(f => (entityType == AdminEntityType.PortalCustom || string.Equals(f.EntityType.ToString(), entityType.ToString(), System.StringComparison.OrdinalIgnoreCase))
+                    && f.EntityIntID == entityIntID)));
         }
     }
 }
