@@ -33,17 +33,22 @@ namespace MELRILIX.Pfx.Document.Services.FileService
             }));
         }
 
-        /// <summary>Rejects each waiting upload: it leaves the list of files to approve. A file not waiting is a Failure.</summary>
+        /// <summary>
+        /// Rejects each waiting upload: it leaves the list of files to approve and is kept in
+        /// <see cref="ServiceStore.RejectedDocuments"/> with the reason (Comments). A file not waiting is a Failure.
+        /// </summary>
         public FileApprovalActionResultList Reject(BindingList<Guid> fileGuids, FileApprovalActionData fileApprovalActionData)
         {
             this.EnsureOpen();
             List<Guid> files = (fileGuids ?? new BindingList<Guid>()).ToList();
             Email email = fileApprovalActionData == null ? null : ServiceStore.Copy(fileApprovalActionData.EmailInfo);
+            string comments = fileApprovalActionData == null ? null : fileApprovalActionData.Comments;
             return ServiceStore.Read(() =>
             {
                 FileApprovalActionResultList results = Each(files, pending =>
                 {
                     ServiceStore.PendingApprovalDocuments.Remove(pending);
+                    ServiceStore.RejectedDocuments.Add(new RejectedDocument { File = pending, Comments = comments });
                     return new FileApprovalActionResult { FileGuid = pending.FileGuid, Result = Result.Success };
                 });
                 AddEmail(email);
@@ -85,8 +90,8 @@ namespace MELRILIX.Pfx.Document.Services.FileService
 
         /// <summary>
         /// Takes one approval step on a waiting upload: Approve makes it a firm's file (named by its FileName, in its
-        /// FolderGuid), Reject drops it, InReview and MarkAsInReview put it in review, ForClarification and
-        /// AwaitingClarification leave it waiting. The e-mail, if any, is kept in <see cref="ServiceStore.ApprovalEmails"/>.
+        /// FolderGuid), Reject moves it with the comments to <see cref="ServiceStore.RejectedDocuments"/>, InReview and
+        /// MarkAsInReview put it in review, ForClarification and AwaitingClarification leave it waiting. The e-mail, if any, is kept in <see cref="ServiceStore.ApprovalEmails"/>.
         /// A file not waiting is refused.
         /// </summary>
         public void ApproveDocument(Guid fileGuid, FileApprovalProcess fileApprovalProcess, string comments, Email email)
@@ -118,6 +123,7 @@ namespace MELRILIX.Pfx.Document.Services.FileService
                         break;
                     case FileApprovalProcess.Reject:
                         ServiceStore.PendingApprovalDocuments.Remove(pending);
+                        ServiceStore.RejectedDocuments.Add(new RejectedDocument { File = pending, Comments = comments });
                         break;
                     case FileApprovalProcess.InReview:
                     case FileApprovalProcess.MarkAsInReview:

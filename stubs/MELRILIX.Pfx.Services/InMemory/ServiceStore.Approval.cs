@@ -11,6 +11,9 @@ namespace MELRILIX.Pfx.Services.InMemory
         /// <summary>The files clients uploaded to the portals that wait for the firm's approval (DocumentServiceClient.GetPendingApprovalDocuments, ...).</summary>
         public static List<FileSearchResult> PendingApprovalDocuments { get; } = NewList<FileSearchResult>();
 
+        /// <summary>The uploads the firm rejected, each with the reason given (DocumentServiceClient.Reject, ApproveDocument), oldest first.</summary>
+        public static List<RejectedDocument> RejectedDocuments { get; } = NewList<RejectedDocument>();
+
         /// <summary>The e-mails approval steps sent (ApproveDocument, Approve, Reject, RequestForClarificationFromShareSafe), oldest first.</summary>
         public static List<Email> ApprovalEmails { get; } = NewList<Email>();
 
@@ -19,6 +22,14 @@ namespace MELRILIX.Pfx.Services.InMemory
 
         /// <summary>The default properties of folders (AdminServiceClient.GetDefaultMetaDataByEntity).</summary>
         public static List<FolderDefaultMetadata> FolderDefaults { get; } = NewList<FolderDefaultMetadata>();
+    }
+
+    /// <summary>An upload the firm rejected, with the reason given.</summary>
+    public class RejectedDocument
+    {
+        public FileSearchResult File { get; set; }
+
+        public string Comments { get; set; }
     }
 
     /// <summary>The default properties of one template folder, for every entity (no EntityIntID) or for one entity.</summary>
