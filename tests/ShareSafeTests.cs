@@ -145,6 +145,7 @@ namespace MELRILIX.Document.UI.DocumentCentral.Tests
         {
             ShareSafeMetadata file = new ShareSafeMetadata { FileGUID = Guid.NewGuid(), FileName = name, UploadedtDateTime = uploaded, IsExpiredWithinFiveDays = expiresSoon };
             ServiceStore.ShareSafeIncomingFiles.Add(file);
+            ServiceStore.ShareSafeIncomingFileRecipients[file.FileGUID] = new List<Guid> { DocumentHelper.SignedInUser.UserGuid };
             if (content != null)
             {
                 ServiceStore.FileContents[file.FileGUID] = System.Text.Encoding.UTF8.GetBytes(content);

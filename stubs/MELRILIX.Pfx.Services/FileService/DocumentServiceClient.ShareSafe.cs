@@ -11,15 +11,22 @@ namespace MELRILIX.Pfx.Document.Services.FileService
     public partial class DocumentServiceClient
     {
         /// <summary>
-        /// The files clients sent to the firm through ShareSafe: Purgable keeps those that expire within five days,
-        /// the other filters keep all. The stored files name their staff by StaffName only, so
-        /// <paramref name="userGuid"/> narrows nothing here.
+        /// The files clients sent to the firm through ShareSafe: DefaultView keeps those sent to the user
+        /// <paramref name="userGuid"/> (<see cref="ServiceStore.ShareSafeIncomingFileRecipients"/>), Purgable those that
+        /// expire within five days, All and AllFiles keep all.
         /// </summary>
         public ShareSafeMetadataList GetFilesFromShareSafe(SFEIncomingFileFilter sfeIncomingFileFilter, Guid userGuid)
         {
             this.EnsureOpen();
             return ServiceStore.Read(() => ServiceStore.CopyAll<ShareSafeMetadata, ShareSafeMetadataList>(
-                ServiceStore.ShareSafeIncomingFiles.Where(f => sfeIncomingFileFilter != SFEIncomingFileFilter.Purgable || f.IsExpiredWithinFiveDays)));
+                ServiceStore.ShareSafeIncomingFiles.Where(f => sfeIncomingFileFilter == SFEIncomingFileFilter.Purgable ? f.IsExpiredWithinFiveDays
+                    : sfeIncomingFileFilter != SFEIncomingFileFilter.DefaultView || SentTo(f.FileGUID, userGuid))));
+        }
+
+        private static bool SentTo(Guid fileGuid, Guid userGuid)
+        {
+            List<Guid> recipients;
+            return ServiceStore.ShareSafeIncomingFileRecipients.TryGetValue(fileGuid, out recipients) && recipients.Contains(userGuid);
         }
 
         /// <summary>Removes the given files from the incoming ShareSafe files.</summary>
@@ -99,11 +106,15 @@ namespace MELRILIX.Pfx.Document.Services.FileService
             return ServiceStore.Read(() => ServiceStore.ShareSafeUrl);
         }
 
-        /// <summary>Saves the firm's ShareSafe address.</summary>
+        /// <summary>Saves the firm's ShareSafe address: the stored address up to its last "/", then the segment given.</summary>
         public void SaveShareSafeUrl(string shareSafeUrl)
         {
             this.EnsureOpen();
-            ServiceStore.Change(() => ServiceStore.ShareSafeUrl = shareSafeUrl);
+            ServiceStore.Change(() =>
+            {
+                string stored = ServiceStore.ShareSafeUrl ?? string.Empty;
+                ServiceStore.ShareSafeUrl = stored.Substring(0, stored.LastIndexOf('/') + 1) + shareSafeUrl;
+            });
         }
 
         /// <summary>
