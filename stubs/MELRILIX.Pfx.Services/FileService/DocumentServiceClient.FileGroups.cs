@@ -71,8 +71,8 @@ namespace MELRILIX.Pfx.Document.Services.FileService
 
         /// <summary>
         /// Takes the given entities off the signed-in user's recent list: the entries of
-        /// <see cref="ServiceStore.RecentFilesOfSignedInUser"/> (all but the checked-out ones) and of
-        /// <see cref="ServiceStore.SavedRecentEntities"/> with the same firm, entity type and entity.
+        /// <see cref="ServiceStore.RecentFilesOfSignedInUser"/> (all but the checked-out ones) with the same firm, entity
+        /// type and entity, and of <see cref="ServiceStore.RecentStaffsClientsOfSignedInUser"/> with the same entity kind and entity.
         /// </summary>
         public void DeleteRecentEntity(RecentEntitiesList recentEntitiesList)
         {
@@ -87,11 +87,9 @@ namespace MELRILIX.Pfx.Document.Services.FileService
                         && d.FirmIntID == entity.FirmIntID
                         && d.EntityType == entity.EntityType
                         && d.EntityIntID == entity.EntityIntID);
-                    ServiceStore.SavedRecentEntities.RemoveAll(s =>
-                        s.FirmIntID == entity.FirmIntID
-                        && s.UserIntID == entity.UserIntID
-                        && s.EntityType == entity.EntityType
-                        && s.EntityIntID == entity.EntityIntID);
+                    ServiceStore.RecentStaffsClientsOfSignedInUser.RemoveAll(r =>
+                        Kind(r.EntityType) == Kind(entity.EntityType)
+                        && r.EntityIntID == entity.EntityIntID);
                 }
             });
         }

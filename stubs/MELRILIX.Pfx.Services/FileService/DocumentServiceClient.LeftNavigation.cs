@@ -19,8 +19,9 @@ namespace MELRILIX.Pfx.Document.Services.FileService
         }
 
         /// <summary>
-        /// Puts the entity on its user's recent list (<see cref="ServiceStore.SavedRecentEntities"/>), in place of the
-        /// entry of the same firm, user, entity type and entity.
+        /// Puts the firm's stored entity (<see cref="ServiceStore.Entities"/>) first on the signed-in user's recent list
+        /// (<see cref="ServiceStore.RecentStaffsClientsOfSignedInUser"/>), in place of its earlier entry; an entity the
+        /// store does not hold is not put on.
         /// </summary>
         public void SaveRecentEntities(RecentEntities recentEntities)
         {
@@ -28,9 +29,25 @@ namespace MELRILIX.Pfx.Document.Services.FileService
             RecentEntities saved = ServiceStore.Copy(recentEntities);
             ServiceStore.Change(() =>
             {
-                ServiceStore.SavedRecentEntities.RemoveAll(s =>
-                    s.FirmIntID == saved.FirmIntID && s.UserIntID == saved.UserIntID && s.EntityType == saved.EntityType && s.EntityIntID == saved.EntityIntID);
-                ServiceStore.SavedRecentEntities.Add(saved);
+                AdminService.Entity entity = ServiceStore.Entities.FirstOrDefault(e =>
+                    e.FirmIntID == saved.FirmIntID && e.EntityIntID == saved.EntityIntID && Kind((EntityType)(int)e.EntityType) == Kind(saved.EntityType));
+                if (entity == null)
+                {
+                    return;
+                }
+
+                ServiceStore.RecentStaffsClientsOfSignedInUser.RemoveAll(r => r.EntityIntID == saved.EntityIntID && Kind(r.EntityType) == Kind(saved.EntityType));
+                ServiceStore.RecentStaffsClientsOfSignedInUser.Insert(0, new RecentStaffClientEntity
+                {
+                    EntityType = saved.EntityType,
+                    EntityIntID = entity.EntityIntID,
+                    EntityID = entity.EntityID,
+                    EntityName = entity.Name,
+                    EntityGuid = entity.EntityGuid,
+                    OfficeGuid = entity.OfficeGuid,
+                    BusinessUnitGuid = entity.BusinessUnitGuid,
+                    HasClientPortal = ServiceStore.PortalMaps.Any(p => p.EntityIntID == entity.EntityIntID && Kind(saved.EntityType) == p.EntityType.ToString()),
+                });
             });
         }
 

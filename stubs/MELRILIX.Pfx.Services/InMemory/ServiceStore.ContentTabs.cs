@@ -22,9 +22,6 @@ namespace MELRILIX.Pfx.Services.InMemory
         /// <summary>The users' favourites (SearchServiceClient.InsertFavouriteEntityList, ...).</summary>
         public static List<FavouriteEntity> FavouriteEntities { get; } = NewList<FavouriteEntity>();
 
-        /// <summary>The entities users put on their recent lists (DocumentServiceClient.SaveRecentEntities; DeleteRecentEntity takes them off).</summary>
-        public static List<RecentEntities> SavedRecentEntities { get; } = NewList<RecentEntities>();
-
         /// <summary>A new record version for a Timestamp (eight bytes, growing).</summary>
         internal static byte[] NextTimestamp()
         {

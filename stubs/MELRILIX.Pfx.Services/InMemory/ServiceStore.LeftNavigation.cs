@@ -27,7 +27,10 @@ namespace MELRILIX.Pfx.Services.InMemory
         /// <summary>The portals of the clients (ClientServiceClient.GetPortalMapByFirmIntIDEntityIntID).</summary>
         public static List<PortalMap> PortalMaps { get; } = NewList<PortalMap>();
 
-        /// <summary>The entities the signed-in user worked with lately (DocumentServiceClient.GetRecentStaffsClients).</summary>
+        /// <summary>
+        /// The entities the signed-in user worked with lately, newest first (DocumentServiceClient.GetRecentStaffsClients;
+        /// SaveRecentEntities puts one on, DeleteRecentEntity takes them off).
+        /// </summary>
         public static List<RecentStaffClientEntity> RecentStaffsClientsOfSignedInUser { get; } = NewList<RecentStaffClientEntity>();
 
         /// <summary>The saved searches (SearchServiceClient.DeleteSavedSearch).</summary>
