@@ -1,25 +1,29 @@
 // Stand-in for MELRILIX.Document.UI.Common.UIClasses.DocumentCentralSettings and EntityListSetting: the user's document central layout settings.
 namespace MELRILIX.Document.UI.Common.UIClasses
 {
-    /// <summary>How the entity lists name an entity.</summary>
+    /// <summary>
+    /// How the entity lists name an entity: four choices (the bar's radio buttons), each under every spelling the module
+    /// sets or reads it by; NAMEASC, the choice the bar starts with, is the name with the ID. NAMEORI is a saved choice
+    /// the bar replaces.
+    /// </summary>
     public enum EntityListSetting
     {
         NAMEASC,
         NAMEORI,
         Name,
-        NameAndID,
-        ID,
+        NameAndID = NAMEASC,
+        ID = 3,
         IDAndName,
-        IDAndDisplayName,
-        IDOnly,
-        IDWithSortName,
-        SortNameOnly,
-        SortNameWithID,
-        DisplayNameOnly,
-        DisplayNameAndId,
-        BigEntityName,
-        BigEntityClientNumberName,
-        BigEntityNumberClientName,
+        IDAndDisplayName = IDAndName,
+        IDOnly = ID,
+        IDWithSortName = IDAndName,
+        SortNameOnly = Name,
+        SortNameWithID = NAMEASC,
+        DisplayNameOnly = Name,
+        DisplayNameAndId = NAMEASC,
+        BigEntityName = Name,
+        BigEntityClientNumberName = ID,
+        BigEntityNumberClientName = IDAndName,
     }
 
     /// <summary>The user's document central layout, kept between sessions.</summary>

@@ -194,18 +194,14 @@ namespace MELRILIX.Document.UI.Common.UIClasses
                 case AdminEntityType.Office:
                     return 'O';
                 case AdminEntityType.BusinessUnit:
-                case AdminEntityType.BUSINESSUNIT:
                     return 'B';
                 case AdminEntityType.Staff:
-                case AdminEntityType.STAFF:
                     return 'S';
                 case AdminEntityType.Client:
-                case AdminEntityType.CLIENT:
                     return 'C';
                 case AdminEntityType.ExternalClient:
                     return 'E';
                 case AdminEntityType.NonClient:
-                case AdminEntityType.NONCLIENT:
                     return 'N';
                 default:
                     return default(char);

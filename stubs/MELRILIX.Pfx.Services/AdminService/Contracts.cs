@@ -6,23 +6,24 @@ namespace MELRILIX.Pfx.Document.Services.AdminService
     using MELRILIX.Pfx.Document.Services.FileService;
 
     /// <summary>The kind of an organisational entity, as the admin service names it. A kind the search service also names has the same value there
-    /// (the module casts between the services' entity types).</summary>
+    /// (the module casts between the services' entity types). The capital spellings the module also uses name the same kind.</summary>
     public enum EntityType
     {
         All = 0,
         Firm = 1,
         Office = 4,
         BusinessUnit = 7,
-        BUSINESSUNIT = 8,
+        BUSINESSUNIT = BusinessUnit,
         Staff = 10,
-        STAFF = 11,
+        STAFF = Staff,
         Client = 16,
-        CLIENT = 17,
+        CLIENT = Client,
         ExternalClient = 100,
         NonClient = 21,
-        NONCLIENT = 22,
+        NONCLIENT = NonClient,
         PortalCustom = 104,
         File = 34,
+        Engagement = 27,
     }
 
     /// <summary>A firm, office, business unit, staff member or client.</summary>

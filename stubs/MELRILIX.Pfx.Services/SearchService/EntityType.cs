@@ -1,7 +1,10 @@
 // Stand-in for the search service's entity type enumeration (MELRILIX.Pfx.Document.Services.SearchService.EntityType).
 namespace MELRILIX.Pfx.Document.Services.SearchService
 {
-    /// <summary>The kind of entity, folder or file a search, a favourite or a tree node stands for.</summary>
+    /// <summary>
+    /// The kind of entity, folder or file a search, a favourite or a tree node stands for. A kind the file service also
+    /// names has the same value there (the module casts between the services' entity types).
+    /// </summary>
     public enum EntityType
     {
         Undefined,
@@ -43,5 +46,8 @@ namespace MELRILIX.Pfx.Document.Services.SearchService
         Security,
         Confidential,
         Disclosure,
+        ExternalClient = 100,
+        Container = 102,
+        RecentTabDocuments = 103,
     }
 }

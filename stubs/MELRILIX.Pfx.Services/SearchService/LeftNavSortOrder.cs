@@ -5,6 +5,7 @@ namespace MELRILIX.Pfx.Document.Services.SearchService
     {
         SortedRecent,
         SortedAlphabetical,
-        Descending,
+        // The bar stores the alphabetical order and reads it back as Descending: one value.
+        Descending = SortedAlphabetical,
     }
 }
