@@ -35,12 +35,14 @@ namespace MELRILIX.Pfx.Document.Services.ClientService
     {
     }
 
-    /// <summary>A row of the file count report.</summary>
+    /// <summary>A row of the file count report: how many files one portal holds.</summary>
     public class PortalFileCount
     {
         public long PortalIntID { get; set; }
 
         public string ClientIDSubID { get; set; }
+
+        public int FileCount { get; set; }
     }
 
     public class PortalFileCountList : List<PortalFileCount>
