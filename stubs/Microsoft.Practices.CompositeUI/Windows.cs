@@ -117,11 +117,11 @@ namespace Microsoft.Practices.CompositeUI.Windows.Workspaces
                 SelectedItem = tab;
         }
 
+        /// <summary>Lets go of the smart part; its callers remove the tab item themselves.</summary>
         public void Close(object smartPart)
         {
             if (_tabItems.TryGetValue(smartPart, out TabItem tab))
             {
-                Items.Remove(tab);
                 tab.Content = null;
                 _tabItems.Remove(smartPart);
             }
