@@ -1,20 +1,28 @@
 // Stand-in for the shell's document module as Document Central sees it (its implementation of MELRILIX.Document.UI.DocumentCentral.Interface.Services.IDocumentServices).
 namespace MELRILIX.Document.UI.Shell.Services
 {
+    using System;
     using System.Collections.Generic;
     using System.Diagnostics;
+    using System.Linq;
+    using MELRILIX.Document.UI.Common.UIClasses;
     using MELRILIX.Document.UI.DocumentCentral.Interface.Entities;
     using MELRILIX.Document.UI.DocumentCentral.Interface.Services;
     using MELRILIX.Document.UI.DocumentCentral.Interface.Views;
     using MELRILIX.Document.UI.Shell.Views;
     using MELRILIX.Pfx.Document.Services.SearchService;
+    using MELRILIX.Pfx.Services.InMemory;
     using Microsoft.Practices.CompositeUI;
+    using Microsoft.Practices.CompositeUI.EventBroker;
+    using Microsoft.Practices.CompositeUI.Utility;
     using Microsoft.Practices.CompositeUI.Windows;
+    using AdminEntityType = MELRILIX.Pfx.Document.Services.AdminService.EntityType;
     using FileService = MELRILIX.Pfx.Document.Services.FileService;
 
     /// <summary>
-    /// The file lists are plain lists (<see cref="FileListPart"/>). The host has no upload, search or task dialogs of
-    /// the document module: a request for one is traced, and nothing opens.
+    /// The file lists are plain lists (<see cref="FileListPart"/>); the File List tab (<see cref="FileListGridPart"/>)
+    /// also shows what a quick search finds. Share Safe files are filed in the store as an upload files them. The host
+    /// has no upload, advanced search or task dialogs of the document module: a request for one is traced, and nothing opens.
     /// </summary>
     public class DocumentServices : IDocumentServices
     {
@@ -23,9 +31,29 @@ namespace MELRILIX.Document.UI.Shell.Services
             Trace.TraceInformation("Shell: add files to entity {0} ({1}), folder {2}.", defaultMetadata.EntityIntID, defaultMetadata.EntityType, defaultMetadata.FolderGUID);
         }
 
+        /// <summary>
+        /// Files each Share Safe file (checked in) under the entity and folder of the default metadata, findable by the
+        /// search service, and announces it on DocumentAdded.
+        /// </summary>
         public void AddDocumentFromShareSafe(WorkItem workItem, DefaultMetadata defaultMetadata, List<FileService.Metadata> shareSafeFiles)
         {
-            Trace.TraceInformation("Shell: add {0} Share Safe files to entity {1}.", shareSafeFiles == null ? 0 : shareSafeFiles.Count, defaultMetadata.EntityIntID);
+            char entityType = defaultMetadata.EntityType is AdminEntityType admin ? admin.ToChar()
+                : defaultMetadata.EntityType is EntityType search ? search.ToChar() : default(char);
+            foreach (FileService.Metadata shareSafeFile in shareSafeFiles ?? new List<FileService.Metadata>())
+            {
+                FileService.Metadata file = ServiceStore.Copy(shareSafeFile);
+                file.FirmIntID = defaultMetadata.FirmIntID;
+                file.EntityType = entityType;
+                file.EntityIntID = defaultMetadata.EntityIntID;
+                file.FolderGUID = defaultMetadata.FolderGUID;
+                file.FileStatus = 'I';
+                ServiceStore.Change(() =>
+                {
+                    ServiceStore.Files.Add(file);
+                    ServiceStore.SearchDocuments.Add(new DocumentSearchResult { FileGuid = file.FileGUID, FileName = file.FileName, EntityType = entityType.ToString(), EntityIntID = file.EntityIntID, Size = file.FileSize });
+                });
+                workItem.EventTopics["DocumentAdded"].Fire(this, new DataEventArgs<FileService.Metadata>(ServiceStore.Copy(file)), workItem, PublicationScope.Global);
+            }
         }
 
         public void AdvancedSearch(WorkItem workItem, AdvancedSearchCriteriaList searchCriteriaList, LayoutInfoList layoutDetails)
@@ -35,22 +63,34 @@ namespace MELRILIX.Document.UI.Shell.Services
 
         public void SavedQSearch(WorkItem workItem, SavedSearch savedSearch)
         {
-            Trace.TraceInformation("Shell: saved quick search.");
+            FileListGridPart.Find(workItem)?.ShowSearch(savedSearch);
         }
 
         public void Search(WorkItem workItem, SavedSearch savedSearch)
         {
-            Trace.TraceInformation("Shell: quick search.");
+            FileListGridPart.Find(workItem)?.ShowSearch(savedSearch);
         }
 
+        /// <summary>The WorkItem's File List, made the first time it is asked for.</summary>
         public object GetFileListGridSmartPart(WorkItem workItem)
         {
-            return new FileListPart();
+            return workItem.SmartParts.Get<FileListGridPart>(FileListGridPart.SmartPartName)
+                ?? workItem.SmartParts.AddNew<FileListGridPart>(FileListGridPart.SmartPartName);
         }
 
+        /// <summary>The signed-in user's recent files (the File entries of the recent list), in the list's order.</summary>
         public object GetRecentAccessFilesSmartPart(WorkItem workItem)
         {
-            return new FileListPart();
+            FileListPart recentFiles = workItem.SmartParts.AddNew<FileListPart>();
+            List<Guid?> recent;
+            using (FileService.DocumentServiceClient client = new FileService.DocumentServiceClient("DocumentServiceEndpoint"))
+            {
+                recent = client.GetRecentFiles(false).Where(r => r.ResultType == FileService.ResultType.File).Select(r => r.FileGuid).ToList();
+            }
+
+            recentFiles.RefreshDocuments(0, ServiceStore.Read(() => ServiceStore.CopyAll<DocumentSearchResult, DocumentSearchResultList>(
+                recent.Select(fileGuid => ServiceStore.SearchDocuments.FirstOrDefault(d => d.FileGuid == fileGuid)).Where(d => d != null))));
+            return recentFiles;
         }
 
         public object GetSyncFileListSmartPart(WorkItem workItem, DocumentSearchResultList offlineSyncSearchResultList)
@@ -79,7 +119,7 @@ namespace MELRILIX.Document.UI.Shell.Services
 
         public object GetEntityFileLookupSmartPart(WorkItem workItem, string smartPartName)
         {
-            return workItem.SmartParts.AddNew<EntityFileListPart>(smartPartName);
+            return workItem.SmartParts.AddNew<EntityFileListPart>(smartPartName + ".FileList");
         }
     }
 }

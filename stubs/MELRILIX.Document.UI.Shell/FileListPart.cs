@@ -5,13 +5,22 @@ namespace MELRILIX.Document.UI.Shell.Views
     using System.Windows.Controls;
     using MELRILIX.Document.UI.DocumentCentral.Interface.Views;
     using MELRILIX.Pfx.Document.Services.SearchService;
+    using Microsoft.Practices.CompositeUI.SmartParts;
 
-    /// <summary>A plain list of the names of the documents it is given.</summary>
-    public class FileListPart : ListBox, IFileListGrid
+    /// <summary>A view holding a plain list of the names of the documents it is given.</summary>
+    [SmartPart]
+    public class FileListPart : UserControl, IFileListGrid
     {
+        private readonly ListBox _list = new ListBox();
+
+        public FileListPart()
+        {
+            Content = _list;
+        }
+
         public void RefreshDocuments(long id, DocumentSearchResultList documents)
         {
-            ItemsSource = (documents ?? new DocumentSearchResultList()).Select(d => d.FileName).ToList();
+            _list.ItemsSource = (documents ?? new DocumentSearchResultList()).Select(d => d.FileName).ToList();
         }
     }
 }

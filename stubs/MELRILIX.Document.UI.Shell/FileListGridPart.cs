@@ -1,0 +1,120 @@
+// Stand-in for the document module's File List tab (the smart part IDocumentServices.GetFileListGridSmartPart hands the module): it lists what the module selects.
+namespace MELRILIX.Document.UI.Shell.Views
+{
+    using System;
+    using System.Collections.Generic;
+    using System.Linq;
+    using MELRILIX.Document.UI.Common.UIEntities;
+    using MELRILIX.Document.UI.DocumentCentral.Interface.Entities;
+    using MELRILIX.Pfx.Document.Services.SearchService;
+    using MELRILIX.Pfx.Services.InMemory;
+    using Microsoft.Practices.CompositeUI;
+    using Microsoft.Practices.CompositeUI.EventBroker;
+    using Microsoft.Practices.CompositeUI.Utility;
+
+    /// <summary>
+    /// Lists the stored documents of what it was last asked to show: the entities or folders the left navigation bar
+    /// selects, the entity whose files are viewed, or what a quick search finds. <see cref="Refresh"/> lists them again.
+    /// </summary>
+    public class FileListGridPart : FileListPart
+    {
+        /// <summary>The name the File List has among the smart parts of the module's WorkItem.</summary>
+        public const string SmartPartName = "DocumentFileListGrid";
+
+        private readonly List<EntityChangedDetail> _shown = new List<EntityChangedDetail>();
+        private Func<DocumentSearchResultList> _documents = () => new DocumentSearchResultList();
+
+        /// <summary>The File List of the WorkItem or of the nearest WorkItem above it that has one; null when none has.</summary>
+        public static FileListGridPart Find(WorkItem workItem)
+        {
+            for (; workItem != null; workItem = workItem.Parent)
+            {
+                FileListGridPart fileList = workItem.SmartParts.Get<FileListGridPart>(SmartPartName);
+                if (fileList != null)
+                    return fileList;
+            }
+
+            return null;
+        }
+
+        public void Refresh()
+        {
+            RefreshDocuments(0, _documents());
+        }
+
+        /// <summary>The stored documents whose name holds the search's text, of the entity type and entity it names.</summary>
+        public void ShowSearch(SavedSearch search)
+        {
+            _shown.Clear();
+            Show(() => Copies(ServiceStore.SearchDocuments.Where(d =>
+                (d.FileName ?? string.Empty).IndexOf(search.SearchText ?? string.Empty, StringComparison.CurrentCultureIgnoreCase) >= 0
+                && (EntityTypeCodes.ToCode(search.EntityType) == default(char) || EntityTypeCodes.ToCode(d.EntityType) == EntityTypeCodes.ToCode(search.EntityType))
+                && (search.EntityIntID == 0 || d.EntityIntID == search.EntityIntID))));
+        }
+
+        [EventSubscription("EntityChanged", ThreadOption.UserInterface)]
+        public void OnEntityChanged(object sender, DataEventArgs<EntityChangedDetail> e)
+        {
+            _shown.Clear();
+            _shown.Add(e.Data);
+            Show(DocumentsOfShown);
+        }
+
+        /// <summary>
+        /// RemoveExistingDockLayoutPane and Delete take their folder away, AddNewDockLayoutPane adds its entity or folder,
+        /// any other action (a new tab, a favourite, a move) shows its entity or folder in place of the others.
+        /// </summary>
+        [EventSubscription("MutipleEntityChanged", ThreadOption.UserInterface)]
+        public void OnMultipleEntityChanged(object sender, DataEventArgs<MultipleEntityChangedDetail> e)
+        {
+            foreach (EntityChangedAction action in e.Data.Actions)
+            {
+                if (action.Action == EntityChangeAction.RemoveExistingDockLayoutPane || action.Action == EntityChangeAction.Delete)
+                {
+                    _shown.RemoveAll(s => s.FolderGUID == action.EntityChangedDetail.FolderGUID);
+                    continue;
+                }
+
+                if (action.Action != EntityChangeAction.AddNewDockLayoutPane)
+                    _shown.Clear();
+                _shown.Add(action.EntityChangedDetail);
+            }
+
+            Show(DocumentsOfShown);
+        }
+
+        [EventSubscription("EntityViewAllFilesClicked", ThreadOption.UserInterface)]
+        public void OnEntityViewAllFilesClicked(object sender, DataEventArgs<EntityViewAllFilesDetail> e)
+        {
+            EntityViewAllFilesDetail entity = e.Data;
+            _shown.Clear();
+            Show(() =>
+            {
+                using (SearchServiceClient client = new SearchServiceClient("SearchServiceEndpoint"))
+                {
+                    return client.GetAllDocumentSearchResultListByEntity(entity.EntityType, entity.EntityIntID, false);
+                }
+            });
+        }
+
+        private void Show(Func<DocumentSearchResultList> documents)
+        {
+            _documents = documents;
+            Refresh();
+        }
+
+        /// <summary>The stored documents of each entity shown: in its folder when it names one, the one file when it names one.</summary>
+        private DocumentSearchResultList DocumentsOfShown()
+        {
+            return Copies(ServiceStore.SearchDocuments.Where(d => _shown.Any(s =>
+                EntityTypeCodes.ToCode(d.EntityType) == EntityTypeCodes.ToCode(s.EntityType) && d.EntityIntID == s.EntityIntID
+                && (s.FileGuid == Guid.Empty || d.FileGuid == s.FileGuid)
+                && (s.FolderGUID.GetValueOrDefault() == Guid.Empty || ServiceStore.Files.Any(f => f.FileGUID == d.FileGuid && f.FolderGUID == s.FolderGUID)))));
+        }
+
+        private static DocumentSearchResultList Copies(IEnumerable<DocumentSearchResult> documents)
+        {
+            return ServiceStore.Read(() => ServiceStore.CopyAll<DocumentSearchResult, DocumentSearchResultList>(documents));
+        }
+    }
+}
