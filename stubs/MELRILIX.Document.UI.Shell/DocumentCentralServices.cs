@@ -5,31 +5,77 @@ namespace MELRILIX.Document.UI.Shell.Services
     using System.Collections.Generic;
     using System.ComponentModel;
     using System.Diagnostics;
+    using System.Globalization;
+    using System.IO;
     using System.Linq;
     using System.Windows.Controls;
+    using MELRILIX.Document.UI.Common.UIClasses;
     using MELRILIX.Document.UI.DocumentCentral.Interface.Callback;
     using MELRILIX.Document.UI.DocumentCentral.Interface.Entities;
     using MELRILIX.Document.UI.DocumentCentral.Interface.Services;
+    using MELRILIX.Document.UI.Shell.Views;
     using MELRILIX.Pfx.Document.Services.FileService;
+    using MELRILIX.Pfx.Document.Services.SearchService;
     using MELRILIX.Pfx.Services.InMemory;
     using Microsoft.Practices.CompositeUI;
     using LayoutInfo = MELRILIX.Pfx.Document.Services.SearchService.LayoutInfo;
 
     /// <summary>
-    /// The host has none of the document module's file dialogs or menus: its context menus are empty, a request for a
-    /// dialog is traced and nothing opens, a column chooser is cancelled. Direct edit marks a file the store does not
-    /// hold as not available, as the document module does.
+    /// The host has none of the document module's file dialogs: a request for a dialog is traced and nothing opens, a
+    /// column chooser is cancelled, a name clash is resolved as "keep both". The context menus, deletion and offline
+    /// synchronisation work on the store. Direct edit marks a file the store does not hold as not available, as the
+    /// document module does.
     /// </summary>
     public class DocumentCentralServices : IDocumentCentralServices
     {
+        /// <summary>
+        /// Check in and undo take each selected file off the signed-in user's checked-out list; delete sends it to the
+        /// recycle bin (<see cref="DeleteFiles"/>). Each then tells the callback.
+        /// </summary>
         public ContextMenu CreateFileContextMenu(IFileContextMenuCallback<MetadataList, StateInfo> callback, WorkItem workItem)
         {
-            return new ContextMenu();
+            ContextMenu menu = new ContextMenu();
+            foreach (ContextMenuOperations operation in new[] { ContextMenuOperations.CheckIn, ContextMenuOperations.Undo, ContextMenuOperations.Delete })
+            {
+                AddItem(menu, operation, () =>
+                {
+                    StateInfo state = new StateInfo { CurrentUser = DocumentHelper.GetUser(), WorkItem = workItem, Documents = callback.GetSelectedDocuments(), MenuOperation = operation };
+                    if (operation == ContextMenuOperations.Delete)
+                        DeleteFiles(state);
+                    else
+                        ServiceStore.Change(() => state.Documents.ForEach(d => ServiceStore.RecentFilesOfSignedInUser.RemoveAll(r => r.ResultType == ResultType.CheckOut && r.FileGuid == d.FileGUID)));
+                    callback.OperationCompleted(state);
+                });
+            }
+
+            return menu;
         }
 
+        /// <summary>
+        /// Delete removes the selected file group from the store; recalculate changes nothing there (a group's files are
+        /// stored as they are). Each then tells the callback, which lists the groups and files again.
+        /// </summary>
         public ContextMenu CreateFileGroupContextMenu(IFileContextMenuCallback<FileGroupWithDetail, StateInfo> callback, WorkItem workItem)
         {
-            return new ContextMenu();
+            ContextMenu menu = new ContextMenu();
+            foreach (ContextMenuOperations operation in new[] { ContextMenuOperations.FileGroupDelete, ContextMenuOperations.FileGroupRecalculate })
+            {
+                AddItem(menu, operation, () =>
+                {
+                    FileGroupWithDetail selected = callback.GetSelectedDocuments();
+                    if (operation == ContextMenuOperations.FileGroupDelete)
+                    {
+                        using (DocumentServiceClient client = new DocumentServiceClient("DocumentServiceEndpoint"))
+                        {
+                            client.DeleteFileGroup(selected.FileGroup.FileGroupIntID, selected.FileGroup.Timestamp);
+                        }
+                    }
+
+                    callback.OperationCompleted(new StateInfo { CurrentUser = DocumentHelper.GetUser(), WorkItem = workItem, Documents = selected.Documents, MenuOperation = operation });
+                });
+            }
+
+            return menu;
         }
 
         public void DirectEdit(IFileContextMenuCallback<MetadataList, StateInfo> callback, StateInfo stateInfo)
@@ -46,14 +92,58 @@ namespace MELRILIX.Document.UI.Shell.Services
                 callback.OperationCompleted(stateInfo);
         }
 
+        /// <summary>
+        /// A user deletion: each file leaves the firm's files, the search service's documents and the user's recent list
+        /// for the recycle bin, and is marked deleted.
+        /// </summary>
         public void DeleteFiles(StateInfo stateInfo)
         {
-            Trace.TraceInformation("Shell: delete {0} files.", stateInfo.Documents == null ? 0 : stateInfo.Documents.Count);
+            string deletedBy = stateInfo.CurrentUser == null ? null : stateInfo.CurrentUser.UserID;
+            ServiceStore.Change(() =>
+            {
+                foreach (Metadata document in stateInfo.Documents)
+                {
+                    Metadata file = ServiceStore.Files.FirstOrDefault(f => f.FileGUID == document.FileGUID) ?? document;
+                    string name = file.Name ?? file.FileName;
+                    ServiceStore.Files.Remove(file);
+                    ServiceStore.SearchDocuments.RemoveAll(d => d.FileGuid == file.FileGUID);
+                    ServiceStore.RecentFilesOfSignedInUser.RemoveAll(r => r.FileGuid == file.FileGUID);
+                    ServiceStore.RecycleBinFiles.Add(new RecycleBin
+                    {
+                        RecycleBinIntID = ServiceStore.RecycleBinFiles.Select(r => r.RecycleBinIntID).DefaultIfEmpty(0).Max() + 1,
+                        FileGUID = file.FileGUID,
+                        FileIntID = file.FileIntID,
+                        Name = name,
+                        Type = Path.GetExtension(name),
+                        Size = file.FileSize,
+                        FirmIntID = file.FirmIntID,
+                        EntityType = file.EntityType.ToString(),
+                        EntityIntID = file.EntityIntID,
+                        EntityName = file.EntityName,
+                        EntityGuid = file.EntityGuid,
+                        OfficeGuid = file.OfficeGuid,
+                        BusinessUnitGuid = file.BusinessUnitGuid,
+                        FolderGUID = file.FolderGUID.GetValueOrDefault(),
+                        YearFolderIntID = file.FolderYearIntID.GetValueOrDefault(),
+                        OriginalLocation = file.VirtualFolder,
+                        ClassName = file.ClassName,
+                        SubclassName = file.SubclassName,
+                        FileTypeName = file.FileTypeName,
+                        DeleteMode = DeleteMode.UserDelete,
+                        UserID = deletedBy,
+                        DateDeleted = DateTime.UtcNow,
+                        DateModified = file.LastUpdatedDtTm,
+                        DateCreated = file.CreatedDtTm,
+                    });
+                    document.Mode = EntityMode.Deleted;
+                }
+            });
         }
 
+        /// <summary>Lists the File List's documents again.</summary>
         public void RefreshGrid(StateInfo stateInfo)
         {
-            Trace.TraceInformation("Shell: refresh the file lists after {0}.", stateInfo.MenuOperation);
+            FileListGridPart.Find(stateInfo.WorkItem)?.Refresh();
         }
 
         public void ShowProperties(StateInfo stateInfo)
@@ -81,15 +171,44 @@ namespace MELRILIX.Document.UI.Shell.Services
             Trace.TraceInformation("Shell: discussion {0}.", threadID);
         }
 
+        /// <summary>Synchronises the signed-in user's offline files: they leave the list of files waiting for it.</summary>
         public void SyncOfflineFiles(WorkItem workItem, OfflineSyncAccessType accessType)
         {
-            Trace.TraceInformation("Shell: no offline files to synchronise ({0}).", accessType);
+            DocumentSearchResultList offlineFiles;
+            using (SearchServiceClient client = new SearchServiceClient("SearchServiceEndpoint"))
+            {
+                offlineFiles = client.GetOfflineSyncDocumentSearchResultList(false);
+            }
+
+            ServiceStore.Change(() => ServiceStore.OfflineSyncDocumentsOfSignedInUser.RemoveAll(d => offlineFiles.Any(o => o.FileGuid == d.FileGuid)));
+            Trace.TraceInformation("Shell: {0} offline files synchronised ({1}).", offlineFiles.Count, accessType);
         }
 
-        /// <summary>Without the dialog, no document's duplicate-name option is changed.</summary>
+        /// <summary>
+        /// Answers as a user choosing "keep both": each document keeps both files, under the first name free in its folder
+        /// ("Minutes (2).docx", "Minutes (3).docx", ...), among the live files and the other documents.
+        /// </summary>
         public void ShowResolveDuplicateFileNameScreen(MetadataList documents, SourceType sourceType, bool isFromAddDocument)
         {
-            Trace.TraceInformation("Shell: resolve {0} duplicate file names.", documents == null ? 0 : documents.Count);
+            foreach (Metadata document in documents)
+            {
+                string name = document.Name;
+                for (int number = 2; ServiceStore.Read(() => ServiceStore.Files.Any(f => f.FolderGUID == document.FolderGUID && f.FileStatus != 'D' && string.Equals(f.Name, name, StringComparison.OrdinalIgnoreCase)))
+                    || documents.Any(o => o != document && o.FolderGUID == document.FolderGUID && string.Equals(o.Name, name, StringComparison.OrdinalIgnoreCase)); number++)
+                {
+                    name = string.Format(CultureInfo.InvariantCulture, "{0} ({1}){2}", Path.GetFileNameWithoutExtension(document.Name), number, Path.GetExtension(document.Name));
+                }
+
+                document.DuplicateFileOption = DuplicateFileOption.KEEP_BOTH;
+                document.Name = name;
+            }
+        }
+
+        private static void AddItem(ContextMenu menu, ContextMenuOperations operation, Action click)
+        {
+            MenuItem item = new MenuItem { Header = operation.ToString() };
+            item.Click += (sender, e) => click();
+            menu.Items.Add(item);
         }
 
         public BindingList<LayoutInfo> OpenWinChooseColumns(List<LayoutInfo> columns, string gridName, List<LayoutInfo> customColumns, bool isCloudAndLocalManagedBothConfigured)
