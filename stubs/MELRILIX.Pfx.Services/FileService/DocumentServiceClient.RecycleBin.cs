@@ -146,6 +146,8 @@ namespace MELRILIX.Pfx.Document.Services.FileService
                 FolderYearIntID = entry.YearFolderIntID,
                 LastUpdatedDtTm = DateTime.UtcNow,
             });
+            ServiceStore.SearchDocuments.RemoveAll(d => d.FileGuid == entry.FileGUID);
+            ServiceStore.SearchDocuments.Add(new SearchService.DocumentSearchResult { FileGuid = entry.FileGUID, FileName = name, EntityType = entry.EntityType, EntityIntID = entry.EntityIntID, EntityName = entry.EntityName, EntityGuid = entry.EntityGuid, Size = entry.Size });
             result.Result = ValidationResult.PASSED;
             result.Name = name;
             return result;
