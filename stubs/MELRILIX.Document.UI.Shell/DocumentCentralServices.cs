@@ -193,7 +193,7 @@ namespace MELRILIX.Document.UI.Shell.Services
             foreach (Metadata document in documents)
             {
                 string name = document.Name;
-                for (int number = 2; ServiceStore.Read(() => ServiceStore.Files.Any(f => f.FolderGUID == document.FolderGUID && f.FileStatus != 'D' && string.Equals(f.Name, name, StringComparison.OrdinalIgnoreCase)))
+                for (int number = 2; ServiceStore.Read(() => ServiceStore.FileNamed(document.FolderGUID, name, document.FileGUID) != null)
                     || documents.Any(o => o != document && o.FolderGUID == document.FolderGUID && string.Equals(o.Name, name, StringComparison.OrdinalIgnoreCase)); number++)
                 {
                     name = string.Format(CultureInfo.InvariantCulture, "{0} ({1}){2}", Path.GetFileNameWithoutExtension(document.Name), number, Path.GetExtension(document.Name));

@@ -109,11 +109,7 @@ namespace MELRILIX.Pfx.Document.Services.FileService
             string name = request.DuplicateFileOption == DuplicateFileOption.KEEP_BOTH && !string.IsNullOrEmpty(request.NewFileName)
                 ? request.NewFileName
                 : entry.Name;
-            Metadata clash = ServiceStore.Files.FirstOrDefault(f =>
-                f.FileGUID != entry.FileGUID
-                && f.FolderGUID == entry.FolderGUID
-                && f.FileStatus != 'D'
-                && string.Equals(f.Name, name, StringComparison.OrdinalIgnoreCase));
+            Metadata clash = ServiceStore.FileNamed(entry.FolderGUID, name, entry.FileGUID);
             if (clash != null && request.DuplicateFileOption != DuplicateFileOption.OVERWRITE_ORIGINAL)
             {
                 result.Result = ValidationResult.DUPLICATE_FILE;

@@ -1,7 +1,9 @@
 // The stand-in's own in-memory server: the firm's files, recycle bin and deletion log (no real counterpart).
 namespace MELRILIX.Pfx.Services.InMemory
 {
+    using System;
     using System.Collections.Generic;
+    using System.Linq;
     using MELRILIX.Pfx.Document.Services.AdminService;
     using MELRILIX.Pfx.Document.Services.FileService;
     using MELRILIX.Pfx.MDS.Proxies;
@@ -27,5 +29,15 @@ namespace MELRILIX.Pfx.Services.InMemory
 
         /// <summary>The name of the client-staff assignment (e.g. "Partner") whose staff the AssociatedPartner values name.</summary>
         public static string ClientStaffAssignmentName { get; set; }
+
+        /// <summary>The live file of the folder that goes by the name, other than the file itself; null when the name is free.</summary>
+        internal static Metadata FileNamed(Guid? folderGuid, string name, Guid fileGuid)
+        {
+            return Files.FirstOrDefault(f =>
+                f.FileGUID != fileGuid
+                && f.FolderGUID == folderGuid
+                && f.FileStatus != 'D'
+                && string.Equals(f.Name, name, StringComparison.OrdinalIgnoreCase));
+        }
     }
 }
