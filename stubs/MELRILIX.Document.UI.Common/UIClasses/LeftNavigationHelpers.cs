@@ -241,25 +241,7 @@ namespace MELRILIX.Document.UI.Common.UIClasses
         /// <summary>The file service's entity type of a one-letter code (General for an unknown code).</summary>
         public static FileEntityType ToEntityType(this char entityType)
         {
-            switch (char.ToUpperInvariant(entityType))
-            {
-                case 'F':
-                    return FileEntityType.Firm;
-                case 'O':
-                    return FileEntityType.Office;
-                case 'B':
-                    return FileEntityType.BusinessUnit;
-                case 'S':
-                    return FileEntityType.Staff;
-                case 'C':
-                    return FileEntityType.Client;
-                case 'E':
-                    return FileEntityType.ExternalClient;
-                case 'N':
-                    return FileEntityType.NonClient;
-                default:
-                    return FileEntityType.General;
-            }
+            return EntityTypeCodes.ToFileServiceEntityType(entityType);
         }
     }
 }
