@@ -23,8 +23,8 @@ namespace MELRILIX.Document.UI.DocumentCentral.Host
     /// <summary>
     /// Does the shell's part and no more: the root WorkItem, the shell's services (stand-ins), the three workspaces
     /// the module shows its views in, the module's controller added through its WorkItem, Run, then LoadDocumentCentral;
-    /// DocumentCentralClosing when the window closes. The signed-in user is a local one, granted the module's permissions;
-    /// no licence is made (every licence check of the stand-ins refuses).
+    /// DocumentCentralClosing when the window closes. The signed-in user is a local one, the firm's administrator,
+    /// granted the module's permissions; no licence is made (every licence check of the stand-ins refuses).
     /// </summary>
     public static class Program
     {
@@ -35,7 +35,7 @@ namespace MELRILIX.Document.UI.DocumentCentral.Host
             application.Resources.MergedDictionaries.Add(new ResourceDictionary { Source = new Uri("pack://application:,,,/MELRILIX.CommonUIFramework.Controls;component/Themes/ApplicationStyles.xaml") });
             Window window = new Window { Title = "Document Central", Width = 1280, Height = 800 };
 
-            DocumentHelper.SignedInUser = new User { UserIntID = 1, UserGuid = Guid.NewGuid(), FirmIntID = 1, DisplayName = Environment.UserName };
+            DocumentHelper.SignedInUser = new User { UserIntID = 1, UserGuid = Guid.NewGuid(), UserID = Environment.UserName, FirmIntID = 1, DisplayName = Environment.UserName, EmailAddress = Environment.UserName + "@localhost", AdminFlg = true };
             ISet<PfxPermission> granted = SecurityHelper.GrantedPermissions;
             granted.Add(ProSystemfxDocument.DocumentCentral.FileGroupsView.Instance());
             granted.Add(ProSystemfxDocument.DocumentCentral.FileGroupsAdd.Instance());

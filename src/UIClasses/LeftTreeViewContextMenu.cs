@@ -333,6 +333,8 @@ namespace MELRILIX.Document.UI.DocumentCentral.UIClasses
                     // The refresh receives the removed entity so the navigation bar can update
                     // around it.
                     _leftNaviagtionBar.RefreshLeftNavBar(favouriteEntity);
+                    // The favourites list is reloaded after the delete so the removed entry goes.
+                    _leftNaviagtionBar.LoadFavorites();
                 }
             }
             catch (Exception ex)

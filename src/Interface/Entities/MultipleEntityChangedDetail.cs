@@ -12,7 +12,7 @@ namespace MELRILIX.Document.UI.DocumentCentral.Interface.Entities
         /// <summary>
         /// The changes, in order; the first one decides how the selection is kept.
         /// </summary>
-        public List<EntityChangedAction> Actions { get; set; }
+        public List<EntityChangedAction> Actions { get; set; } = new List<EntityChangedAction>();
 
         /// <summary>
         /// The title of the tab that shows the files.
