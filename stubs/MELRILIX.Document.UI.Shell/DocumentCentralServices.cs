@@ -19,18 +19,19 @@ namespace MELRILIX.Document.UI.Shell.Services
     using MELRILIX.Pfx.Services.InMemory;
     using Microsoft.Practices.CompositeUI;
     using LayoutInfo = MELRILIX.Pfx.Document.Services.SearchService.LayoutInfo;
+    using User = MELRILIX.Pfx.Document.Services.AdminService.User;
 
     /// <summary>
     /// The host has none of the document module's file dialogs: a request for a dialog is traced and nothing opens, a
-    /// column chooser is cancelled, a name clash is resolved as "keep both". The context menus, deletion and offline
-    /// synchronisation work on the store. Direct edit marks a file the store does not hold as not available, as the
-    /// document module does.
+    /// column chooser is cancelled, a name clash is resolved as "keep both". The context menus, deletion, direct edit
+    /// and offline synchronisation work on the store. Direct edit marks a file the store does not hold as not available,
+    /// as the document module does.
     /// </summary>
     public class DocumentCentralServices : IDocumentCentralServices
     {
         /// <summary>
-        /// Check in and undo take each selected file off the signed-in user's checked-out list; delete sends it to the
-        /// recycle bin (<see cref="DeleteFiles"/>). Each then tells the callback.
+        /// Check in and undo mark each selected file checked in (<see cref="CheckIn"/>); delete sends it to the recycle
+        /// bin (<see cref="DeleteFiles"/>). Each then tells the callback.
         /// </summary>
         public ContextMenu CreateFileContextMenu(IFileContextMenuCallback<MetadataList, StateInfo> callback, WorkItem workItem)
         {
@@ -43,7 +44,7 @@ namespace MELRILIX.Document.UI.Shell.Services
                     if (operation == ContextMenuOperations.Delete)
                         DeleteFiles(state);
                     else
-                        ServiceStore.Change(() => state.Documents.ForEach(d => ServiceStore.RecentFilesOfSignedInUser.RemoveAll(r => r.ResultType == ResultType.CheckOut && r.FileGuid == d.FileGUID)));
+                        CheckIn(state.Documents);
                     callback.OperationCompleted(state);
                 });
             }
@@ -78,6 +79,7 @@ namespace MELRILIX.Document.UI.Shell.Services
             return menu;
         }
 
+        /// <summary>Each stored file is checked out to the signed-in user and opened (<see cref="Edit"/>).</summary>
         public void DirectEdit(IFileContextMenuCallback<MetadataList, StateInfo> callback, StateInfo stateInfo)
         {
             foreach (Metadata document in stateInfo.Documents)
@@ -85,11 +87,65 @@ namespace MELRILIX.Document.UI.Shell.Services
                 if (!ServiceStore.Files.Any(f => f.FileGUID == document.FileGUID))
                     document.Mode = EntityMode.NotAvailableDummy;
                 else
-                    Trace.TraceInformation("Shell: edit file {0}.", document.FileGUID);
+                    Edit(document.FileGUID);
             }
 
             if (callback != null)
                 callback.OperationCompleted(stateInfo);
+        }
+
+        /// <summary>
+        /// Checks the stored file out to the signed-in user (its CheckOut entry on the user's recent list lists it among
+        /// the checked-out files), counts it among the files being edited directly, and opens a copy of its stored
+        /// content from a folder of its own under the temporary folder with the program registered for its type.
+        /// </summary>
+        private static void Edit(Guid fileGuid)
+        {
+            User user = DocumentHelper.GetUser();
+            string name = null;
+            byte[] content = null;
+            ServiceStore.Change(() =>
+            {
+                Metadata file = ServiceStore.Files.First(f => f.FileGUID == fileGuid);
+                file.FileStatus = (char)FileStatus.CheckedOut;
+                file.CheckOutUser = user.UserIntID;
+                file.CheckOutUserName = user.UserID;
+                ServiceStore.RecentFilesOfSignedInUser.RemoveAll(r => r.ResultType == ResultType.CheckOut && r.FileGuid == fileGuid);
+                ServiceStore.RecentFilesOfSignedInUser.Insert(0, file.ToDocumentEntity());
+                ServiceStore.FileContents.TryGetValue(fileGuid, out content);
+                name = file.Name ?? file.FileName;
+            });
+            CommonHelper.DirectEditingFiles.Add(fileGuid);
+
+            string editFolder = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString());
+            string editFilePath = Path.Combine(editFolder, Path.GetFileName(name));
+            Directory.CreateDirectory(editFolder);
+            File.WriteAllBytes(editFilePath, content ?? new byte[0]);
+            Process.Start(new ProcessStartInfo(editFilePath) { UseShellExecute = true });
+        }
+
+        /// <summary>
+        /// Marks each stored file checked in (no checkout user), takes it off the signed-in user's checked-out list and
+        /// out of the files being edited directly.
+        /// </summary>
+        private static void CheckIn(MetadataList documents)
+        {
+            ServiceStore.Change(() =>
+            {
+                foreach (Metadata document in documents)
+                {
+                    Metadata file = ServiceStore.Files.FirstOrDefault(f => f.FileGUID == document.FileGUID);
+                    if (file != null)
+                    {
+                        file.FileStatus = 'I';
+                        file.CheckOutUser = null;
+                        file.CheckOutUserName = null;
+                    }
+
+                    ServiceStore.RecentFilesOfSignedInUser.RemoveAll(r => r.ResultType == ResultType.CheckOut && r.FileGuid == document.FileGUID);
+                }
+            });
+            documents.ForEach(d => CommonHelper.DirectEditingFiles.Remove(d.FileGUID));
         }
 
         /// <summary>

@@ -14,7 +14,8 @@ namespace MELRILIX.Document.UI.Shell.Views
 
     /// <summary>
     /// Lists the stored documents of what it was last asked to show: the entities or folders the left navigation bar
-    /// selects, the entity whose files are viewed, or what a quick search finds. <see cref="Refresh"/> lists them again.
+    /// selects, the entity whose files are viewed, or what a quick search finds. <see cref="Refresh"/> lists them again,
+    /// as do files restored from the recycle bin. ActivateFileList and a quick search bring its tab forward.
     /// </summary>
     public class FileListGridPart : FileListPart
     {
@@ -23,6 +24,10 @@ namespace MELRILIX.Document.UI.Shell.Views
 
         private readonly List<EntityChangedDetail> _shown = new List<EntityChangedDetail>();
         private Func<DocumentSearchResultList> _documents = () => new DocumentSearchResultList();
+
+        /// <summary>The WorkItem the File List is made in; its DocumentContentWorkspace shows the File List's tab.</summary>
+        [ServiceDependency]
+        public WorkItem WorkItem { get; set; }
 
         /// <summary>The File List of the WorkItem or of the nearest WorkItem above it that has one; null when none has.</summary>
         public static FileListGridPart Find(WorkItem workItem)
@@ -50,11 +55,20 @@ namespace MELRILIX.Document.UI.Shell.Views
                 (d.FileName ?? string.Empty).IndexOf(search.SearchText ?? string.Empty, StringComparison.CurrentCultureIgnoreCase) >= 0
                 && (EntityTypeCodes.ToCode(search.EntityType) == default(char) || EntityTypeCodes.ToCode(d.EntityType) == EntityTypeCodes.ToCode(search.EntityType))
                 && (search.EntityIntID == 0 || d.EntityIntID == search.EntityIntID))));
+            BringForward();
         }
 
+        /// <summary>
+        /// Shows the entity or folder in place of the others, unless it is shown already (the left navigation bar's
+        /// MutipleEntityChanged of the same click has just added it): then what is shown stays.
+        /// </summary>
         [EventSubscription("EntityChanged", ThreadOption.UserInterface)]
         public void OnEntityChanged(object sender, DataEventArgs<EntityChangedDetail> e)
         {
+            if (_shown.Any(s => EntityTypeCodes.ToCode(s.EntityType) == EntityTypeCodes.ToCode(e.Data.EntityType) && s.EntityIntID == e.Data.EntityIntID
+                && s.FolderGUID.GetValueOrDefault() == e.Data.FolderGUID.GetValueOrDefault() && s.FileGuid == e.Data.FileGuid))
+                return;
+
             _shown.Clear();
             _shown.Add(e.Data);
             Show(DocumentsOfShown);
@@ -95,6 +109,24 @@ namespace MELRILIX.Document.UI.Shell.Views
                     return client.GetAllDocumentSearchResultListByEntity(entity.EntityType, entity.EntityIntID, false);
                 }
             });
+        }
+
+        [EventSubscription("ActivateFileList", ThreadOption.UserInterface)]
+        public void OnActivateFileList(object sender, EventArgs e)
+        {
+            BringForward();
+        }
+
+        [EventSubscription("DocumentsRestored", ThreadOption.UserInterface)]
+        public void OnDocumentsRestored(object sender, EventArgs e)
+        {
+            Refresh();
+        }
+
+        /// <summary>Brings the File List's tab forward in the module's content workspace.</summary>
+        private void BringForward()
+        {
+            WorkItem.Workspaces["DocumentContentWorkspace"].Activate(this);
         }
 
         private void Show(Func<DocumentSearchResultList> documents)
