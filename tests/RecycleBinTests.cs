@@ -7,6 +7,7 @@ using MELRILIX.Document.UI.DocumentCentral.Views;
 using MELRILIX.Pfx.Document.Services.AdminService;
 using MELRILIX.Pfx.Document.Services.FileService;
 using MELRILIX.Pfx.Document.Services.SearchService;
+using MELRILIX.Pfx.MDS.Proxies;
 using MELRILIX.Pfx.Services.InMemory;
 using Microsoft.Practices.CompositeUI;
 using Xunit;
@@ -34,7 +35,7 @@ namespace MELRILIX.Document.UI.DocumentCentral.Tests
         [Fact]
         public void RestoreMovesTheUserDeletedFilesOfTheTabOutOfTheBin()
         {
-            ServiceStore.ClientStaffAssignmentName = "Partner";
+            ChooseClientStaffAssignment("Partner");
             RecycleBinFile letter = BinFile("Letter.docx", DeleteMode.UserDelete);
             RecycleBinFile expired = BinFile("Old.pdf", DeleteMode.Expiry);
             ServiceStore.RecycleBinFiles.AddRange(new[] { letter, expired });
@@ -120,7 +121,7 @@ namespace MELRILIX.Document.UI.DocumentCentral.Tests
         [Fact]
         public void TheDeletionLogListsThePurgeHistory()
         {
-            ServiceStore.ClientStaffAssignmentName = "Manager";
+            ChooseClientStaffAssignment("Manager");
             ServiceStore.PurgeHistory.Add(new PurgeHistory { PurgeHistoryIntID = 1, FileGUID = Guid.NewGuid(), DisplayName = "Gone.docx", DeletedBy = "jdoe" });
             var presenter = workItem.Items.AddNew<FileDeletionLogPresenter>();
 
@@ -187,6 +188,15 @@ namespace MELRILIX.Document.UI.DocumentCentral.Tests
             {
                 File.Delete(logFile);
             }
+        }
+
+        /// <summary>Saves, as the recycle bin options do, the choice of the firm's client-staff assignment of that name.</summary>
+        private void ChooseClientStaffAssignment(string name)
+        {
+            Guid chosen = Guid.NewGuid();
+            ServiceStore.FirmClientStaffAssignments.Add(new FirmClientStaffAssignment { Guid = Guid.NewGuid(), Name = "Other" });
+            ServiceStore.FirmClientStaffAssignments.Add(new FirmClientStaffAssignment { Guid = chosen, Name = name });
+            workItem.Items.AddNew<RecycleBinAutoPurgePresenter>().UpdateRecycleBinConfig(new RecycleBinConfigure { FirmClientStaffAssignmentGUID = chosen });
         }
 
         private static RecycleBinFile BinFile(string name, DeleteMode deleteMode)

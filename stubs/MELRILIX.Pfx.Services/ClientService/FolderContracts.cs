@@ -18,7 +18,7 @@ namespace MELRILIX.Pfx.Document.Services.ClientService
         MdmMode,
     }
 
-    /// <summary>The storage area a folder is in.</summary>
+    /// <summary>The storage area a folder is in. MDM is the managed storage area under its other spelling.</summary>
     public enum StorageType
     {
         Primary,
@@ -31,9 +31,9 @@ namespace MELRILIX.Pfx.Document.Services.ClientService
         Manage,
         Extended,
         Staging,
-        MDM,
-        Matter,
+        Matter = 11,
         Engagement,
+        MDM = Managed,
     }
 
     /// <summary>A folder of an entity's folder tree.</summary>

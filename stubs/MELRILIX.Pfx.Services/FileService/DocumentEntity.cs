@@ -3,6 +3,8 @@ namespace MELRILIX.Pfx.Document.Services.FileService
 {
     using System;
     using System.Collections.Generic;
+    using System.Linq;
+    using MELRILIX.Pfx.Services.InMemory;
 
     /// <summary>An entry of the signed-in user's recent list: a file recently opened, or checked out.</summary>
     public partial class DocumentEntity
@@ -35,23 +37,24 @@ namespace MELRILIX.Pfx.Document.Services.FileService
         /// <summary>The file's discussion text.</summary>
         public string FileDiscussion { get; set; }
 
-        /// <summary>The file's metadata as far as the entry carries it.</summary>
+        /// <summary>
+        /// The store's record of the entry's file (a copy) with the entry's entity fields; when the store does not hold
+        /// the file, the file's metadata as far as the entry carries it.
+        /// </summary>
         public Metadata ToMetadata()
         {
-            return new Metadata
-            {
-                FileGUID = this.FileGuid ?? Guid.Empty,
-                FirmIntID = this.FirmIntID,
-                EntityType = MELRILIX.Pfx.Services.InMemory.EntityTypeCodes.ToCode(this.EntityType),
-                EntityIntID = this.EntityIntID,
-                EntityID = this.EntityID,
-                EntityName = this.EntityName,
-                EntityGuid = this.EntityGuid,
-                OfficeGuid = this.OfficeGuid,
-                BusinessUnitGuid = this.BusinessUnitGuid,
-                HasClientPortal = this.HasClientPortal,
-                FileDiscussion = this.FileDiscussion,
-            };
+            Metadata metadata = ServiceStore.Read(() => ServiceStore.Copy(ServiceStore.Files.FirstOrDefault(f => f.FileGUID == this.FileGuid)))
+                ?? new Metadata { FileGUID = this.FileGuid ?? Guid.Empty, FileDiscussion = this.FileDiscussion };
+            metadata.FirmIntID = this.FirmIntID;
+            metadata.EntityType = EntityTypeCodes.ToCode(this.EntityType);
+            metadata.EntityIntID = this.EntityIntID;
+            metadata.EntityID = this.EntityID;
+            metadata.EntityName = this.EntityName;
+            metadata.EntityGuid = this.EntityGuid;
+            metadata.OfficeGuid = this.OfficeGuid;
+            metadata.BusinessUnitGuid = this.BusinessUnitGuid;
+            metadata.HasClientPortal = this.HasClientPortal;
+            return metadata;
         }
     }
 

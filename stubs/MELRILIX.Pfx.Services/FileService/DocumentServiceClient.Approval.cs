@@ -59,7 +59,8 @@ namespace MELRILIX.Pfx.Document.Services.FileService
         /// <summary>
         /// Approves each waiting upload with the properties the caller gives it: the upload leaves the list of files
         /// to approve and the metadata (FileStatus 'I') becomes the firm's file of that FileGUID, in place of any
-        /// earlier one; the result carries it as ApprovedMetadata. A file not waiting is a Failure ("BL_File_Invalid").
+        /// earlier one, found by the search service under its entity; the result carries it as ApprovedMetadata. A file
+        /// not waiting is a Failure ("BL_File_Invalid").
         /// </summary>
         public FileApprovalActionResultList Approve(MetadataList metadataList, FileApprovalActionData fileApprovalActionData)
         {
@@ -183,12 +184,19 @@ namespace MELRILIX.Pfx.Document.Services.FileService
             pending.ReviewedUser = user == null ? null : user.EmailAddress;
         }
 
+        /// <summary>
+        /// Makes the approved upload the firm's file and indexes it for the search service under its entity; a portal's
+        /// entity (PortalCustom, which has no code) is the client its entity id names.
+        /// </summary>
         private static void StoreApproved(Metadata metadata)
         {
             metadata.FileStatus = 'I';
             metadata.LastUpdatedDtTm = DateTime.UtcNow;
             ServiceStore.Files.RemoveAll(f => f.FileGUID == metadata.FileGUID);
             ServiceStore.Files.Add(metadata);
+            string entityType = metadata.EntityType == default(char) ? "C" : metadata.EntityType.ToString();
+            ServiceStore.SearchDocuments.RemoveAll(d => d.FileGuid == metadata.FileGUID);
+            ServiceStore.SearchDocuments.Add(new SearchService.DocumentSearchResult { FileGuid = metadata.FileGUID, FileName = metadata.Name, EntityType = entityType, EntityIntID = metadata.EntityIntID, EntityName = metadata.EntityName, EntityGuid = metadata.EntityGuid, Size = metadata.FileSize });
         }
 
         private static void AddEmail(Email email)

@@ -20,7 +20,7 @@ namespace MELRILIX.Pfx.Document.Services.FileService
             this.EnsureOpen();
             PurgeHistoryList files = ServiceStore.Read(() => ServiceStore.CopyAll<PurgeHistory, PurgeHistoryList>(
                 ServiceStore.CloudPurgeFiles.Where(f => string.IsNullOrEmpty(fileStatus) || string.Equals(f.FileStatus, fileStatus, StringComparison.OrdinalIgnoreCase))));
-            clientStaffAssignmentName = ServiceStore.ClientStaffAssignmentName;
+            clientStaffAssignmentName = ServiceStore.Read(ServiceStore.ClientStaffAssignmentName);
             return files;
         }
 
@@ -60,10 +60,10 @@ namespace MELRILIX.Pfx.Document.Services.FileService
         }
 
         /// <summary>
-        /// Moves each file out of cloud storage back into the firm's files, at its VirtualFolderPath under its
-        /// DisplayName. A file not in cloud storage fails with "BL_File_Invalid". A file whose place already holds a
-        /// live file of the same name fails with "BL_RecycleBin_Invalid": it stays in cloud storage and can only be
-        /// downloaded (DownloadFilesFromCloudPurge).
+        /// Moves each file out of cloud storage back into the recycle bin, from its VirtualFolderPath under its
+        /// DisplayName, with the request's DeleteMode. A file not in cloud storage fails with "BL_File_Invalid". A file
+        /// whose place already has a file of the same name in the recycle bin fails with "BL_RecycleBin_Invalid": it
+        /// stays in cloud storage and can only be downloaded (DownloadFilesFromCloudPurge).
         /// </summary>
         public FileRestoreResultList RestoreFilesFromCloud(FileRestoreDataList fileRestoreDataList)
         {
@@ -81,11 +81,10 @@ namespace MELRILIX.Pfx.Document.Services.FileService
                         continue;
                     }
 
-                    bool clash = ServiceStore.Files.Any(f =>
-                        f.FileGUID != entry.FileGUID
-                        && f.FileStatus != 'D'
-                        && string.Equals(f.FilePath ?? string.Empty, entry.VirtualFolderPath ?? string.Empty, StringComparison.OrdinalIgnoreCase)
-                        && string.Equals(f.Name, entry.DisplayName, StringComparison.OrdinalIgnoreCase));
+                    bool clash = ServiceStore.RecycleBinFiles.Any(r =>
+                        r.FileGUID != entry.FileGUID
+                        && string.Equals(r.OriginalLocation ?? string.Empty, entry.VirtualFolderPath ?? string.Empty, StringComparison.OrdinalIgnoreCase)
+                        && string.Equals(r.Name, entry.DisplayName, StringComparison.OrdinalIgnoreCase));
                     if (clash)
                     {
                         results.Add(Failed(entry.FileGUID, entry.DisplayName, "BL_RecycleBin_Invalid"));
@@ -93,15 +92,23 @@ namespace MELRILIX.Pfx.Document.Services.FileService
                     }
 
                     ServiceStore.CloudPurgeFiles.Remove(entry);
-                    ServiceStore.Files.RemoveAll(f => f.FileGUID == entry.FileGUID);
-                    ServiceStore.Files.Add(new Metadata
+                    ServiceStore.RecycleBinFiles.RemoveAll(r => r.FileGUID == entry.FileGUID);
+                    ServiceStore.RecycleBinFiles.Add(new RecycleBin
                     {
+                        RecycleBinIntID = ServiceStore.RecycleBinFiles.Select(r => r.RecycleBinIntID).DefaultIfEmpty(0).Max() + 1,
                         FileGUID = entry.FileGUID,
                         FirmIntID = entry.FirmIntID,
                         Name = entry.DisplayName,
-                        FileName = entry.PhysicalName,
-                        FilePath = entry.VirtualFolderPath,
-                        LastUpdatedDtTm = DateTime.UtcNow,
+                        Type = entry.Type,
+                        Size = entry.FileSize,
+                        EntityName = entry.EntityName,
+                        OriginalLocation = entry.VirtualFolderPath,
+                        StorageArea = entry.StorageArea,
+                        AssociatedPartner = entry.AssociatedPartner,
+                        DeleteMode = request.DeleteMode,
+                        UserID = entry.DeletedBy,
+                        DateDeleted = entry.DeletedDtTm,
+                        DateModified = entry.LastUpdatedDtTm,
                     });
                     results.Add(new FileRestoreResult { FileGuid = entry.FileGUID, Name = entry.DisplayName, Result = ValidationResult.Successful });
                 }

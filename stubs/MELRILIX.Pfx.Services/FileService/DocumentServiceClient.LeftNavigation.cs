@@ -9,7 +9,7 @@ namespace MELRILIX.Pfx.Document.Services.FileService
         /// <summary>
         /// The entities the signed-in user worked with lately (<see cref="ServiceStore.RecentStaffsClientsOfSignedInUser"/>):
         /// all of them for ResultType.All, otherwise those of the entity kind the result type names (Client, Staff,
-        /// NonClient, BusinessUnit).
+        /// NonClient, BusinessUnit, under any of their spellings).
         /// </summary>
         public RecentStaffClientEntityList GetRecentStaffsClients(ResultType resultType)
         {
@@ -58,7 +58,20 @@ namespace MELRILIX.Pfx.Document.Services.FileService
 
         private static string Kind(ResultType resultType)
         {
-            return resultType == ResultType.Nonclient ? "NonClient" : resultType.ToString();
+            // A kind's spellings are one value, which ToString may give under any of them: the kind goes by the value.
+            switch (resultType)
+            {
+                case ResultType.Client:
+                    return "Client";
+                case ResultType.NonClient:
+                    return "NonClient";
+                case ResultType.Staff:
+                    return "Staff";
+                case ResultType.BusinessUnit:
+                    return "BusinessUnit";
+                default:
+                    return resultType.ToString();
+            }
         }
     }
 }

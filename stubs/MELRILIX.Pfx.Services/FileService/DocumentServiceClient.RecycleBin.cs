@@ -10,13 +10,13 @@ namespace MELRILIX.Pfx.Document.Services.FileService
     {
         /// <summary>
         /// Every file in the firm's recycle bin; <paramref name="clientStaffAssignmentName"/> receives the name of the
-        /// client-staff assignment the AssociatedPartner values belong to.
+        /// client-staff assignment the AssociatedPartner values belong to, the one the saved recycle bin settings choose.
         /// </summary>
         public RecycleBinList GetAllRecycleBinFiles(ref string clientStaffAssignmentName)
         {
             this.EnsureOpen();
             RecycleBinList files = ServiceStore.Read(() => ServiceStore.CopyAll<RecycleBin, RecycleBinList>(ServiceStore.RecycleBinFiles));
-            clientStaffAssignmentName = ServiceStore.ClientStaffAssignmentName;
+            clientStaffAssignmentName = ServiceStore.Read(ServiceStore.ClientStaffAssignmentName);
             return files;
         }
 
@@ -61,7 +61,7 @@ namespace MELRILIX.Pfx.Document.Services.FileService
         {
             this.EnsureOpen();
             PurgeHistoryList log = ServiceStore.Read(() => ServiceStore.CopyAll<PurgeHistory, PurgeHistoryList>(ServiceStore.PurgeHistory));
-            clientStaffAssignmentName = ServiceStore.ClientStaffAssignmentName;
+            clientStaffAssignmentName = ServiceStore.Read(ServiceStore.ClientStaffAssignmentName);
             return log;
         }
 

@@ -24,7 +24,10 @@ namespace MELRILIX.Pfx.Document.Services.FileService
         RecentTabDocuments = 103,
     }
 
-    /// <summary>What an entry of a document list stands for.</summary>
+    /// <summary>
+    /// What an entry of a document list stands for. An entity kind's spellings (the kind, its folders, its folders and
+    /// files) are one value.
+    /// </summary>
     public enum ResultType
     {
         All,
@@ -33,17 +36,17 @@ namespace MELRILIX.Pfx.Document.Services.FileService
         Recent,
         CheckOut,
         Client,
-        ClientFolder,
-        ClientFoldersAndFiles,
-        NonClient,
-        Nonclient,
-        NonClientFolder,
-        NonClientFoldersAndFiles,
-        Staff,
-        StaffFolder,
-        StaffFoldersAndFiles,
-        BusinessUnit,
-        BusinessUnitFolder,
-        BusinessUnitFoldersAndFiles,
+        ClientFolder = Client,
+        ClientFoldersAndFiles = Client,
+        NonClient = 8,
+        Nonclient = NonClient,
+        NonClientFolder = NonClient,
+        NonClientFoldersAndFiles = NonClient,
+        Staff = 12,
+        StaffFolder = Staff,
+        StaffFoldersAndFiles = Staff,
+        BusinessUnit = 15,
+        BusinessUnitFolder = BusinessUnit,
+        BusinessUnitFoldersAndFiles = BusinessUnit,
     }
 }

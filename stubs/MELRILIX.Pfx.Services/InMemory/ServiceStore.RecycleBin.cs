@@ -10,8 +10,6 @@ namespace MELRILIX.Pfx.Services.InMemory
 
     public static partial class ServiceStore
     {
-        private static readonly bool RecycleBinResetRegistered = OnClear(() => ClientStaffAssignmentName = null);
-
         /// <summary>The firm's live files (a restore from the recycle bin puts the file back here).</summary>
         public static List<Metadata> Files { get; } = NewList<Metadata>();
 
@@ -27,8 +25,17 @@ namespace MELRILIX.Pfx.Services.InMemory
         /// <summary>The firm's client-staff assignments (FirmOrganizationalUnitsServiceClient.GetAllFirmClientStaffAssignments).</summary>
         public static List<FirmClientStaffAssignment> FirmClientStaffAssignments { get; } = NewList<FirmClientStaffAssignment>();
 
-        /// <summary>The name of the client-staff assignment (e.g. "Partner") whose staff the AssociatedPartner values name.</summary>
-        public static string ClientStaffAssignmentName { get; set; }
+        /// <summary>
+        /// The name of the client-staff assignment (e.g. "Partner") whose staff the AssociatedPartner values name: the one
+        /// the saved recycle bin settings choose (RecycleBinConfigure.FirmClientStaffAssignmentGUID); null when none is
+        /// chosen. Read it under the store's lock.
+        /// </summary>
+        internal static string ClientStaffAssignmentName()
+        {
+            Guid? chosen = RecycleBinConfiguration == null ? null : RecycleBinConfiguration.FirmClientStaffAssignmentGUID;
+            FirmClientStaffAssignment assignment = FirmClientStaffAssignments.FirstOrDefault(a => a.Guid == chosen);
+            return assignment == null ? null : assignment.Name;
+        }
 
         /// <summary>The live file of the folder that goes by the name, other than the file itself; null when the name is free.</summary>
         internal static Metadata FileNamed(Guid? folderGuid, string name, Guid fileGuid)

@@ -3,7 +3,8 @@ namespace MELRILIX.Pfx.Document.Services.SearchService
 {
     /// <summary>
     /// The kind of entity, folder or file a search, a favourite or a tree node stands for. A kind the file service also
-    /// names has the same value there (the module casts between the services' entity types).
+    /// names has the same value there (the module casts between the services' entity types). NonClientFolder, which the
+    /// non-client tree sends, is the non-client.
     /// </summary>
     public enum EntityType
     {
@@ -31,8 +32,7 @@ namespace MELRILIX.Pfx.Document.Services.SearchService
         NonClient,
         NONCLIENT,
         NonClientFile,
-        NonClientFolder,
-        Company,
+        Company = 25,
         Individual,
         Engagement,
         Matter,
@@ -49,5 +49,6 @@ namespace MELRILIX.Pfx.Document.Services.SearchService
         ExternalClient = 100,
         Container = 102,
         RecentTabDocuments = 103,
+        NonClientFolder = NonClient,
     }
 }

@@ -11,13 +11,14 @@ namespace MELRILIX.Pfx.Document.Services.SearchService
     {
         /// <summary>
         /// Every document of the entity (<see cref="ServiceStore.SearchDocuments"/> whose one-letter EntityType is that
-        /// of <paramref name="entityType"/> and whose EntityIntID is <paramref name="entityIntID"/>). The search results
-        /// carry no external-client mark, so <paramref name="includeExternalClients"/> narrows nothing here.
+        /// of <paramref name="entityType"/> and whose EntityIntID is <paramref name="entityIntID"/>); Undefined, which the
+        /// lookup's Firm choice sends with the firm's id, gives the firm's documents. The search results carry no
+        /// external-client mark, so <paramref name="includeExternalClients"/> narrows nothing here.
         /// </summary>
         public DocumentSearchResultList GetAllDocumentSearchResultListByEntity(EntityType entityType, long entityIntID, bool includeExternalClients)
         {
             this.EnsureOpen();
-            char code = EntityTypeCodes.ToCode(entityType);
+            char code = entityType == EntityType.Undefined ? EntityTypeCodes.ToCode(EntityType.Firm) : EntityTypeCodes.ToCode(entityType);
             return ServiceStore.Read(() => ServiceStore.CopyAll<DocumentSearchResult, DocumentSearchResultList>(
                 ServiceStore.SearchDocuments.Where(d => EntityTypeCodes.ToCode(d.EntityType) == code && d.EntityIntID == entityIntID)));
         }
