@@ -77,7 +77,8 @@ namespace MELRILIX.Document.UI.Shell.Views
         /// <summary>
         /// RemoveExistingDockLayoutPane and Delete take their folder away (the left bar names a removed folder by its own
         /// guid, an added one by its template's, so a folder of the same kind and name is the one taken),
-        /// AddNewDockLayoutPane adds its entity or folder, any other action (a new tab, a favourite, a move) shows its entity or folder in place of the others.
+        /// AddNewDockLayoutPane adds its entity or folder, any other action (a new tab, a favourite, a move) shows its
+        /// entity or folder in place of the others.
         /// </summary>
         [EventSubscription("MutipleEntityChanged", ThreadOption.UserInterface)]
         public void OnMultipleEntityChanged(object sender, DataEventArgs<MultipleEntityChangedDetail> e)

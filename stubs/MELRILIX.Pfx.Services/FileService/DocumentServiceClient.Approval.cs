@@ -91,7 +91,8 @@ namespace MELRILIX.Pfx.Document.Services.FileService
 
         /// <summary>
         /// Takes one approval step on a waiting upload: Approve makes it a firm's file (named by its FileName, in its
-        /// FolderGuid, of the entity of the firm's file it replaces), Reject moves it with the comments to <see cref="ServiceStore.RejectedDocuments"/>, InReview and
+        /// FolderGuid, of the entity of the firm's file it replaces), Reject moves it with the comments to
+        /// <see cref="ServiceStore.RejectedDocuments"/>, InReview and
         /// MarkAsInReview put it in review, ForClarification and AwaitingClarification leave it waiting. The e-mail, if any, is kept in <see cref="ServiceStore.ApprovalEmails"/>.
         /// A file not waiting is refused.
         /// </summary>
