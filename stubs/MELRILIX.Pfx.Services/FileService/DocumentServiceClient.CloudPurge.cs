@@ -61,7 +61,8 @@ namespace MELRILIX.Pfx.Document.Services.FileService
 
         /// <summary>
         /// Moves each file out of cloud storage back into the recycle bin, from its VirtualFolderPath under its
-        /// DisplayName, with the request's DeleteMode. A file not in cloud storage fails with "BL_File_Invalid". A file
+        /// DisplayName, with the request's DeleteMode and the place it left (<see cref="ServiceStore.CloudPurgePlaces"/>),
+        /// so a restore from the bin puts it back there. A file not in cloud storage fails with "BL_File_Invalid". A file
         /// whose place already has a file of the same name in the recycle bin fails with "BL_RecycleBin_Invalid": it
         /// stays in cloud storage and can only be downloaded (DownloadFilesFromCloudPurge).
         /// </summary>
@@ -91,7 +92,9 @@ namespace MELRILIX.Pfx.Document.Services.FileService
                         continue;
                     }
 
+                    CloudPurgePlace place = ServiceStore.CloudPurgePlaces.FirstOrDefault(p => p.FileGUID == entry.FileGUID) ?? new CloudPurgePlace();
                     ServiceStore.CloudPurgeFiles.Remove(entry);
+                    ServiceStore.CloudPurgePlaces.RemoveAll(p => p.FileGUID == entry.FileGUID);
                     ServiceStore.RecycleBinFiles.RemoveAll(r => r.FileGUID == entry.FileGUID);
                     ServiceStore.RecycleBinFiles.Add(new RecycleBin
                     {
@@ -101,7 +104,14 @@ namespace MELRILIX.Pfx.Document.Services.FileService
                         Name = entry.DisplayName,
                         Type = entry.Type,
                         Size = entry.FileSize,
+                        EntityType = place.EntityType,
+                        EntityIntID = place.EntityIntID,
                         EntityName = entry.EntityName,
+                        EntityGuid = place.EntityGuid,
+                        OfficeGuid = place.OfficeGuid,
+                        BusinessUnitGuid = place.BusinessUnitGuid,
+                        FolderGUID = place.FolderGUID,
+                        YearFolderIntID = place.YearFolderIntID,
                         OriginalLocation = entry.VirtualFolderPath,
                         StorageArea = entry.StorageArea,
                         AssociatedPartner = entry.AssociatedPartner,

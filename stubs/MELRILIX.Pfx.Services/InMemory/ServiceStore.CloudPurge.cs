@@ -22,6 +22,9 @@ namespace MELRILIX.Pfx.Services.InMemory
         /// <summary>The firm's files purged to cloud storage (DocumentServiceClient.GetCloudPurgeFilesByFirmIntID; a restore from the cloud takes them out).</summary>
         public static List<PurgeHistory> CloudPurgeFiles { get; } = NewList<PurgeHistory>();
 
+        /// <summary>The place each file in cloud storage left, by its FileGUID (a restore from the cloud gives it to the file's recycle bin record).</summary>
+        public static List<CloudPurgePlace> CloudPurgePlaces { get; } = NewList<CloudPurgePlace>();
+
         /// <summary>The bytes of stored files by FileGUID, as a download puts them into its zip (a file without an entry is empty).</summary>
         public static Dictionary<Guid, byte[]> FileContents { get; } = new Dictionary<Guid, byte[]>();
 
@@ -42,5 +45,26 @@ namespace MELRILIX.Pfx.Services.InMemory
 
         /// <summary>The users' saved grid layouts, one per firm, user and page (SearchServiceClient.UpdateSearchGridLayout/DeleteSearchGridLayout).</summary>
         public static List<SearchGridLayout> SearchGridLayouts { get; } = NewList<SearchGridLayout>();
+    }
+
+    /// <summary>The place a file in cloud storage left: its entity, folder, year folder, office and business unit, as its recycle bin record held them.</summary>
+    public class CloudPurgePlace
+    {
+        public Guid FileGUID { get; set; }
+
+        /// <summary>One-letter entity type code of the file's entity.</summary>
+        public string EntityType { get; set; }
+
+        public long EntityIntID { get; set; }
+
+        public Guid EntityGuid { get; set; }
+
+        public Guid FolderGUID { get; set; }
+
+        public long YearFolderIntID { get; set; }
+
+        public Guid OfficeGuid { get; set; }
+
+        public Guid BusinessUnitGuid { get; set; }
     }
 }
