@@ -2,11 +2,11 @@
 namespace MELRILIX.Pfx.Document.Services.FileService
 {
     /// <summary>The kind of entity a file belongs to, as the file service names it. A kind the search service also names has the same value there
-    /// (the module casts between the services' entity types).</summary>
+    /// (the module casts between the services' entity types). FIRM names the firm, as there.</summary>
     public enum EntityType
     {
         Firm = 1,
-        FIRM = 2,
+        FIRM = Firm,
         Office = 4,
         BusinessUnit = 7,
         Staff = 10,

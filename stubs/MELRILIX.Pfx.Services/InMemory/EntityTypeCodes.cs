@@ -15,7 +15,6 @@ namespace MELRILIX.Pfx.Services.InMemory
             switch (entityType)
             {
                 case FileEntityType.Firm:
-                case FileEntityType.FIRM:
                     return 'F';
                 case FileEntityType.Office:
                     return 'O';
@@ -64,23 +63,17 @@ namespace MELRILIX.Pfx.Services.InMemory
             switch (entityType)
             {
                 case SearchEntityType.Firm:
-                case SearchEntityType.FIRM:
                     return 'F';
                 case SearchEntityType.Office:
-                case SearchEntityType.OFFICE:
                     return 'O';
                 case SearchEntityType.BusinessUnit:
-                case SearchEntityType.BUSINESSUNIT:
                     return 'B';
                 case SearchEntityType.Staff:
-                case SearchEntityType.STAFF:
                 case SearchEntityType.Employee:
                     return 'S';
                 case SearchEntityType.Client:
-                case SearchEntityType.CLIENT:
                     return 'C';
                 case SearchEntityType.NonClient:
-                case SearchEntityType.NONCLIENT:
                     return 'N';
                 default:
                     return default(char);

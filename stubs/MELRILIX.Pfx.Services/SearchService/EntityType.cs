@@ -3,35 +3,35 @@ namespace MELRILIX.Pfx.Document.Services.SearchService
 {
     /// <summary>
     /// The kind of entity, folder or file a search, a favourite or a tree node stands for. A kind the file service also
-    /// names has the same value there (the module casts between the services' entity types). NonClientFolder, which the
-    /// non-client tree sends, is the non-client.
+    /// names has the same value there (the module casts between the services' entity types). The capital spellings the
+    /// module also uses, and NonClientFolder, which the non-client tree sends, name the same kind.
     /// </summary>
     public enum EntityType
     {
         Undefined,
         Firm,
-        FIRM,
-        FIRMBADGE,
+        FIRM = Firm,
+        FIRMBADGE = 3,
         Office,
-        OFFICE,
-        OFFICEBADGE,
+        OFFICE = Office,
+        OFFICEBADGE = 6,
         BusinessUnit,
-        BUSINESSUNIT,
-        BusinessUnitFile,
+        BUSINESSUNIT = BusinessUnit,
+        BusinessUnitFile = 9,
         Staff,
-        STAFF,
-        StaffFile,
+        STAFF = Staff,
+        StaffFile = 12,
         StaffGroup,
         Employee,
         User,
         Client,
-        CLIENT,
-        ClientFile,
+        CLIENT = Client,
+        ClientFile = 18,
         ClientGroup,
         Clientless,
         NonClient,
-        NONCLIENT,
-        NonClientFile,
+        NONCLIENT = NonClient,
+        NonClientFile = 23,
         Company = 25,
         Individual,
         Engagement,
