@@ -18,14 +18,16 @@ namespace MELRILIX.Document.UI.Shell.Services
     using MELRILIX.Pfx.Document.Services.SearchService;
     using MELRILIX.Pfx.Services.InMemory;
     using Microsoft.Practices.CompositeUI;
+    using Microsoft.Practices.CompositeUI.EventBroker;
+    using Microsoft.Practices.CompositeUI.Utility;
     using LayoutInfo = MELRILIX.Pfx.Document.Services.SearchService.LayoutInfo;
     using User = MELRILIX.Pfx.Document.Services.AdminService.User;
 
     /// <summary>
     /// The host has none of the document module's file dialogs: a request for a dialog is traced and nothing opens, a
     /// column chooser is cancelled, a name clash is resolved as "keep both". The context menus, deletion, direct edit
-    /// and offline synchronisation work on the store. Direct edit marks a file the store does not hold as not available,
-    /// as the document module does.
+    /// and offline synchronisation work on the store; the menus are disposable. Direct edit marks a file the store does
+    /// not hold as not available, as the document module does.
     /// </summary>
     public class DocumentCentralServices : IDocumentCentralServices
     {
@@ -35,7 +37,7 @@ namespace MELRILIX.Document.UI.Shell.Services
         /// </summary>
         public ContextMenu CreateFileContextMenu(IFileContextMenuCallback<MetadataList, StateInfo> callback, WorkItem workItem)
         {
-            ContextMenu menu = new ContextMenu();
+            ContextMenu menu = new FileMenu();
             foreach (ContextMenuOperations operation in new[] { ContextMenuOperations.CheckIn, ContextMenuOperations.Undo, ContextMenuOperations.Delete })
             {
                 AddItem(menu, operation, () =>
@@ -58,7 +60,7 @@ namespace MELRILIX.Document.UI.Shell.Services
         /// </summary>
         public ContextMenu CreateFileGroupContextMenu(IFileContextMenuCallback<FileGroupWithDetail, StateInfo> callback, WorkItem workItem)
         {
-            ContextMenu menu = new ContextMenu();
+            ContextMenu menu = new FileMenu();
             foreach (ContextMenuOperations operation in new[] { ContextMenuOperations.FileGroupDelete, ContextMenuOperations.FileGroupRecalculate })
             {
                 AddItem(menu, operation, () =>
@@ -79,16 +81,27 @@ namespace MELRILIX.Document.UI.Shell.Services
             return menu;
         }
 
-        /// <summary>Each stored file is checked out to the signed-in user and opened (<see cref="Edit"/>).</summary>
+        /// <summary>
+        /// Each stored file is checked out to the signed-in user and opened (<see cref="Edit"/>); the state then holds
+        /// its checked-out record, and the other modules are told on ModuleContextMenuOperationCompleted.
+        /// </summary>
         public void DirectEdit(IFileContextMenuCallback<MetadataList, StateInfo> callback, StateInfo stateInfo)
         {
-            foreach (Metadata document in stateInfo.Documents)
+            bool checkedOut = false;
+            for (int index = 0; index < stateInfo.Documents.Count; index++)
             {
+                Metadata document = stateInfo.Documents[index];
                 if (!ServiceStore.Files.Any(f => f.FileGUID == document.FileGUID))
                     document.Mode = EntityMode.NotAvailableDummy;
                 else
-                    Edit(document.FileGUID);
+                {
+                    stateInfo.Documents[index] = Edit(document.FileGUID);
+                    checkedOut = true;
+                }
             }
+
+            if (checkedOut)
+                stateInfo.WorkItem.EventTopics["ModuleContextMenuOperationCompleted"].Fire(this, new DataEventArgs<StateInfo>(stateInfo), stateInfo.WorkItem, PublicationScope.Global);
 
             if (callback != null)
                 callback.OperationCompleted(stateInfo);
@@ -98,10 +111,12 @@ namespace MELRILIX.Document.UI.Shell.Services
         /// Checks the stored file out to the signed-in user (its CheckOut entry on the user's recent list lists it among
         /// the checked-out files), counts it among the files being edited directly, and opens a copy of its stored
         /// content from a folder of its own under the temporary folder with the program registered for its type.
+        /// Returns a copy of the checked-out record, in Update mode.
         /// </summary>
-        private static void Edit(Guid fileGuid)
+        private static Metadata Edit(Guid fileGuid)
         {
             User user = DocumentHelper.GetUser();
+            Metadata checkedOut = null;
             string name = null;
             byte[] content = null;
             ServiceStore.Change(() =>
@@ -114,7 +129,9 @@ namespace MELRILIX.Document.UI.Shell.Services
                 ServiceStore.RecentFilesOfSignedInUser.Insert(0, file.ToDocumentEntity());
                 ServiceStore.FileContents.TryGetValue(fileGuid, out content);
                 name = file.Name ?? file.FileName;
+                checkedOut = ServiceStore.Copy(file);
             });
+            checkedOut.Mode = EntityMode.Update;
             CommonHelper.DirectEditingFiles.Add(fileGuid);
 
             string editFolder = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString());
@@ -122,6 +139,7 @@ namespace MELRILIX.Document.UI.Shell.Services
             Directory.CreateDirectory(editFolder);
             File.WriteAllBytes(editFilePath, content ?? new byte[0]);
             Process.Start(new ProcessStartInfo(editFilePath) { UseShellExecute = true });
+            return checkedOut;
         }
 
         /// <summary>
@@ -150,7 +168,7 @@ namespace MELRILIX.Document.UI.Shell.Services
 
         /// <summary>
         /// A user deletion: each file leaves the firm's files, the search service's documents and the user's recent list
-        /// for the recycle bin, and is marked deleted.
+        /// for the recycle bin, and is marked deleted; it is no longer among the files being edited directly.
         /// </summary>
         public void DeleteFiles(StateInfo stateInfo)
         {
@@ -194,6 +212,7 @@ namespace MELRILIX.Document.UI.Shell.Services
                     document.Mode = EntityMode.Deleted;
                 }
             });
+            stateInfo.Documents.ForEach(d => CommonHelper.DirectEditingFiles.Remove(d.FileGUID));
         }
 
         /// <summary>Lists the File List's documents again.</summary>
@@ -270,6 +289,19 @@ namespace MELRILIX.Document.UI.Shell.Services
         public BindingList<LayoutInfo> OpenWinChooseColumns(List<LayoutInfo> columns, string gridName, List<LayoutInfo> customColumns, bool isCloudAndLocalManagedBothConfigured)
         {
             return null;
+        }
+
+        /// <summary>
+        /// The menu of a file or file group grid: disposing it (as a view does when its tab closes) closes it and lets go
+        /// of its items, and with them of the callback.
+        /// </summary>
+        private sealed class FileMenu : ContextMenu, IDisposable
+        {
+            public void Dispose()
+            {
+                IsOpen = false;
+                Items.Clear();
+            }
         }
     }
 }

@@ -117,9 +117,12 @@ namespace MELRILIX.Document.UI.Shell.Services
             return new FileListPart();
         }
 
+        /// <summary>The file list of the entity file lookup of that smart part name: it follows that lookup alone.</summary>
         public object GetEntityFileLookupSmartPart(WorkItem workItem, string smartPartName)
         {
-            return workItem.SmartParts.AddNew<EntityFileListPart>(smartPartName + ".FileList");
+            EntityFileListPart fileList = workItem.SmartParts.AddNew<EntityFileListPart>(smartPartName + ".FileList");
+            fileList.LookupName = smartPartName;
+            return fileList;
         }
     }
 }

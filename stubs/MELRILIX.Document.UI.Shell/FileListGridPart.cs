@@ -11,6 +11,7 @@ namespace MELRILIX.Document.UI.Shell.Views
     using Microsoft.Practices.CompositeUI;
     using Microsoft.Practices.CompositeUI.EventBroker;
     using Microsoft.Practices.CompositeUI.Utility;
+    using EntityFolderDetail = MELRILIX.Pfx.Document.Services.ClientService.EntityFolderDetail;
 
     /// <summary>
     /// Lists the stored documents of what it was last asked to show: the entities or folders the left navigation bar
@@ -75,10 +76,11 @@ namespace MELRILIX.Document.UI.Shell.Views
         }
 
         /// <summary>
-        /// RemoveExistingDockLayoutPane and Delete take their folder away (the left bar names a removed folder by its own
-        /// guid, an added one by its template's, so a folder of the same kind and name is the one taken),
-        /// AddNewDockLayoutPane adds its entity or folder, any other action (a new tab, a favourite, a move) shows its
-        /// entity or folder in place of the others.
+        /// RemoveExistingDockLayoutPane and Delete take their folder away: the left bar names a removed folder by its own
+        /// guid and an added one by its template's (a custom folder by its own), so the stored folder of the removed guid
+        /// names the one entry to take, by that guid and its entity; a folder the store does not hold takes the entries of
+        /// its guid or of its kind and name. AddNewDockLayoutPane adds its entity or folder, any other action (a new tab, a
+        /// favourite, a move) shows its entity or folder in place of the others.
         /// </summary>
         [EventSubscription("MutipleEntityChanged", ThreadOption.UserInterface)]
         public void OnMultipleEntityChanged(object sender, DataEventArgs<MultipleEntityChangedDetail> e)
@@ -88,8 +90,15 @@ namespace MELRILIX.Document.UI.Shell.Views
                 if (action.Action == EntityChangeAction.RemoveExistingDockLayoutPane || action.Action == EntityChangeAction.Delete)
                 {
                     EntityChangedDetail removed = action.EntityChangedDetail;
-                    _shown.RemoveAll(s => s.FolderGUID == removed.FolderGUID
-                        || (EntityTypeCodes.ToCode(s.EntityType) == EntityTypeCodes.ToCode(removed.EntityType) && s.DocumentOrFolderName == removed.DocumentOrFolderName));
+                    var stored = ServiceStore.Read(() => ServiceStore.EntityFolders.SelectMany(f => (f.EntityFolderDetails ?? new List<EntityFolderDetail>())
+                        .Where(d => d.FolderGuid == removed.FolderGUID)
+                        .Select(d => new { FolderGUID = d.IsCustomFolder ? d.CustomFolderGUID : d.FolderTemplateDetailGUID, EntityType = f.EntityType.ToString(), f.EntityIntID }))
+                        .FirstOrDefault());
+                    if (stored != null)
+                        _shown.RemoveAll(s => s.FolderGUID == stored.FolderGUID && s.EntityType.ToString() == stored.EntityType && s.EntityIntID == stored.EntityIntID);
+                    else
+                        _shown.RemoveAll(s => s.FolderGUID == removed.FolderGUID
+                            || (EntityTypeCodes.ToCode(s.EntityType) == EntityTypeCodes.ToCode(removed.EntityType) && s.DocumentOrFolderName == removed.DocumentOrFolderName));
                     continue;
                 }
 
