@@ -95,7 +95,7 @@ namespace MELRILIX.Document.UI.Shell.Views
                         .Select(d => new { FolderGUID = d.IsCustomFolder ? d.CustomFolderGUID : d.FolderTemplateDetailGUID, EntityType = f.EntityType.ToString(), f.EntityIntID }))
                         .FirstOrDefault());
                     if (stored != null)
-                        _shown.RemoveAll(s => s.FolderGUID == stored.FolderGUID && s.EntityType.ToString() == stored.EntityType && s.EntityIntID == stored.EntityIntID);
+                        _shown.RemoveAll(s => s.FolderGUID == stored.FolderGUID && EntityTypeCodes.ToCode(s.EntityType) == EntityTypeCodes.ToCode(stored.EntityType) && s.EntityIntID == stored.EntityIntID);
                     else
                         _shown.RemoveAll(s => s.FolderGUID == removed.FolderGUID
                             || (EntityTypeCodes.ToCode(s.EntityType) == EntityTypeCodes.ToCode(removed.EntityType) && s.DocumentOrFolderName == removed.DocumentOrFolderName));
