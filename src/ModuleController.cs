@@ -90,10 +90,9 @@ namespace MELRILIX.Document.UI.DocumentCentral
         /// </summary>
         public override void Run()
         {
-            // The check is for "DocumentContentWorkspace", but the workspace added is
-            // "DocumentWindowWorksapce". AddViews adds "DocumentWindowWorksapce" again without any
-            // check.
-            if (!_workItem.Workspaces.Contains("DocumentContentWorkspace"))
+            // The window workspace is added only when it is not registered yet. AddViews checks
+            // the same name before adding it.
+            if (!_workItem.Workspaces.Contains("DocumentWindowWorksapce"))
             {
                 WindowWorkspace documentWindowWorksapce = new WindowWorkspace();
                 _workItem.Workspaces.Add(documentWindowWorksapce, "DocumentWindowWorksapce");
@@ -320,8 +319,11 @@ namespace MELRILIX.Document.UI.DocumentCentral
                 base.WorkItem.Workspaces["DocumentContentWorkspace"].Show(_checkedOutFiles, info);
             }
 
-            WindowWorkspace documentWindowWorksapce = new WindowWorkspace();
-            base.WorkItem.Workspaces.Add(documentWindowWorksapce, "DocumentWindowWorksapce");
+            if (!base.WorkItem.Workspaces.Contains("DocumentWindowWorksapce"))
+            {
+                WindowWorkspace documentWindowWorksapce = new WindowWorkspace();
+                base.WorkItem.Workspaces.Add(documentWindowWorksapce, "DocumentWindowWorksapce");
+            }
 
             // PendingApproval Tab
             if (SecurityHelper.IsAccountLicensedForIntegratedPortal())
@@ -820,10 +822,21 @@ namespace MELRILIX.Document.UI.DocumentCentral
             {
                 // Offline sync runs on its own thread so that loading the view is not blocked. The
                 // field is cleared when the thread finishes. Exceptions thrown inside the thread
-                // are not caught by the surrounding try block.
+                // are handled there, because the surrounding try block does not see them.
                 newThread = new Thread(() =>
                 {
-                    _workItem.Services.Get<IDocumentCentralServices>().SyncOfflineFiles(_workItem, OfflineSyncAccessType.Central);
+                    try
+                    {
+                        _workItem.Services.Get<IDocumentCentralServices>().SyncOfflineFiles(_workItem, OfflineSyncAccessType.Central);
+                    }
+                    catch (Exception threadSyncEx)
+                    {
+                        Application.Current.Dispatcher.Invoke(new Action(() =>
+                        {
+                            if (!isDisposed)
+                                ExceptionHelper.Handle(threadSyncEx, Central.ModuleController_Msg_SyncProcess);
+                        }));
+                    }
                     newThread = null;
                 });
 
