@@ -771,8 +771,8 @@ namespace MELRILIX.Document.UI.DocumentCentral.UIClasses
                         }
                         if (filterCriteria == Melrilix.Document.Ui.Resources.Common.menuItem_ALongTimeAgo)
                         {
-                            // This keeps rows from before today that fall within one year of now.
-                            predDateDeleted = predDateDeleted.Or(e => e.DeletedDtTm.ToLocalTime().Date < DateTime.Now.Date && e.DeletedDtTm.ToLocalTime().Date > DateTime.Now.AddYears(-1));
+                            // This keeps rows from more than one year ago.
+                            predDateDeleted = predDateDeleted.Or(e => e.DeletedDtTm.ToLocalTime().Date < DateTime.Now.AddYears(-1));
                         }
                     }
                     else
@@ -804,8 +804,20 @@ namespace MELRILIX.Document.UI.DocumentCentral.UIClasses
                         }
                         if (filterCriteria == Melrilix.Document.Ui.Resources.Common.menuItem_ALongTimeAgo)
                         {
-                            predDateDeleted = predDateDeleted.And(e => e.DeletedDtTm.ToLocalTime().Date < DateTime.Now.Date && e.DeletedDtTm.ToLocalTime().Date > DateTime.Now.AddYears(-1));
+                            predDateDeleted = predDateDeleted.And(e => e.DeletedDtTm.ToLocalTime().Date < DateTime.Now.AddYears(-1));
                         }
+                    }
+                }
+                else if (FileGUID == fd.ColumnName)
+                {
+                    if (columnNames.Contains("FileGUID,"))
+                    {
+                        predFilGUID = predFilGUID.Or(e => Convert.ToString(e.FileGUID, CultureInfo.CurrentCulture) == filterCriteria);
+                    }
+                    else
+                    {
+                        columnNames += "FileGUID,";
+                        predFilGUID = predFilGUID.And(e => Convert.ToString(e.FileGUID, CultureInfo.CurrentCulture) == filterCriteria);
                     }
                 }
                 else if (Type == fd.ColumnName)
@@ -851,7 +863,7 @@ namespace MELRILIX.Document.UI.DocumentCentral.UIClasses
                         }
                         if (filterCriteria == Melrilix.Document.Ui.Resources.Common.menuItem_ALongTimeAgo)
                         {
-                            predDateModified = predDateModified.Or(e => e.LastUpdatedDtTm.ToLocalTime().Date < DateTime.Now.Date && e.LastUpdatedDtTm.ToLocalTime().Date > DateTime.Now.AddYears(-1));
+                            predDateModified = predDateModified.Or(e => e.LastUpdatedDtTm.ToLocalTime().Date < DateTime.Now.AddYears(-1));
                         }
                     }
                     else
@@ -883,44 +895,43 @@ namespace MELRILIX.Document.UI.DocumentCentral.UIClasses
                         }
                         if (filterCriteria == Melrilix.Document.Ui.Resources.Common.menuItem_ALongTimeAgo)
                         {
-                            predDateModified = predDateModified.And(e => e.LastUpdatedDtTm.ToLocalTime().Date < DateTime.Now.Date && e.LastUpdatedDtTm.ToLocalTime().Date > DateTime.Now.AddYears(-1));
+                            predDateModified = predDateModified.And(e => e.LastUpdatedDtTm.ToLocalTime().Date < DateTime.Now.AddYears(-1));
                         }
                     }
                 }
                 else if (PermanentPurged == fd.ColumnName)
                 {
-                    // CloudPurgedDtTm is nullable and is read through Value here. A row with no
-                    // purge date would throw when this column is filtered, and the click handler's
-                    // catch would report it.
+                    // CloudPurgedDtTm is nullable and is read through Value only when it has one.
+                    // A row with no purge date matches no criterion for this column.
                     if (columnNames.Contains("PermanentPurged,"))
                     {
                         if (numValue == "-1" && !string.IsNullOrEmpty(filterCriteria))
                         {
-                            predPermanentPurged = predPermanentPurged.Or(e => e.CloudPurgedDtTm.Value.ToLocalTime().Date == DateTime.Parse(filterCriteria).Date);
+                            predPermanentPurged = predPermanentPurged.Or(e => e.CloudPurgedDtTm.HasValue && e.CloudPurgedDtTm.Value.ToLocalTime().Date == DateTime.Parse(filterCriteria).Date);
                         }
                         if (filterCriteria == Melrilix.Document.Ui.Resources.Common.MenuItem_Today)
                         {
-                            predPermanentPurged = predPermanentPurged.Or(e => e.CloudPurgedDtTm.Value.ToLocalTime().Date == DateTime.Now.Date);
+                            predPermanentPurged = predPermanentPurged.Or(e => e.CloudPurgedDtTm.HasValue && e.CloudPurgedDtTm.Value.ToLocalTime().Date == DateTime.Now.Date);
                         }
                         if (filterCriteria == Melrilix.Document.Ui.Resources.Common.MenuItem_YesterDay)
                         {
-                            predPermanentPurged = predPermanentPurged.Or(e => e.CloudPurgedDtTm.Value.ToLocalTime().Date == DateTime.Now.AddDays(-1).Date);
+                            predPermanentPurged = predPermanentPurged.Or(e => e.CloudPurgedDtTm.HasValue && e.CloudPurgedDtTm.Value.ToLocalTime().Date == DateTime.Now.AddDays(-1).Date);
                         }
                         if (filterCriteria == Melrilix.Document.Ui.Resources.Common.MenuItem_EarlierThisWeek)
                         {
-                            predPermanentPurged = predPermanentPurged.Or(e => e.CloudPurgedDtTm.Value.ToLocalTime().Date >= DateTime.Now.Date.AddDays(-(int)DateTime.Now.DayOfWeek) && e.CloudPurgedDtTm.Value.ToLocalTime().Date < DateTime.Now.Date.AddDays(1));
+                            predPermanentPurged = predPermanentPurged.Or(e => e.CloudPurgedDtTm.HasValue && e.CloudPurgedDtTm.Value.ToLocalTime().Date >= DateTime.Now.Date.AddDays(-(int)DateTime.Now.DayOfWeek) && e.CloudPurgedDtTm.Value.ToLocalTime().Date < DateTime.Now.Date.AddDays(1));
                         }
                         if (filterCriteria == Melrilix.Document.Ui.Resources.Common.MenuItem_Lastweek)
                         {
-                            predPermanentPurged = predPermanentPurged.Or(e => e.CloudPurgedDtTm.Value.ToLocalTime().Date < DateTime.Now.Date && e.CloudPurgedDtTm.Value.ToLocalTime().Date > DateTime.Now.AddDays(-7));
+                            predPermanentPurged = predPermanentPurged.Or(e => e.CloudPurgedDtTm.HasValue && e.CloudPurgedDtTm.Value.ToLocalTime().Date < DateTime.Now.Date && e.CloudPurgedDtTm.Value.ToLocalTime().Date > DateTime.Now.AddDays(-7));
                         }
                         if (filterCriteria == Melrilix.Document.Ui.Resources.Common.MenuItem_Earlierthisyear)
                         {
-                            predPermanentPurged = predPermanentPurged.Or(e => e.CloudPurgedDtTm.Value.ToLocalTime().Date > new DateTime(DateTime.Now.Year, 1, 1) && e.CloudPurgedDtTm.Value.ToLocalTime().Date < DateTime.Now.Date.AddDays(-(int)DateTime.Now.DayOfWeek + -7));
+                            predPermanentPurged = predPermanentPurged.Or(e => e.CloudPurgedDtTm.HasValue && e.CloudPurgedDtTm.Value.ToLocalTime().Date > new DateTime(DateTime.Now.Year, 1, 1) && e.CloudPurgedDtTm.Value.ToLocalTime().Date < DateTime.Now.Date.AddDays(-(int)DateTime.Now.DayOfWeek + -7));
                         }
                         if (filterCriteria == Melrilix.Document.Ui.Resources.Common.menuItem_ALongTimeAgo)
                         {
-                            predPermanentPurged = predPermanentPurged.Or(e => e.CloudPurgedDtTm.Value.ToLocalTime().Date < DateTime.Now.Date && e.CloudPurgedDtTm.Value.ToLocalTime().Date > DateTime.Now.AddYears(-1));
+                            predPermanentPurged = predPermanentPurged.Or(e => e.CloudPurgedDtTm.HasValue && e.CloudPurgedDtTm.Value.ToLocalTime().Date < DateTime.Now.AddYears(-1));
                         }
                     }
                     else
@@ -928,31 +939,31 @@ namespace MELRILIX.Document.UI.DocumentCentral.UIClasses
                         columnNames += "PermanentPurged,";
                         if (numValue == "-1" && !string.IsNullOrEmpty(filterCriteria))
                         {
-                            predPermanentPurged = predPermanentPurged.And(e => e.CloudPurgedDtTm.Value.ToLocalTime().Date == DateTime.Parse(filterCriteria).Date);
+                            predPermanentPurged = predPermanentPurged.And(e => e.CloudPurgedDtTm.HasValue && e.CloudPurgedDtTm.Value.ToLocalTime().Date == DateTime.Parse(filterCriteria).Date);
                         }
                         if (filterCriteria == Melrilix.Document.Ui.Resources.Common.MenuItem_Today)
                         {
-                            predPermanentPurged = predPermanentPurged.And(e => e.CloudPurgedDtTm.Value.ToLocalTime().Date == DateTime.Now.Date);
+                            predPermanentPurged = predPermanentPurged.And(e => e.CloudPurgedDtTm.HasValue && e.CloudPurgedDtTm.Value.ToLocalTime().Date == DateTime.Now.Date);
                         }
                         if (filterCriteria == Melrilix.Document.Ui.Resources.Common.MenuItem_YesterDay)
                         {
-                            predPermanentPurged = predPermanentPurged.And(e => e.CloudPurgedDtTm.Value.ToLocalTime().Date == DateTime.Now.AddDays(-1).Date);
+                            predPermanentPurged = predPermanentPurged.And(e => e.CloudPurgedDtTm.HasValue && e.CloudPurgedDtTm.Value.ToLocalTime().Date == DateTime.Now.AddDays(-1).Date);
                         }
                         if (filterCriteria == Melrilix.Document.Ui.Resources.Common.MenuItem_EarlierThisWeek)
                         {
-                            predPermanentPurged = predPermanentPurged.And(e => e.CloudPurgedDtTm.Value.ToLocalTime().Date >= DateTime.Now.Date.AddDays(-(int)DateTime.Now.DayOfWeek) && e.CloudPurgedDtTm.Value.ToLocalTime().Date < DateTime.Now.Date.AddDays(1));
+                            predPermanentPurged = predPermanentPurged.And(e => e.CloudPurgedDtTm.HasValue && e.CloudPurgedDtTm.Value.ToLocalTime().Date >= DateTime.Now.Date.AddDays(-(int)DateTime.Now.DayOfWeek) && e.CloudPurgedDtTm.Value.ToLocalTime().Date < DateTime.Now.Date.AddDays(1));
                         }
                         if (filterCriteria == Melrilix.Document.Ui.Resources.Common.MenuItem_Lastweek)
                         {
-                            predPermanentPurged = predPermanentPurged.And(e => e.CloudPurgedDtTm.Value.ToLocalTime().Date < DateTime.Now.Date && e.CloudPurgedDtTm.Value.ToLocalTime().Date > DateTime.Now.AddDays(-7));
+                            predPermanentPurged = predPermanentPurged.And(e => e.CloudPurgedDtTm.HasValue && e.CloudPurgedDtTm.Value.ToLocalTime().Date < DateTime.Now.Date && e.CloudPurgedDtTm.Value.ToLocalTime().Date > DateTime.Now.AddDays(-7));
                         }
                         if (filterCriteria == Melrilix.Document.Ui.Resources.Common.MenuItem_Earlierthisyear)
                         {
-                            predPermanentPurged = predPermanentPurged.And(e => e.CloudPurgedDtTm.Value.ToLocalTime().Date > new DateTime(DateTime.Now.Year, 1, 1) && e.CloudPurgedDtTm.Value.ToLocalTime().Date < DateTime.Now.Date.AddDays(-(int)DateTime.Now.DayOfWeek + -7));
+                            predPermanentPurged = predPermanentPurged.And(e => e.CloudPurgedDtTm.HasValue && e.CloudPurgedDtTm.Value.ToLocalTime().Date > new DateTime(DateTime.Now.Year, 1, 1) && e.CloudPurgedDtTm.Value.ToLocalTime().Date < DateTime.Now.Date.AddDays(-(int)DateTime.Now.DayOfWeek + -7));
                         }
                         if (filterCriteria == Melrilix.Document.Ui.Resources.Common.menuItem_ALongTimeAgo)
                         {
-                            predPermanentPurged = predPermanentPurged.And(e => e.CloudPurgedDtTm.Value.ToLocalTime().Date < DateTime.Now.Date && e.CloudPurgedDtTm.Value.ToLocalTime().Date > DateTime.Now.AddYears(-1));
+                            predPermanentPurged = predPermanentPurged.And(e => e.CloudPurgedDtTm.HasValue && e.CloudPurgedDtTm.Value.ToLocalTime().Date < DateTime.Now.AddYears(-1));
                         }
                     }
                 }
