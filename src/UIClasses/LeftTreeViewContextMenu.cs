@@ -193,7 +193,7 @@ namespace MELRILIX.Document.UI.DocumentCentral.UIClasses
                 {
                     var uiEntityFolderDetail = _leftNaviagtionBar._rightClickedItem.Item as UIEntityFolderDetail;
                     var clientProfileService = _leftNaviagtionBar.Presenter.WorkItem.Services.Get<IClientProfileService>();
-                    if (clientProfileService != null)
+                    if (clientProfileService != null && uiEntityFolderDetail != null)
                     {
                         clientProfileService.OpenClientProfile(uiEntityFolderDetail.EntityGuid);
                     }
@@ -381,7 +381,7 @@ namespace MELRILIX.Document.UI.DocumentCentral.UIClasses
                                 (!string.Equals(frmDetl.Name, EXTENDEDSTORAGE, StringComparison.CurrentCultureIgnoreCase)) ||
                                 frmDetl.CurrentEntityFolderDetail != null)
                             {
-                                folderType = frmDetl.CurrentEntityFolderDetail.IsCustomFolder ? SearchService.FavouriteFolderType.Custom : SearchService.FavouriteFolderType.Standard;
+                                folderType = frmDetl.CurrentEntityFolderDetail != null && frmDetl.CurrentEntityFolderDetail.IsCustomFolder ? SearchService.FavouriteFolderType.Custom : SearchService.FavouriteFolderType.Standard;
                             }
 
                             selectedFavouriteEntity = ConvertSelectedEntityItem(SearchService.EntityType.Firm, frmDetl.FirmIntID, frmDetl.FolderTemplateDetailGUID, folderType, SearchService.FavouriteEntityDisplayOrder.Folder,
@@ -405,7 +405,7 @@ namespace MELRILIX.Document.UI.DocumentCentral.UIClasses
                                 (!string.Equals(offiDetl.Name, EXTENDEDSTORAGE, StringComparison.CurrentCultureIgnoreCase)) ||
                                 offiDetl.CurrentEntityFolderDetail != null)
                             {
-                                folderType = offiDetl.CurrentEntityFolderDetail.IsCustomFolder ? SearchService.FavouriteFolderType.Custom : SearchService.FavouriteFolderType.Standard;
+                                folderType = offiDetl.CurrentEntityFolderDetail != null && offiDetl.CurrentEntityFolderDetail.IsCustomFolder ? SearchService.FavouriteFolderType.Custom : SearchService.FavouriteFolderType.Standard;
                             }
                             selectedFavouriteEntity = ConvertSelectedEntityItem(SearchService.EntityType.Office, offiDetl.OfficeIntID, offiDetl.FolderTemplateDetailGUID, folderType, SearchService.FavouriteEntityDisplayOrder.Folder,
                                                                                 offiDetl.OfficeGuid, offiDetl.BusinessUnitGuid, offiDetl.EntityGuid);
@@ -428,7 +428,7 @@ namespace MELRILIX.Document.UI.DocumentCentral.UIClasses
                                 (!string.Equals(busiUnitDetl.Name, EXTENDEDSTORAGE, StringComparison.CurrentCultureIgnoreCase)) ||
                                 busiUnitDetl.CurrentEntityFolderDetail != null)
                             {
-                                folderType = busiUnitDetl.CurrentEntityFolderDetail.IsCustomFolder ? SearchService.FavouriteFolderType.Custom : SearchService.FavouriteFolderType.Standard;
+                                folderType = busiUnitDetl.CurrentEntityFolderDetail != null && busiUnitDetl.CurrentEntityFolderDetail.IsCustomFolder ? SearchService.FavouriteFolderType.Custom : SearchService.FavouriteFolderType.Standard;
                             }
                             selectedFavouriteEntity = ConvertSelectedEntityItem(SearchService.EntityType.BusinessUnit, busiUnitDetl.BusinessUnitIntID, busiUnitDetl.FolderTemplateDetailGUID, folderType, SearchService.FavouriteEntityDisplayOrder.Folder,
                                                                                 busiUnitDetl.OfficeGuid, busiUnitDetl.BusinessUnitGuid, busiUnitDetl.EntityGuid);
@@ -454,7 +454,7 @@ namespace MELRILIX.Document.UI.DocumentCentral.UIClasses
                                 (!string.Equals(staffDetl.Name, EXTENDEDSTORAGE, StringComparison.CurrentCultureIgnoreCase)) ||
                                 staffDetl.CurrentEntityFolderDetail != null)
                             {
-                                folderType = staffDetl.CurrentEntityFolderDetail.IsCustomFolder ? SearchService.FavouriteFolderType.Custom : SearchService.FavouriteFolderType.Standard;
+                                folderType = staffDetl.CurrentEntityFolderDetail != null && staffDetl.CurrentEntityFolderDetail.IsCustomFolder ? SearchService.FavouriteFolderType.Custom : SearchService.FavouriteFolderType.Standard;
                             }
                             selectedFavouriteEntity = ConvertSelectedEntityItem(SearchService.EntityType.Staff, staffDetl.StaffIntID, staffDetl.FolderTemplateDetailGUID, folderType, SearchService.FavouriteEntityDisplayOrder.Folder,
                                                                                 staffDetl.OfficeGuid, staffDetl.BusinessUnitGuid, staffDetl.EntityGuid);
@@ -482,7 +482,7 @@ namespace MELRILIX.Document.UI.DocumentCentral.UIClasses
                                 // and any other type maps to the SubFolder variants.
                                 if (clDetl.Type == UIEntityFolderDetailType.Folder)
                                 {
-                                    folderType = clDetl.CurrentEntityFolderDetail.IsCustomFolder ? SearchService.FavouriteFolderType.Custom : SearchService.FavouriteFolderType.Standard;
+                                    folderType = clDetl.CurrentEntityFolderDetail != null && clDetl.CurrentEntityFolderDetail.IsCustomFolder ? SearchService.FavouriteFolderType.Custom : SearchService.FavouriteFolderType.Standard;
                                 }
                                 else
                                 {
@@ -514,7 +514,7 @@ namespace MELRILIX.Document.UI.DocumentCentral.UIClasses
                                 (!string.Equals(nonclDetl.Name, EXTENDEDSTORAGE, StringComparison.CurrentCultureIgnoreCase)) ||
                                 nonclDetl.CurrentEntityFolderDetail != null)
                             {
-                                folderType = nonclDetl.CurrentEntityFolderDetail.IsCustomFolder ? SearchService.FavouriteFolderType.Custom : SearchService.FavouriteFolderType.Standard;
+                                folderType = nonclDetl.CurrentEntityFolderDetail != null && nonclDetl.CurrentEntityFolderDetail.IsCustomFolder ? SearchService.FavouriteFolderType.Custom : SearchService.FavouriteFolderType.Standard;
                             }
                             selectedFavouriteEntity = ConvertSelectedEntityItem(SearchService.EntityType.NonClient, nonclDetl.NonClientIntID, nonclDetl.FolderTemplateDetailGUID,
                                 folderType, SearchService.FavouriteEntityDisplayOrder.Folder, nonclDetl.OfficeGuid, nonclDetl.BusinessUnitGuid, nonclDetl.EntityGuid);
