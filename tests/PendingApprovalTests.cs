@@ -98,6 +98,15 @@ namespace MELRILIX.Document.UI.DocumentCentral.Tests
         }
 
         [Fact]
+        public void PendingFilesSortThoseWithAClassNoLongerListedTogetherAndFirst()
+        {
+            var byClass = new ClassSortComparer(new FileClassList { new FileClass { ClassIntID = 1, Name = "Tax" } });
+
+            Assert.Equal(0, byClass.Compare(5L, 6L));
+            Assert.Equal((-1, 1), (byClass.Compare(5L, 1L), byClass.Compare(1L, 5L)));
+        }
+
+        [Fact]
         public void TheManagerPutsTheChosenFilesInReviewAndReportsAFileNoLongerWaiting()
         {
             FileSearchResult waiting = Pending(7, "Smith portal", "a.pdf");

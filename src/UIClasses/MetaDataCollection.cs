@@ -45,10 +45,9 @@ namespace MELRILIX.Document.UI.DocumentCentral.UIClasses
 				// catch, which returns equal.
 				FileClass xClass = classes.Where(c => c.ClassIntID == (long)x).FirstOrDefault();
 				FileClass yClass = classes.Where(c => c.ClassIntID == (long)y).FirstOrDefault();
-				// An unknown x sorts first before y is checked, so two unknown IDs compare as -1
-				// both ways. That is inconsistent and can unsettle the sort order.
+				// Unknown IDs sort first; two unknown IDs compare as equal.
 				if (xClass == null)
-					return -1;
+					return yClass == null ? 0 : -1;
 				if (yClass == null)
 					return 1;
 
@@ -98,7 +97,7 @@ namespace MELRILIX.Document.UI.DocumentCentral.UIClasses
 				FileSubclass xSubClass = subclasses.Where(c => c.SubClassIntID == (long)x).FirstOrDefault();
 				FileSubclass ySubClass = subclasses.Where(c => c.SubClassIntID == (long)y).FirstOrDefault();
 				if (xSubClass == null)
-					return -1;
+					return ySubClass == null ? 0 : -1;
 				if (ySubClass == null)
 					return 1;
 
@@ -148,7 +147,7 @@ namespace MELRILIX.Document.UI.DocumentCentral.UIClasses
 				Year xYear = years.Where(c => c.YearIntID == (long)x).FirstOrDefault();
 				Year yYear = years.Where(c => c.YearIntID == (long)y).FirstOrDefault();
 				if (xYear == null)
-					return -1;
+					return yYear == null ? 0 : -1;
 				if (yYear == null)
 					return 1;
 
@@ -199,7 +198,7 @@ namespace MELRILIX.Document.UI.DocumentCentral.UIClasses
 				FileType xFileType = fileTypes.Where(c => c.FileTypeIntID == (long)x).FirstOrDefault();
 				FileType yFileType = fileTypes.Where(c => c.FileTypeIntID == (long)y).FirstOrDefault();
 				if (xFileType == null)
-					return -1;
+					return yFileType == null ? 0 : -1;
 				if (yFileType == null)
 					return 1;
 
