@@ -1246,10 +1246,10 @@ namespace MELRILIX.Document.UI.DocumentCentral.UIClasses
             // place.
             if (defaultMetadataInfo != null && defaultMetadataInfo.FirmIntID != 0)
             {
-                _processPendingApprovalFilesInfo.FileClass = _processPendingApprovalFilesInfo.FileClassList.Where(c => c.ClassIntID == (defaultMetadataInfo.ClassIntID ?? 0)).SingleOrDefault();
-                _processPendingApprovalFilesInfo.FileSubclass = _processPendingApprovalFilesInfo.FileClass.Subclasses.Where(s => s.SubClassIntID == (defaultMetadataInfo.SubclassIntID ?? 0)).SingleOrDefault();
-                _processPendingApprovalFilesInfo.FileType = _processPendingApprovalFilesInfo.FileTypeList.Where(m => m.FileTypeIntID == (defaultMetadataInfo.DocumentTypeIntID ?? 0)).SingleOrDefault();
-                _processPendingApprovalFilesInfo.Year = _processPendingApprovalFilesInfo.YearList.Where(y => y.YearIntID == (defaultMetadataInfo.YearIntID ?? 0)).SingleOrDefault();
+                _processPendingApprovalFilesInfo.FileClass = _processPendingApprovalFilesInfo.FileClassList.Where(c => c.ClassIntID == (defaultMetadataInfo.ClassIntID ?? 0)).SingleOrDefault() ?? _processPendingApprovalFilesInfo.FileClass;
+                _processPendingApprovalFilesInfo.FileSubclass = _processPendingApprovalFilesInfo.FileClass.Subclasses.Where(s => s.SubClassIntID == (defaultMetadataInfo.SubclassIntID ?? 0)).SingleOrDefault() ?? _processPendingApprovalFilesInfo.FileSubclass;
+                _processPendingApprovalFilesInfo.FileType = _processPendingApprovalFilesInfo.FileTypeList.Where(m => m.FileTypeIntID == (defaultMetadataInfo.DocumentTypeIntID ?? 0)).SingleOrDefault() ?? _processPendingApprovalFilesInfo.FileType;
+                _processPendingApprovalFilesInfo.Year = _processPendingApprovalFilesInfo.YearList.Where(y => y.YearIntID == (defaultMetadataInfo.YearIntID ?? 0)).SingleOrDefault() ?? _processPendingApprovalFilesInfo.Year;
 
                 _processPendingApprovalFilesInfo.Keywords = defaultMetadataInfo.Keywords;
                 _processPendingApprovalFilesInfo.IsPermanent = defaultMetadataInfo.PermanentFlg;
