@@ -655,6 +655,18 @@ namespace MELRILIX.Document.UI.DocumentCentral.UIClasses
                         predOriginalLocation = predOriginalLocation.And(e => e.VirtualFolderPath == filterVal);
                     }
                 }
+                else if (FileGuid == filter.ColumnName)
+                {
+                    if (repeatingItems.Contains("FileGuid,"))
+                    {
+                        predFileGUID = predFileGUID.Or(e => Convert.ToString(e.FileGUID, CultureInfo.CurrentCulture) == filterVal);
+                    }
+                    else
+                    {
+                        repeatingItems += "FileGuid,";
+                        predFileGUID = predFileGUID.And(e => Convert.ToString(e.FileGUID, CultureInfo.CurrentCulture) == filterVal);
+                    }
+                }
                 else if (DeletedBy == filter.ColumnName)
                 {
                     if (repeatingItems.Contains("DeletedBy,"))
@@ -709,7 +721,7 @@ namespace MELRILIX.Document.UI.DocumentCentral.UIClasses
                         }
                         if (filterVal == Melrilix.Document.Ui.Resources.Common.menuItem_ALongTimeAgo)
                         {
-                            predDeletedDate = predDeletedDate.Or(e => e.DeletedDtTm.ToLocalTime().Date < DateTime.Now.Date && e.DeletedDtTm.ToLocalTime().Date > DateTime.Now.AddYears(-1));
+                            predDeletedDate = predDeletedDate.Or(e => e.DeletedDtTm.ToLocalTime().Date < DateTime.Now.AddYears(-1));
                         }
                     }
                     else
@@ -747,7 +759,7 @@ namespace MELRILIX.Document.UI.DocumentCentral.UIClasses
                         }
                         if (filterVal == Melrilix.Document.Ui.Resources.Common.menuItem_ALongTimeAgo)
                         {
-                            predDeletedDate = predDeletedDate.And(e => e.DeletedDtTm.ToLocalTime().Date < DateTime.Now.Date && e.DeletedDtTm.ToLocalTime().Date > DateTime.Now.AddYears(-1));
+                            predDeletedDate = predDeletedDate.And(e => e.DeletedDtTm.ToLocalTime().Date < DateTime.Now.AddYears(-1));
                         }
 
                     }
@@ -801,7 +813,7 @@ namespace MELRILIX.Document.UI.DocumentCentral.UIClasses
                         }
                         if (filterVal == Melrilix.Document.Ui.Resources.Common.menuItem_ALongTimeAgo)
                         {
-                            predLastUpdatedDate = predLastUpdatedDate.Or(e => e.LastUpdatedDtTm.ToLocalTime().Date < DateTime.Now.Date && e.LastUpdatedDtTm.ToLocalTime().Date > DateTime.Now.AddYears(-1));
+                            predLastUpdatedDate = predLastUpdatedDate.Or(e => e.LastUpdatedDtTm.ToLocalTime().Date < DateTime.Now.AddYears(-1));
                         }
 
                     }
@@ -836,7 +848,7 @@ namespace MELRILIX.Document.UI.DocumentCentral.UIClasses
                         }
                         if (filterVal == Melrilix.Document.Ui.Resources.Common.menuItem_ALongTimeAgo)
                         {
-                            predLastUpdatedDate = predLastUpdatedDate.And(e => e.LastUpdatedDtTm.ToLocalTime().Date < DateTime.Now.Date && e.LastUpdatedDtTm.ToLocalTime().Date > DateTime.Now.AddYears(-1));
+                            predLastUpdatedDate = predLastUpdatedDate.And(e => e.LastUpdatedDtTm.ToLocalTime().Date < DateTime.Now.AddYears(-1));
                         }
                     }
                 }
