@@ -648,9 +648,8 @@ namespace MELRILIX.Document.UI.DocumentCentral.UIClasses
                         }
                         if (value == Common.menuItem_ALongTimeAgo)
                         {
-                            // Strictly before today and after the moment exactly one year ago, so
-                            // it overlaps the other past ranges.
-                            chkDateDeleted = chkDateDeleted.Or(e => (e.DateDeleted.ToLocalTime().Date < DateTime.Now.Date) && (e.DateDeleted.ToLocalTime().Date > DateTime.Now.AddYears(-1)));
+                            // Strictly before the moment exactly one year ago.
+                            chkDateDeleted = chkDateDeleted.Or(e => e.DateDeleted.ToLocalTime().Date < DateTime.Now.AddYears(-1));
                         }
                     }
                     else
@@ -683,7 +682,7 @@ namespace MELRILIX.Document.UI.DocumentCentral.UIClasses
                         }
                         if (value == Common.menuItem_ALongTimeAgo)
                         {
-                            chkDateDeleted = chkDateDeleted.And(e => (e.DateDeleted.ToLocalTime().Date < DateTime.Now.Date) && (e.DateDeleted.ToLocalTime().Date > DateTime.Now.AddYears(-1)));
+                            chkDateDeleted = chkDateDeleted.And(e => e.DateDeleted.ToLocalTime().Date < DateTime.Now.AddYears(-1));
                         }
                     }
                 }
@@ -731,7 +730,7 @@ namespace MELRILIX.Document.UI.DocumentCentral.UIClasses
                 }
                 else if (RecycleBinContextMenu.Type== item.ColumnName)
                 {
-                    if (columns.Contains("Type,"))
+                    if (("," + columns).Contains(",Type,"))
                     {
                         // Compares the derived image-type name, the same value the Type menu
                         // lists.
@@ -775,7 +774,7 @@ namespace MELRILIX.Document.UI.DocumentCentral.UIClasses
                         }
                         if (value == Common.menuItem_ALongTimeAgo)
                         {
-                            chkDateModified = chkDateModified.Or(e => (e.DateModified.ToLocalTime().Date < DateTime.Now.Date) && (e.DateModified.ToLocalTime().Date > DateTime.Now.AddYears(-1)));
+                            chkDateModified = chkDateModified.Or(e => e.DateModified.ToLocalTime().Date < DateTime.Now.AddYears(-1));
                         }
                     }
                     else
@@ -808,7 +807,7 @@ namespace MELRILIX.Document.UI.DocumentCentral.UIClasses
                         }
                         if (value == Common.menuItem_ALongTimeAgo)
                         {
-                            chkDateModified = chkDateModified.And(e => (e.DateModified.ToLocalTime().Date < DateTime.Now.Date) && (e.DateModified.ToLocalTime().Date > DateTime.Now.AddYears(-1)));
+                            chkDateModified = chkDateModified.And(e => e.DateModified.ToLocalTime().Date < DateTime.Now.AddYears(-1));
                         }
                     }                   
                 }
@@ -903,7 +902,7 @@ namespace MELRILIX.Document.UI.DocumentCentral.UIClasses
                         }
                         if (value == Common.menuItem_ALongTimeAgo)
                         {
-                            chkDateCreated = chkDateCreated.Or(e => (e.DateCreated.ToLocalTime().Date < DateTime.Now.Date) && (e.DateCreated.ToLocalTime().Date > DateTime.Now.AddYears(-1)));
+                            chkDateCreated = chkDateCreated.Or(e => e.DateCreated.ToLocalTime().Date < DateTime.Now.AddYears(-1));
                         }
                     }
                     else
@@ -935,7 +934,7 @@ namespace MELRILIX.Document.UI.DocumentCentral.UIClasses
                         }
                         if (value == Common.menuItem_ALongTimeAgo)
                         {
-                            chkDateCreated = chkDateCreated.And(e => (e.DateCreated.ToLocalTime().Date < DateTime.Now.Date) && (e.DateCreated.ToLocalTime().Date > DateTime.Now.AddYears(-1)));
+                            chkDateCreated = chkDateCreated.And(e => e.DateCreated.ToLocalTime().Date < DateTime.Now.AddYears(-1));
                         }
                     }
                 }
@@ -982,8 +981,8 @@ namespace MELRILIX.Document.UI.DocumentCentral.UIClasses
             if (isChecked)
             {
                 // A calendar check without a selected date adds nothing, so an empty date never
-                // reaches DateTime.Parse in the filter. DateCreated takes the general path.
-                if (DateModified == columnName || DateDeleted == columnName)
+                // reaches DateTime.Parse in the filter. All three date columns take this path.
+                if (DateModified == columnName || DateDeleted == columnName || DateCreated == columnName)
                 {
                     if (fileData.TagValue == "-1" && string.IsNullOrEmpty(fileData.FilterCriteria))
                         return;
@@ -996,7 +995,7 @@ namespace MELRILIX.Document.UI.DocumentCentral.UIClasses
             }
             else
             {
-                if (DateModified == columnName || DateDeleted == columnName)
+                if (DateModified == columnName || DateDeleted == columnName || DateCreated == columnName)
                 {
                     // Date filters are removed by Tag, so unchecking the calendar item removes the
                     // stored date whatever text it held. If nothing matches, Find returns null,
