@@ -219,7 +219,7 @@ namespace MELRILIX.Document.UI.DocumentCentral.UIClasses
 
 
                         //create the zip file path
-                        zipFileName = singleFileDownload ? fileEntity.FileName : Guid.NewGuid() + ".zip";
+                        zipFileName = singleFileDownload ? Path.GetFileName(filePath) : Guid.NewGuid() + ".zip";
                         zipFilePath = Path.Combine(folderPath, zipFileName);
 
                         //check if zip file already exists, if exist delete the file
@@ -234,6 +234,8 @@ namespace MELRILIX.Document.UI.DocumentCentral.UIClasses
                         //open a stream and write the downloaded file in chunk
                         using (System.IO.Stream streamFile = DownloadFiles(shareSafeFiles))
                         {
+                            if (streamFile == null)
+                                return;
                             //write in the zip file                            
                             using (Stream destStream = File.Open(zipFilePath, FileMode.Create, FileAccess.Write, FileShare.None))
                             {
@@ -356,7 +358,7 @@ namespace MELRILIX.Document.UI.DocumentCentral.UIClasses
             }
 
             // On failure this returns null after reporting. The caller's using then accepts null,
-            // but Read on it throws.
+            // and the caller returns without reading it.
             return streamFile;
         }
 
