@@ -35,7 +35,7 @@ namespace MELRILIX.Document.UI.DocumentCentral.ValueConverter
                 {
                     // Despite the setting's name, this option shows only the second value.
                     case Common.UIClasses.EntityListSetting.BigEntityClientNumberName:
-                        name = values[1].ToString();
+                        name = values[1] == null ? string.Empty : values[1].ToString();
                         break;
                     case Common.UIClasses.EntityListSetting.BigEntityName:
                         name = values[0].ToString();
