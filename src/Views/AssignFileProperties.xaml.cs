@@ -356,7 +356,13 @@ namespace MELRILIX.Document.UI.DocumentCentral.Views
                             }
                             else
                             {
+                                // Unticking raises chkPermanent_Checked, which reads the year from
+                                // cmbYear.Text before it has changed, so the values for the newly
+                                // selected year are put back afterwards.
+                                string expiryText = txtExpirationAndRetention.Text;
                                 chkPermanent.IsChecked = false;
+                                txtExpirationAndRetention.Text = expiryText;
+                                txtExpirationAndRetention.Tag = retentionBasedOn;
                             }
                         }
                     }
