@@ -785,11 +785,12 @@ namespace MELRILIX.Document.UI.DocumentCentral.Views
                     this.xamGridCheckedOutFiles.PreviewMouseMove -= MetadataDragDropManager.DragSource_PreviewMouseMove;
 
                     this.lstTopPanel.Dispose();
-                    // The ContextMenu is cast to IDisposable after the field layouts are cleared.
-                    // If it is null, the resulting exception is swallowed, and the header-menu and
-                    // grid cleanup after it are skipped.
+                    // The file context menu kept in Tag (or the current ContextMenu) is disposed
+                    // after the field layouts are cleared, when one exists.
                     this.xamGridCheckedOutFiles.FieldLayouts.Clear();
-                    ((IDisposable)this.xamGridCheckedOutFiles.ContextMenu).Dispose();
+                    IDisposable fileMenu = (this.xamGridCheckedOutFiles.Tag ?? this.xamGridCheckedOutFiles.ContextMenu) as IDisposable;
+                    if (fileMenu != null)
+                        fileMenu.Dispose();
                     if (this.headerMenu != null)
                     {
                         this.headerMenu.MnuAscending.Click -= MnuAscending_Click;
