@@ -356,6 +356,7 @@ namespace MELRILIX.Document.UI.DocumentCentral.Views
                 // Clicks on the scrollbar's thumb or arrow buttons also bubble up here. They are
                 // ignored so that scrolling does not commit a selection.
                 if (e.OriginalSource is System.Windows.Controls.Primitives.Thumb || e.OriginalSource is System.Windows.Controls.Primitives.RepeatButton) return;
+                _fromNavigationKeys = false;
                 Entity item = ((ListBox)e.Source).SelectedItem as Entity;
 
                 if (item != null)
