@@ -137,6 +137,7 @@ namespace MELRILIX.Document.UI.DocumentCentral.Views
                         if (e.Record.IsAddRecord)
                         {
                             e.Record.CancelUpdate();
+                            _fileGroupMode = "Edit";
                         }
                     }
                     else if (fileGroupToSave.Name.IndexOfAny(Path.GetInvalidFileNameChars()) >= 0)
@@ -148,6 +149,7 @@ namespace MELRILIX.Document.UI.DocumentCentral.Views
                         if (e.Record.IsAddRecord)
                         {
                             e.Record.CancelUpdate();
+                            _fileGroupMode = "Edit";
                         }
                     }
                     else if (_gridDataSourceFileGroup != null)
@@ -166,6 +168,7 @@ namespace MELRILIX.Document.UI.DocumentCentral.Views
                             if (e.Record.IsAddRecord)
                             {
                                 e.Record.CancelUpdate();
+                                _fileGroupMode = "Edit";
                             }
                         }
                     }
@@ -392,6 +395,7 @@ namespace MELRILIX.Document.UI.DocumentCentral.Views
                         //Show err message
                         PFXMessageBox.ShowCustomMessageBox(Melrilix.Document.Ui.Resources.Central.FileGroup_Title, Melrilix.Document.Ui.Resources.Central.FileGroup_Msg_Req_GroupName, 1, Melrilix.Document.Ui.Resources.Common.Button_OK, String.Empty, String.Empty, 1, null, PFXMessageBoxImage.Exclamation);
                         xamGridFileGroups.RecordManager.CurrentAddRecord.CancelUpdate();
+                        _fileGroupMode = "Edit";
                         return;
                     }
 
@@ -407,6 +411,7 @@ namespace MELRILIX.Document.UI.DocumentCentral.Views
                         //Show err message
                         PFXMessageBox.ShowCustomMessageBox(Melrilix.Document.Ui.Resources.Central.FileGroup_Title, Melrilix.Document.Ui.Resources.Central.FileGroup_Msg_FileGroupAlreasyExist, 1, Melrilix.Document.Ui.Resources.Common.Button_OK, String.Empty, String.Empty, 1, null, PFXMessageBoxImage.Exclamation);
                         xamGridFileGroups.RecordManager.CurrentAddRecord.CancelUpdate();
+                        _fileGroupMode = "Edit";
                         return;
                     }
                 }
@@ -426,9 +431,10 @@ namespace MELRILIX.Document.UI.DocumentCentral.Views
                     thisGroup.CreatedDtTm = DateTime.Now.ToUniversalTime();
                     thisGroup.FirmIntID = _firmIntID;
 
-                    // Any type text other than exactly "Private", including an empty string, is
-                    // saved as Public.
-                    thisGroup.FileGroupType = fileGroupType == "Private" ? FileGroupType.Private : FileGroupType.Public;
+                    // On grid saves, any type text other than exactly "Private", including an empty
+                    // string, is saved as Public; the Save button keeps the type chosen in the add row.
+                    if (fromGrid)
+                        thisGroup.FileGroupType = fileGroupType == "Private" ? FileGroupType.Private : FileGroupType.Public;
                     thisGroup.CreatedUserIntID = DocumentHelper.GetUser().UserIntID;
 
                     _presenter.AddFileGroup(thisGroup);
@@ -912,7 +918,9 @@ namespace MELRILIX.Document.UI.DocumentCentral.Views
                     xamGridFileGroups.Tag = null;
 
                     //XamGrid clean up.
-                    ((IDisposable)xamGridFileGroups.ContextMenu).Dispose();
+                    IDisposable fileGroupMenu = xamGridFileGroups.ContextMenu as IDisposable;
+                    if (fileGroupMenu != null)
+                        fileGroupMenu.Dispose();
                     xamGridFileGroups.FieldLayoutSettings = null;
                     xamGridFileGroups.FieldLayouts.Clear();
                     xamGridFileGroups.Dispose();
