@@ -486,15 +486,12 @@ namespace MELRILIX.Document.UI.DocumentCentral.Views
                             string filename = filenames[i];
                             MemoryStream ms = fileContents[i];
                             filename = System.IO.Path.Combine(LocalCacheManager.UserTempFolderPath, System.IO.Path.GetFileName(filename));
-                            if (System.IO.File.Exists(filename)) { }
-                            else
+                            if (System.IO.File.Exists(filename)) { System.IO.File.Delete(filename); }
+                            using (System.IO.FileStream file = System.IO.File.Create(filename))
                             {
-                                using (System.IO.FileStream file = System.IO.File.Create(filename))
-                                {
-                                    ms.WriteTo(file);
-                                }
-                                returnedFilenames.Add(filename);
+                                ms.WriteTo(file);
                             }
+                            returnedFilenames.Add(filename);
                         }
                         SetSelectedEntity(radTreeViewItem);
                         _presenter.AddFilesToEntity(entityIntID, entityType, folderTemplateDetailGUID, returnedFilenames.ToArray(), true);
