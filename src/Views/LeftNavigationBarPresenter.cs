@@ -1437,6 +1437,7 @@ namespace MELRILIX.Document.UI.DocumentCentral.Views
                             List<ShareSafeMetadata> shareSafeZipMetadataList = new List<ShareSafeMetadata>();
                             ShareSafeMetadata shareSafeZipMetadata = new ShareSafeMetadata();
                             shareSafeZipMetadata.FileGUID = updateMetadata.FileGUID;
+                            shareSafeZipMetadata.FileName = updateMetadata.Name;
 
                             shareSafeZipMetadataList.Add(shareSafeZipMetadata);
                             // Under the prompt option the zip is downloaded before the prompt so
@@ -1463,10 +1464,12 @@ namespace MELRILIX.Document.UI.DocumentCentral.Views
                         else if ((ext.Equals(".zip", StringComparison.OrdinalIgnoreCase) || ext.Equals(".rar", StringComparison.OrdinalIgnoreCase))
                             && userOption != null && userOption.DndArchiveFile == ArchieveFileOption.UploadIndividually)
                         {
+                            shareSafeManager.DownloadFilesFromShareSafe(new List<ShareSafeMetadata> { new ShareSafeMetadata { FileGUID = updateMetadata.FileGUID, FileName = updateMetadata.Name } }, true);
                             extractSubFiles = true;
                         }
                         else if (ext.Equals(".msg", StringComparison.OrdinalIgnoreCase) && userOption != null && userOption.DndOutlookFile == OutlookFileOption.UploadIndividually)
                         {
+                            shareSafeManager.DownloadFilesFromShareSafe(new List<ShareSafeMetadata> { new ShareSafeMetadata { FileGUID = updateMetadata.FileGUID, FileName = updateMetadata.Name } }, true);
                             extractSubFiles = true;
                         }
 
@@ -1524,6 +1527,7 @@ namespace MELRILIX.Document.UI.DocumentCentral.Views
                         EntityIntID = entityIntID,
                         EntityType = entityType,
                         ShareSafeFiles = files,
+                        ChildFiles = childFilesCopy,
                         Source = SourceType.AddToEntity,
                         DeleteSourceAfterUpload = deleteSourceAfterUpload,
                         DragDropSourceType = SourceType.ShareSafeDocumnetList
