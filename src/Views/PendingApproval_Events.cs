@@ -87,6 +87,7 @@ namespace MELRILIX.Document.UI.DocumentCentral.Views
                 if (!xamGridPendingApproval.SelectedItems.Records.Contains(cellValuePresenter.Record))
                 {
                     xamGridPendingApproval.SelectedItems.Records.Clear();
+                    cellValuePresenter.Record.IsSelected = true;
                 }
                 xamGridPendingApproval.ActiveRecord = cellValuePresenter.Record;
 
