@@ -88,6 +88,7 @@ namespace MELRILIX.Document.UI.DocumentCentral.Views
                     
                     portaUserList = reportDataPresenter.GetPortalReportUsers(portalID);
                     grdPortalReportUser.DataSource = ApplyClientIDSubID(portaUserList);
+                    grdPortalReportUser.FieldLayouts[0].SortedFields.Clear();
                     // A PortalIntID of 0 means the "All" option; with every portal listed, the old
                     // sort fields come back as group-by fields so rows group by the sorted
                     // columns.
