@@ -515,6 +515,8 @@ namespace MELRILIX.Document.UI.DocumentCentral.Views
                 // Reloads the client list on each refresh, so clients added on the server become
                 // searchable.
                 portalList = presenter.GetPortalClientList() ?? new PortalClientInfoList();
+                if (this.report.CanChooseClient() == true && this.report.IncludeOptionAll() == true)
+                    portalList.Insert(0, portalItemOptionAll);
                 // Begin and end dates are always passed; only the uploaded and checked-in files
                 // report shows the date pickers, which default to today.
                 this.report.Refresh(new ReportCriteria { PortalClientInfo = this.selectedDocClient, BeginDate = StartDate.Value, EndDate = EndDate.Value });
@@ -528,6 +530,8 @@ namespace MELRILIX.Document.UI.DocumentCentral.Views
             {
                 PortalReportPresenter presenter = new PortalReportPresenter();
                 portalList = presenter.GetPortalClientList() ?? new PortalClientInfoList();
+                if (this.report.CanChooseClient() == true && this.report.IncludeOptionAll() == true)
+                    portalList.Insert(0, portalItemOptionAll);
                 this.report.RunReport(new ReportCriteria { PortalClientInfo = this.selectedDocClient, BeginDate = StartDate.Value, EndDate = EndDate.Value });
             }
         }
