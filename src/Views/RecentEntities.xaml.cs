@@ -99,7 +99,7 @@ namespace MELRILIX.Document.UI.DocumentCentral.Views
             {
                 // A null ActiveRecord means the click landed outside a record. Marking the event
                 // handled stops the menu from opening with actions that have no target.
-                if (xamGridRecentEntities.ActiveRecord == null)
+                if (xamGridRecentEntities.ActiveRecord == null || xamGridRecentEntities.ActiveRecord is GroupByRecord)
                 {
                     e.Handled = true;
                     return;
