@@ -38,7 +38,7 @@ namespace MELRILIX.Document.UI.DocumentCentral.Views
             // This replaces the cached field with the full list for every delete mode.
             // DeleteAllFiles and RestoreAllFiles later act on that full list, not on the filtered
             // result returned here.
-            recycleBinList = GetAllRecycleBinFiles(out clientStaffAssignmentName);
+            recycleBinList = GetAllRecycleBinFiles(out clientStaffAssignmentName) ?? new RecycleBinList();
             var recycleBinListByDeleteMode = recycleBinList.Where(recyclebin => recyclebin.DeleteMode == deleteMode);
             return recycleBinListByDeleteMode.ToList();
         }
@@ -147,7 +147,7 @@ namespace MELRILIX.Document.UI.DocumentCentral.Views
         private void RestoreFiles(MELRILIX.Document.UI.DocumentCentral.Interface.Entities.StateInfo stateInfo, WorkItem _workItem)
         {
             
-            string fileRestoreErrorList;
+            string fileRestoreErrorList = string.Empty;
             bool isErrorFound, isDuplicateFound, isSuccessFound, isOperationDone;
             FileRestoreResultList fileResult = null;
             var fileRestoreDataList = new FileRestoreDataList();
@@ -165,9 +165,8 @@ namespace MELRILIX.Document.UI.DocumentCentral.Views
                 // MOVE_TO_ANOTHER_LOCATION. Choosing move for every duplicate ends the loop.
                 do
                 {
-                    // The per-pass state is reset here. isErrorFound and isSuccessFound are not
-                    // reset, so they keep any outcome from an earlier pass.
-                    fileRestoreErrorList = string.Empty;
+                    // The per-pass state is reset here. isErrorFound, isSuccessFound and the error
+                    // text are not reset, so they keep any outcome from an earlier pass.
                     isOperationDone = isDuplicateFound = false;
                     documentList.Clear();
                     ProgressBarExecution.ShowProgressBar();
@@ -251,6 +250,8 @@ namespace MELRILIX.Document.UI.DocumentCentral.Views
                     }
                 } while (isOperationDone);
 
+                ProgressBarExecution.EndProgressBar();
+
                 if (isErrorFound)
                 {
                     ProgressBarExecution.EndProgressBar();
@@ -280,10 +281,12 @@ namespace MELRILIX.Document.UI.DocumentCentral.Views
             {
                 // DocumentUIException is rethrown untouched so the general handler below does not
                 // report it a second time.
+                ProgressBarExecution.EndProgressBar();
                 throw;
             }
             catch (Exception ex)
             {
+                ProgressBarExecution.EndProgressBar();
                 PfxExceptionService.HandleUIException(ex);
                 DocumentExceptionHandler.HandleUIException(ex, Central.RecycleBin_Msg_RestoreFileFailed,
                                                            1058);
