@@ -351,6 +351,7 @@ namespace MELRILIX.Document.UI.DocumentCentral.Views
             _selectedFileClass = null;
             _selectedFileSubclass = null;
             _selectedClientEntity = null;
+            autoSuggestComboBox = null;
             _selectedStartDate = DateTime.MinValue;
             _selectedEndDate = DateTime.MinValue;
             _selectedStandardReport = null;
