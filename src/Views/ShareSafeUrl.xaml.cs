@@ -148,7 +148,7 @@ namespace MELRILIX.Document.UI.DocumentCentral.Views
             bool retVal = true;
             // The whole string must match the character class. The lookahead rejects input that is
             // only digits, such as 123.
-            string regexSpace = @"^(?!\d+\b)[a-zA-Z\d()-_.']+$";
+            string regexSpace = @"^(?!\d+\b)[a-zA-Z\d()\-_.']+$";
             // This is checked after the pattern, so a character the class admits is still refused
             // if it appears in this list.
             char[] specialCharacter = { '@', '^', '*', '+', '=', '<', '>', '/', '\\', ';', ':', '?', '|' };
