@@ -258,6 +258,7 @@ namespace MELRILIX.Document.UI.DocumentCentral.Views
                 if (!xamGridActiveFiles.SelectedItems.Records.Contains(cellValuePresenter.Record))
                 {
                     xamGridActiveFiles.SelectedItems.Records.Clear();
+                    cellValuePresenter.Record.IsSelected = true;
                 }
 
                 xamGridActiveFiles.ActiveRecord = cellValuePresenter.Record;
@@ -332,6 +333,7 @@ namespace MELRILIX.Document.UI.DocumentCentral.Views
                 if (!xamGridFilesExchange.SelectedItems.Records.Contains(cellValuePresenter.Record))
                 {
                     xamGridFilesExchange.SelectedItems.Records.Clear();
+                    cellValuePresenter.Record.IsSelected = true;
                 }
 
                 xamGridFilesExchange.ActiveRecord = cellValuePresenter.Record;
