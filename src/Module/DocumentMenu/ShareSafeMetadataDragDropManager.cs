@@ -1,17 +1,19 @@
 namespace MELRILIX.Document.UI.DocumentCentral.Module.DocumentMenu
 {
     using System;
+    using System.IO;
     using System.Linq;
     using System.Windows;
     using System.Windows.Input;
     using Infragistics.Windows;
     using Infragistics.Windows.DataPresenter;
+    using MELRILIX.Document.UI.Common.UIClasses;
     using MELRILIX.Pfx.Document.Services.FileService;
 
     /// <summary>
     /// Drags the selected rows of a Share Safe grid: the files travel as a <see cref="MetadataList"/> (under
     /// <see cref="DataFormat"/>) whose files are marked <see cref="SourceType.ShareSafe"/>, so that a folder they are
-    /// dropped on adds them to the firm's files.
+    /// dropped on adds them to the firm's files from their copy in the drafts folder.
     /// </summary>
     public static class ShareSafeMetadataDragDropManager
     {
@@ -51,7 +53,7 @@ namespace MELRILIX.Document.UI.DocumentCentral.Module.DocumentMenu
             MetadataList files = new MetadataList();
             foreach (ShareSafeMetadata file in grid.SelectedItems.Records.OfType<DataRecord>().Select(r => r.DataItem).OfType<ShareSafeMetadata>())
             {
-                files.Add(new Metadata { FileGUID = file.FileGUID, Name = file.FileName, FileName = file.FileName, SourceType = SourceType.ShareSafe });
+                files.Add(new Metadata { FileGUID = file.FileGUID, Name = file.FileName, FileName = file.FileName, LocalSourceFilePath = Path.Combine(LocalCacheManager.DraftsFolderpath, file.FileName), SourceType = SourceType.ShareSafe });
             }
 
             if (files.Count > 0)
