@@ -943,7 +943,6 @@ namespace MELRILIX.Document.UI.DocumentCentral.UIClasses
                         }
                         catch
                         {
-                            // PFX-10020 code is written for optimization purpose.
                             //Just lets the files do not get deleted which belongs to temporary location.
                         }
                     }

@@ -751,7 +751,6 @@ namespace MELRILIX.Document.UI.DocumentCentral.Views
         /// <priority>2</priority>
         /// </wphUsage>
         /// <returns>FirmConfiguration</returns>
-        /// <issueId>TkXML_Download</issueId>
         [System.Diagnostics.CodeAnalysis.SuppressMessage("Microsoft.Design", "CA1031:DoNotCatchGeneralExceptionTypes")]
         public FirmConfiguration GetFirmConfiguration()
         {

@@ -247,7 +247,6 @@ namespace MELRILIX.Document.UI.DocumentCentral.Views
             _headerCheckBoxInfo.IsSelectAll = false;
         }
 
-        //Bug 154827: Columns shown in RIGHT click -> Dynamic collumn are displayed as subset of library's partner
         private void SetColumnHeader(string fieldName, string displayText)
         {
             // Both grids are updated, so the hidden print/export grid shows the same header text;
@@ -423,7 +422,6 @@ namespace MELRILIX.Document.UI.DocumentCentral.Views
                 // its sort; any other value is ignored.
                 if (organizeInfo.Data.TagValue == "GroupBy")
                 {
-                    //Bug:153171  FIX
                     var value = from n in grdFileDeletionLog.FieldLayouts[0].Fields
                                 where n.Name == organizeInfo.Data.ColumnName
                                 select n;
@@ -441,7 +439,6 @@ namespace MELRILIX.Document.UI.DocumentCentral.Views
                 }
                 else if (organizeInfo.Data.TagValue == "SortBy")
                 {
-                    //Bug:153171  FIX
                     var value = from n in grdFileDeletionLog.FieldLayouts[0].Fields
                                 where n.Name == organizeInfo.Data.ColumnName
                                 select n;
@@ -468,7 +465,7 @@ namespace MELRILIX.Document.UI.DocumentCentral.Views
                             if (direction == ListSortDirection.Ascending)
                                 fieldSorting.Direction = ListSortDirection.Descending;
                             else fieldSorting.Direction = ListSortDirection.Ascending;
-                            //Bug:155612  - Retaining existing Group by property
+                            // Retaining existing Group by property
                             FieldSortDescription eObj = grdFileDeletionLog.FieldLayouts[0].SortedFields[organizeInfo.Data.ColumnName];
                             fieldSorting.IsGroupBy = eObj.IsGroupBy;
 

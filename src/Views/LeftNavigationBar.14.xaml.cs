@@ -87,7 +87,6 @@ namespace MELRILIX.Document.UI.DocumentCentral.Views
                         intId = businessItem.EntityIntID;
                     }
 
-                    //Bug #236559: Saved Serch functionality issue
                     SetQuickSearchMaskText(entityName,
                         searchEntityType.ToChar().ToString(),
                         intId);
@@ -98,7 +97,6 @@ namespace MELRILIX.Document.UI.DocumentCentral.Views
                     _presenter.InvokeEntityChangedEvent(docEntityType, intId,
                                                         Guid.Empty, string.Empty);
 
-                    //Bug #236559: Saved Serch functionality issue                    
                     SetSelectedEntityItem(officeID,
                                           buID,
                                           ID,
@@ -145,7 +143,6 @@ namespace MELRILIX.Document.UI.DocumentCentral.Views
                     // folder's own name is passed as the folder name.
                     entityName = uiEntityFolderDetail.EntityName;
 
-                    //Bug #236559: Saved Serch functionality issue
                     SetQuickSearchMaskText(entityName,
                         searchEntityType.ToChar().ToString(),
                         intId);
@@ -154,7 +151,6 @@ namespace MELRILIX.Document.UI.DocumentCentral.Views
                                                         uiEntityFolderDetail.FolderTemplateDetailGUID,
                                                         uiEntityFolderDetail.Name);
 
-                    //Bug #236559: Saved Serch functionality issue.                     
                     System.Nullable<FavouriteFolderType> entityFolderType = ((uiEntityFolderDetail.CurrentEntityFolderDetail != null) && (uiEntityFolderDetail.CurrentEntityFolderDetail.IsCustomFolder)) ? FavouriteFolderType.CustomFolder : FavouriteFolderType.SystemFolder;
 
                     // Folder selections are always recorded with date display order, whatever

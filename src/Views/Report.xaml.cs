@@ -98,7 +98,6 @@ namespace MELRILIX.Document.UI.DocumentCentral.Views
         {
             try
             {
-                //Bug 189073
                 UpdateColumnOrder(_loadedReportColumnsList);
             }
             catch
@@ -361,7 +360,6 @@ namespace MELRILIX.Document.UI.DocumentCentral.Views
 
             if (dgReport.FieldLayouts.Count > 0)
             {
-                //BugPAC:2618
                 ExpandableFieldRecordExpansionMode currentSettings = dgReport.FieldSettings.ExpandableFieldRecordExpansionMode;
 
                 dgReport.FieldLayouts[0].SortedFields.Clear();
@@ -439,7 +437,6 @@ namespace MELRILIX.Document.UI.DocumentCentral.Views
             }
         }
 
-        //Bug 189073
         [SuppressMessage("Microsoft.Design", "CA1031:DoNotCatchGeneralExceptionTypes")]
         private void UpdateColumnOrder(ReportColumnsList layoutInfoList)
         {
@@ -932,7 +929,6 @@ namespace MELRILIX.Document.UI.DocumentCentral.Views
                 {
                     if (ExecuteReports())
                     {
-                        //Bug PAC:2911 
                         if (_loadedReportColumnsList != null && _loadedReportColumnsList.Count > 0)
                         {
                             LoadColumns(_loadedReportColumnsList);
@@ -1069,7 +1065,6 @@ namespace MELRILIX.Document.UI.DocumentCentral.Views
                             case "CREATED DATE":
                                 if (fieldCriteria.Operator == ReportOperators.BetweenDate)
                                 {
-                                    //Bug 109811
                                     fieldCriteria.FieldValue = _selectedStartDate == DateTime.MinValue ? DateTime.MinValue : _selectedStartDate.AddHours(23).AddMinutes(59).AddSeconds(59).ToUniversalTime();
                                 }
                                 else
@@ -1136,7 +1131,6 @@ namespace MELRILIX.Document.UI.DocumentCentral.Views
                             // map to the same name.
                             if (!string.IsNullOrEmpty(documentReportList[i].EntityType))
                             {
-                                //Bug:114190
                                 switch (documentReportList[i].EntityType)
                                 {
                                     case "F":
