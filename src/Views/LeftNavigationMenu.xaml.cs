@@ -31,8 +31,8 @@ namespace MELRILIX.Document.UI.DocumentCentral.Views
         /// </summary>
         private static DocumentCentralSettings documentCentralSettings;
 
-        // The repeats below stay out of the build: LeftNavigationBar.2.cs declares previousSelection,
-        // currentSelection, selectAction and _presenter, and Selection is the enum of LeftNavigationBar.17.xaml.cs.
+        // The repeats below stay out of the build: LeftNavigationBar.MultipleFolderSelection.cs declares previousSelection,
+        // currentSelection, selectAction and _presenter, and Selection is the enum of LeftNavigationBar.Enums.xaml.cs.
 #if LEFTNAVIGATIONMENU_REPEATS
         /// <summary>
         /// Holds the previous selection object.
