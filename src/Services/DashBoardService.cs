@@ -63,23 +63,23 @@ namespace MELRILIX.Document.UI.DocumentCentral.Services
                         var thread = ((CheckedOutFiles)ui);
                         // The pool thread must not touch WPF controls, so the list is handed to
                         // the view through its own Dispatcher.
-                        thread.Dispatcher.Invoke((Action)(() =>
-                            ((CheckedOutFiles)ui).ShowList(documents)));
+                        thread.Dispatcher.Invoke(() =>
+                            ((CheckedOutFiles)ui).ShowList(documents));
                     }
                 }
                 catch (Common.DocumentUIException ex)
                 {
                     // Errors are shown through the view's Dispatcher because this handler still
                     // runs on the pool thread.
-                    checkedOutFiles.Dispatcher.Invoke((Action)(() =>
-                        ExceptionHelper.DisplayErrorMessage( Resources.Central.Central_Title, ex)));
+                    checkedOutFiles.Dispatcher.Invoke(() =>
+                        ExceptionHelper.DisplayErrorMessage( Resources.Central.Central_Title, ex));
                 }
                 catch (Exception ex)
                 {
                     // Any other failure shows only its message text, unlike the case above, which
                     // passes the whole exception.
-                    checkedOutFiles.Dispatcher.Invoke((Action)(() =>
-                        ExceptionHelper.DisplayErrorMessage( Resources.Central.Central_Title, ex.Message)));
+                    checkedOutFiles.Dispatcher.Invoke(() =>
+                        ExceptionHelper.DisplayErrorMessage( Resources.Central.Central_Title, ex.Message));
                 }
             }, checkedOutFiles);
         }

@@ -674,7 +674,7 @@ namespace MELRILIX.Document.UI.DocumentCentral.Views
                         from d in fileRestoreDowldList
                         where d.FileGUID == result.FileGuid
                         select d).SingleOrDefault().Name;
-                        failureMessage.AppendLine(string.Format(System.Globalization.CultureInfo.CurrentCulture, "{0} : [{1}]", (object)fileName, CommonHelper.GetServiceResourceMessage(result.ErrorMessage)));
+                        failureMessage.AppendLine(string.Format(System.Globalization.CultureInfo.CurrentCulture, "{0} : [{1}]", fileName, CommonHelper.GetServiceResourceMessage(result.ErrorMessage)));
                     });
 
                     ExceptionHelper.DisplayErrorMessage(Melrilix.Document.Ui.Resources.Common.Msg_Title_Download, failureMessage.ToString());

@@ -585,7 +585,6 @@ namespace MELRILIX.Document.UI.DocumentCentral.Views
         {
             try
             {
-                var grd = grdFileDeletionLog as PFXDataGrid;
                 // Only a header label with content opens the header menu; right-clicks elsewhere
                 // are ignored.
                 if (!(e.Source is LabelPresenter) || (e.Source as LabelPresenter).Content == null)
@@ -595,11 +594,11 @@ namespace MELRILIX.Document.UI.DocumentCentral.Views
 
                 // The column is looked up by its displayed header text, so two columns with the
                 // same label cannot be told apart.
-                selectedHeaderField = HeaderContextMenuHelper.GetSelectedColumn(grd, Convert.ToString((e.Source as LabelPresenter).Content, CultureInfo.CurrentCulture));
+                selectedHeaderField = HeaderContextMenuHelper.GetSelectedColumn(grdFileDeletionLog, Convert.ToString((e.Source as LabelPresenter).Content, CultureInfo.CurrentCulture));
                 if (selectedHeaderField == null)
                     return;
 
-                headerMenu = new HeaderContextMenu(grd);
+                headerMenu = new HeaderContextMenu(grdFileDeletionLog);
                 // Column add/remove is not offered in this view, so the column set is fixed by the
                 // saved or default layout.
                 headerMenu.MnuAddRemoveColumns.Visibility = Visibility.Collapsed; // hide the add\remove columns context menu item
@@ -610,7 +609,7 @@ namespace MELRILIX.Document.UI.DocumentCentral.Views
                 headerMenu.MnuGroupBy.Click += MnuGroupBy_Click;
                 headerMenu.MnuUnGroupAll.Click += MnuUnGroupAll_Click;
 
-                HeaderContextMenuHelper.SetGroupByMenuItem(headerMenu, grd, selectedHeaderField);
+                HeaderContextMenuHelper.SetGroupByMenuItem(headerMenu, grdFileDeletionLog, selectedHeaderField);
             }
             catch (Exception ex)
             {

@@ -285,7 +285,7 @@ namespace MELRILIX.Document.UI.DocumentCentral.Views
                 // time.
                 CommandBindings.Add(new CommandBinding(ApplicationCommands.Delete, DeleteFileGroup_Executed, DeleteFileGroup_CanDelete));
 
-                IDocumentWorkspaceService documentWorkspaceService = (_presenter as FileGroupsPresenter).GetDocumentWorkspaceService();
+                IDocumentWorkspaceService documentWorkspaceService = _presenter.GetDocumentWorkspaceService();
                 if (documentWorkspaceService != null)
                 {
                     // Status bar text is cleared only when this view is the active smart part, so
@@ -310,7 +310,7 @@ namespace MELRILIX.Document.UI.DocumentCentral.Views
                     _userGuid = user.UserGuid;
                     _isLoaded = true;
 
-                    xamGridFileGroups.ContextMenu = (_presenter as FileGroupsPresenter)
+                    xamGridFileGroups.ContextMenu = _presenter
                                                       .GetDocumentCentralServices()
                                                       .CreateFileGroupContextMenu(this, _presenter.WorkItem);
                     // Tag keeps a reference to the menu so helpers can restore it after hiding it.
@@ -525,7 +525,7 @@ namespace MELRILIX.Document.UI.DocumentCentral.Views
                         //Change mode
                         _fileGroupMode = "Edit";
 
-                        IDocumentWorkspaceService documentWorkspaceService = (_presenter as FileGroupsPresenter).GetDocumentWorkspaceService();
+                        IDocumentWorkspaceService documentWorkspaceService = _presenter.GetDocumentWorkspaceService();
                         if (documentWorkspaceService != null)
                         {
                             if (CommonHelper.IsActivaSmartPart(_presenter.WorkItem, this))
@@ -632,7 +632,7 @@ namespace MELRILIX.Document.UI.DocumentCentral.Views
         {
             try
             {
-                IDocumentWorkspaceService documentWorkspaceService = (_presenter as FileGroupsPresenter).GetDocumentWorkspaceService();
+                IDocumentWorkspaceService documentWorkspaceService = _presenter.GetDocumentWorkspaceService();
                 if (documentWorkspaceService != null)
                 {
                     if (CommonHelper.IsActivaSmartPart(_presenter.WorkItem, this))

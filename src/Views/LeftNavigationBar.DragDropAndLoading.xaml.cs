@@ -174,7 +174,7 @@ namespace MELRILIX.Document.UI.DocumentCentral.Views
                 // slow down the mouse to espeically for non client file folders
                 Thread.Sleep(500);
             }
-            radTreeViewItem.Dispatcher.Invoke((Action)(() =>
+            radTreeViewItem.Dispatcher.Invoke(() =>
             {
                 // Re-check that the focused item was not changed
                 if (_focusedRadTreeViewItem == radTreeViewItem)
@@ -182,7 +182,7 @@ namespace MELRILIX.Document.UI.DocumentCentral.Views
                     _focusedRadTreeViewItem = radTreeViewItem;
                     radTreeViewItem.IsExpanded = true;
                 }
-            }));
+            });
         }
 
         /// <summary>
@@ -600,7 +600,7 @@ namespace MELRILIX.Document.UI.DocumentCentral.Views
 
                     #endregion
 
-                    Dispatcher.Invoke((Action)(() =>
+                    Dispatcher.Invoke(() =>
                     {
                         if (!hasViewSaveSearchPermission)
                             outlookBarGroupSavedSearches.Visibility = System.Windows.Visibility.Collapsed;
@@ -624,29 +624,29 @@ namespace MELRILIX.Document.UI.DocumentCentral.Views
                         startByPreviousState();
 
                         this.xamOutlookBarLeftNavigation.SelectedGroupChanged += new RoutedEventHandler(xamOutlookBarLeftNavigation_SelectedGroupChanged_AfterCustomizationLoad);
-                    }));
+                    });
                 }
                 catch (DocumentUIException ducex)
                 {
-                    Dispatcher.Invoke((Action)(() =>
+                    Dispatcher.Invoke(() =>
                     {
                         if (!isDisposed)
                         {
                             loadingAnimation.Visibility = Visibility.Collapsed;
                             ExceptionHelper.DisplayErrorMessage(Central.Central_Title, ducex);
                         }
-                    }));
+                    });
                 }
                 catch (Exception ex)
                 {
-                    Dispatcher.Invoke((Action)(() =>
+                    Dispatcher.Invoke(() =>
                     {
                         if (!isDisposed)
                         {
                             loadingAnimation.Visibility = Visibility.Collapsed;
                             ExceptionHelper.DisplayErrorMessage(Central.Central_Title, ex.Message);
                         }
-                    }));
+                    });
                 }
             });
         }

@@ -81,7 +81,7 @@ namespace MELRILIX.Document.UI.DocumentCentral.Views
                   
                // The drop helper is called for every drop, accepted or not, with the effect
                // computed above, so it can finish its drag visuals.
-               DropTargetHelper.Drop(e.Data, e.GetPosition((IInputElement)this), e.Effects);
+               DropTargetHelper.Drop(e.Data, e.GetPosition(this), e.Effects);
                 // The drag window is torn down only for payloads this list accepts.
                 if (_isFavoritesDropped | bIsDropFromMetadata) DragWindow.Destroy();
                 // The event is marked handled before the early returns, so a rejected drop still

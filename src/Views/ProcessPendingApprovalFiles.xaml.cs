@@ -123,7 +123,7 @@ namespace MELRILIX.Document.UI.DocumentCentral.Views
 				// The expiry cell is a templated XamDateTimeEditor, so its row is found by walking
 				// up from the event source to the DataRecordCellArea. Events from outside a record
 				// are ignored.
-				DependencyObject dependencyObject = Utilities.GetAncestorFromType(((RoutedEventArgs)e).OriginalSource as DependencyObject, typeof(DataRecordCellArea), true);
+				DependencyObject dependencyObject = Utilities.GetAncestorFromType(e.OriginalSource as DependencyObject, typeof(DataRecordCellArea), true);
 				DataRecordCellArea cellValuePresenter = dependencyObject as DataRecordCellArea;
 				if (cellValuePresenter == null || cellValuePresenter.Record == null)
 				{
@@ -1816,7 +1816,7 @@ namespace MELRILIX.Document.UI.DocumentCentral.Views
 
             // A blank year with Value 0 is inserted first. The current UTC year replaces it as the
             // default when the list contains that year.
-            _processPendingApprovalFilesInfo.Year = new Pfx.Document.Services.AdminService.Year() { Value = (short)0 };
+            _processPendingApprovalFilesInfo.Year = new Pfx.Document.Services.AdminService.Year() { Value = 0 };
             _processPendingApprovalFilesInfo.YearList.Insert(0, _processPendingApprovalFilesInfo.Year);
 
             Pfx.Document.Services.AdminService.Year fileYear = _processPendingApprovalFilesInfo.YearList.Where(y => y.Value == DateTime.Now.ToUniversalTime().Year).SingleOrDefault();
@@ -1897,7 +1897,7 @@ namespace MELRILIX.Document.UI.DocumentCentral.Views
                     FolderPath = Melrilix.Document.Ui.Resources.Common.Const_RootFolder,
                     FullFolderPath = _processPendingApprovalFilesInfo.IsExtendedStorageEnabled ? entityName + "\\" + Melrilix.Document.Ui.Resources.Common.Const_MangedStorage + "\\" + Melrilix.Document.Ui.Resources.Common.Const_RootFolder : entityName + "\\" + Melrilix.Document.Ui.Resources.Common.Const_RootFolder,
                     FolderColorFilePath = "general",
-                    FolderLevel = (short)1,
+                    FolderLevel = 1,
                     FolderImageFilePath = @"pack://application:,,,/MELRILIX.CommonUIFramework.Controls.Resources;component/Images/general_16.png",
                     FolderGuid = Guid.Empty,
                     FolderTemplateDetailGUID = Guid.Parse("11111111-1111-1111-1111-111111111111")

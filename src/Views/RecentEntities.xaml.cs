@@ -107,7 +107,7 @@ namespace MELRILIX.Document.UI.DocumentCentral.Views
 
                 DocumentEntity entity = (DocumentEntity)((DataRecord)xamGridRecentEntities.ActiveRecord).DataItem;
                 // Associates the context menu.
-                ContextMenu contextMenu = (ContextMenu)xamGridRecentEntities.ContextMenu;
+                ContextMenu contextMenu = xamGridRecentEntities.ContextMenu;
 
                 // With several rows selected, only actions that loop over SelectedItems are shown.
                 // Add Documents, View Files and Manage Portal act on ActiveRecord alone, so they
