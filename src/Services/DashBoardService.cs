@@ -60,10 +60,10 @@ namespace MELRILIX.Document.UI.DocumentCentral.Services
                         // Only entries whose ResultType is CheckOut are kept; anything else returned
                         // as recent is dropped before it reaches the list.
                         var documents = proxy.GetRecentFiles(SecurityHelper.IsAccountLicensedForIntegratedPortal()).Where(c => c.ResultType == ResultType.CheckOut).ToCustomList<DocumentEntity, DocumentEntityList>();
-                        var thread = ((CheckedOutFiles)ui);
+                        var view = ((CheckedOutFiles)ui);
                         // The pool thread must not touch WPF controls, so the list is handed to
                         // the view through its own Dispatcher.
-                        thread.Dispatcher.Invoke(() =>
+                        view.Dispatcher.Invoke(() =>
                             ((CheckedOutFiles)ui).ShowList(documents));
                     }
                 }
