@@ -66,7 +66,7 @@ namespace MELRILIX.Document.UI.DocumentCentral.Views
             // The text is checked on every keystroke, so pasting a path with several of these
             // characters shows the message each time the text changes; the text itself is left as
             // typed.
-            if (txtReportLocation.Text.ToString().IndexOfAny(new char[] { '*', '?', '"', '<', '>', '|' }) > -1)
+            if (txtReportLocation.Text.IndexOfAny(new char[] { '*', '?', '"', '<', '>', '|' }) > -1)
             {
                 ExceptionHelper.DisplayErrorMessage(Central.Report_Title, Central.Report_Msg_ReportExportInvalid);
                 txtReportLocation.Focus();
@@ -104,7 +104,7 @@ namespace MELRILIX.Document.UI.DocumentCentral.Views
                 // The location is checked again because it can change after the last TextChanged
                 // message was dismissed. Backslash, slash and colon are not in the list, so a full
                 // folder path passes.
-                if (txtReportLocation.Text.ToString().IndexOfAny(new char[] { '*', '?', '"', '<', '>', '|' }) > -1)
+                if (txtReportLocation.Text.IndexOfAny(new char[] { '*', '?', '"', '<', '>', '|' }) > -1)
                 {
                     ExceptionHelper.DisplayErrorMessage(Central.Report_Title, Central.Report_Msg_ReportExportInvalid);
                     txtReportLocation.Focus();
@@ -135,7 +135,7 @@ namespace MELRILIX.Document.UI.DocumentCentral.Views
                     txtReportLocation.Focus();
                     return;
                 }
-                string fileType = cboFileType.Text.ToString();
+                string fileType = cboFileType.Text;
                 // The untrimmed report name is followed by the combo text, e.g. "C:\Reports" +
                 // "\\" + "Sales" + ".PDF" gives "C:\Reports\Sales.PDF". A location that already
                 // ends in a backslash gets a second one.

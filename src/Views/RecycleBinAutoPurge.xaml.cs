@@ -89,7 +89,7 @@ namespace MELRILIX.Document.UI.DocumentCentral.Views
                         {
                             String m_strMessage = Melrilix.Document.Ui.Resources.Central.RecycleAutoPurge_Mag_InvalidMonthEvery;
                             ExceptionHelper.DisplayErrorMessage(Melrilix.Document.Ui.Resources.Central.RecycleAutoPurge_Msg_Title, String.Format(System.Globalization.CultureInfo.CurrentCulture,
-                                m_strMessage, txtDayOf.Text.ToString()));
+                                m_strMessage, txtDayOf.Text));
                         }
                     }
                     catch (FormatException) 

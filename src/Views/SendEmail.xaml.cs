@@ -103,7 +103,7 @@ namespace MELRILIX.Document.UI.DocumentCentral.Views
             // These characters cannot appear in a Windows file name, and the attachment name
             // becomes the temporary file's name. The text is not reverted, and the subject keeps
             // its last valid value.
-            if (this.txtAttachmentReportName.Text.ToString().IndexOfAny(new char[] { '/', '\\', '*', '?', '"', '<', '>', '|' }) > -1)
+            if (this.txtAttachmentReportName.Text.IndexOfAny(new char[] { '/', '\\', '*', '?', '"', '<', '>', '|' }) > -1)
             {
                 ExceptionHelper.DisplayErrorMessage(Melrilix.Document.Ui.Resources.Central.Report_Title, Melrilix.Document.Ui.Resources.Central.SendEmail_Msg_InvalidReportName);                
                 txtAttachmentReportName.Focus();
@@ -204,7 +204,7 @@ namespace MELRILIX.Document.UI.DocumentCentral.Views
 
                 // The TextChanged handler only warns; this is the check that blocks sending a name
                 // that cannot be used as a file name.
-                if (this.txtAttachmentReportName.Text.ToString().IndexOfAny(new char[] { '/', '\\', '*', '?', '"', '<', '>', '|' }) > -1)
+                if (this.txtAttachmentReportName.Text.IndexOfAny(new char[] { '/', '\\', '*', '?', '"', '<', '>', '|' }) > -1)
                 {
                     ExceptionHelper.DisplayErrorMessage(Melrilix.Document.Ui.Resources.Central.Report_Title, Melrilix.Document.Ui.Resources.Central.SendEmail_Msg_InvalidReportName);                    
                     txtAttachmentReportName.Focus();
@@ -213,7 +213,7 @@ namespace MELRILIX.Document.UI.DocumentCentral.Views
 
                 // The combo text is both the file extension and the exporter selector in
                 // SendEmailPresenter, which expects ".PDF" or ".XLS".
-                string fileType = this.cboFileType.Text.ToString();
+                string fileType = this.cboFileType.Text;
                 sendSupportEmail = new AdminService.SendSupportEmail();
                 sendSupportEmail.SenderAddress = DocumentHelper.GetUser().EmailAddress;
                 // For example, "Q1 Report" + ".PDF" gives "Q1 Report.PDF", which is also the
