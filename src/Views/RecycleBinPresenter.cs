@@ -254,7 +254,6 @@ namespace MELRILIX.Document.UI.DocumentCentral.Views
 
                 if (isErrorFound)
                 {
-                    ProgressBarExecution.EndProgressBar();
                     // This drops the separator added after the last error line, so the message
                     // does not end with an empty line.
                     fileRestoreErrorList = fileRestoreErrorList.Remove(fileRestoreErrorList.LastIndexOf(Environment.NewLine, StringComparison.OrdinalIgnoreCase));
