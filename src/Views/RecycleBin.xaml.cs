@@ -1757,7 +1757,7 @@ namespace MELRILIX.Document.UI.DocumentCentral.Views
                 ColumnValue.RecycleBinFilterList = new List<FilterData>();
                 LoadUserRecycleBin();
                 LoadSpaceUsed();
-                btnRestoreAll.IsEnabled = true;
+                btnRestoreAll.IsEnabled = hasEditPermission;
             }
             else if (tbViews.SelectedIndex == 2 || tbViews.SelectedIndex == 3)
             {
@@ -1770,7 +1770,7 @@ namespace MELRILIX.Document.UI.DocumentCentral.Views
                 }
                 else
                 {
-                    btnRestoreAll.IsEnabled = true;
+                    btnRestoreAll.IsEnabled = hasEditPermission;
                 }
             }
             else
@@ -1779,7 +1779,7 @@ namespace MELRILIX.Document.UI.DocumentCentral.Views
                 ColumnValue.RecycleBinFilterList = new List<FilterData>();
                 LoadExpiryRecycleBin();
                 LoadSpaceUsed();
-                btnRestoreAll.IsEnabled = true;
+                btnRestoreAll.IsEnabled = hasEditPermission;
             }
         }
 
