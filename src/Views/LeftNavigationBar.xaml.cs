@@ -304,6 +304,10 @@ namespace MELRILIX.Document.UI.DocumentCentral.Views
                 // against OutlookBarGroup itself, the callback runs for every OutlookBarGroup, not
                 // only the groups in this pane.
                 OutlookBarGroup.VisibilityProperty.OverrideMetadata(typeof(OutlookBarGroup),new FrameworkPropertyMetadata(onOutlookBarVisibilityChanged));                
+                // A class handler applies to every RadTreeViewItem, not just the items in this
+                // pane's trees, and cannot be removed, so it is registered once and is static.
+                // Passing false means items whose right-click was already handled do not reach it.
+                EventManager.RegisterClassHandler(typeof(RadTreeViewItem), UIElement.MouseRightButtonDownEvent, new MouseButtonEventHandler(OnTreeViewItemMouseDown), false);
                 IsPropertyInitialized = true;
             }
             xamOutlookBarLeftNavigation.NavigationPaneExpanding += xamOutlookBarLeftNavigation_NavigationPaneExpanding;
@@ -321,11 +325,6 @@ namespace MELRILIX.Document.UI.DocumentCentral.Views
             // without a typed argument list.
             workItem.EventTopics["topic://SaveListOptionState"].AddSubscription(this, "SaveListOptionState", workItem, ThreadOption.UserInterface);
                         
-            // A class handler applies to every RadTreeViewItem, not just the items in this pane's
-            // trees. Each constructed instance registers one more handler, so with several
-            // instances the handler runs once per instance. Passing false means items whose
-            // right-click was already handled do not reach it.
-            EventManager.RegisterClassHandler(typeof(RadTreeViewItem), UIElement.MouseRightButtonDownEvent, new MouseButtonEventHandler(OnTreeViewItemMouseDown), false);
             // Edit permission for saved searches starts out granted here.
             hasSavedSearchEditPermission = true;
             userOption = CacheManager.GetUserOption();
@@ -408,7 +407,7 @@ namespace MELRILIX.Document.UI.DocumentCentral.Views
         /// <summary>
         /// To set the focus on mouse right button click
         /// </summary>
-        public void OnTreeViewItemMouseDown(object sender, MouseButtonEventArgs e)
+        public static void OnTreeViewItemMouseDown(object sender, MouseButtonEventArgs e)
         {
             // The class registration only routes RadTreeViewItem instances here, so the cast
             // succeeds. Selecting and focusing the item before the context menu opens makes the
@@ -419,7 +418,7 @@ namespace MELRILIX.Document.UI.DocumentCentral.Views
             {
                 o.IsSelected = true;
                 o.Focus();
-                _rightClickedItem = o;
+                _rightClickedItemStatic = o;
                 e.Handled = true;
             }
         }
