@@ -49,19 +49,18 @@ namespace MELRILIX.Document.UI.DocumentCentral.Views
                         switch (favouriteEntity.EntityType)
                         {
                             case SearchEntityType.Client:
-                                // First throws when a favourite has no matching recent entity. The
-                                // catch below then leaves this favourite and all later ones with
-                                // unchanged names.
-                                var client = _clientFolderList.First(x => x.EntityIntID == favouriteEntity.EntityIntID);
-                                favouriteEntity.EntityDisplayName = GetEntityDisplayName(favouriteEntity.EntityDisplayName,client.EntityID);
+                                // A favourite with no matching recent entity keeps its name, and
+                                // the favourites after it are still renamed.
+                                var client = _clientFolderList.FirstOrDefault(x => x.EntityIntID == favouriteEntity.EntityIntID);
+                                if (client != null) favouriteEntity.EntityDisplayName = GetEntityDisplayName(favouriteEntity.EntityDisplayName,client.EntityID);
                                 break;
                             case SearchEntityType.NonClient:
-                                var nonclient = _nonClientFolderList.First(x => x.EntityIntID == favouriteEntity.EntityIntID);
-                                favouriteEntity.EntityDisplayName =  GetEntityDisplayName(favouriteEntity.EntityDisplayName, nonclient.EntityID);
+                                var nonclient = _nonClientFolderList.FirstOrDefault(x => x.EntityIntID == favouriteEntity.EntityIntID);
+                                if (nonclient != null) favouriteEntity.EntityDisplayName =  GetEntityDisplayName(favouriteEntity.EntityDisplayName, nonclient.EntityID);
                                 break;
                             case SearchEntityType.Staff:
-                                var staff = _staffFolderList.First(x => x.EntityIntID == favouriteEntity.EntityIntID);
-                                favouriteEntity.EntityDisplayName =  GetEntityDisplayName(favouriteEntity.EntityDisplayName,staff.EntityID);
+                                var staff = _staffFolderList.FirstOrDefault(x => x.EntityIntID == favouriteEntity.EntityIntID);
+                                if (staff != null) favouriteEntity.EntityDisplayName =  GetEntityDisplayName(favouriteEntity.EntityDisplayName,staff.EntityID);
                                 break;                               
                             default:
                                // For other entity types, the favourite's own numeric ID is used as
