@@ -2131,9 +2131,9 @@ namespace MELRILIX.Document.UI.DocumentCentral.Views
 
                     PFXDataGrid xamGridShareSafeFiles = (PFXDataGrid)sender;
 
-                    // ActiveRecord.Index is used as the position in _gridDataSource to undo a
-                    // refused check.
-                    int selectedItemInRecord = xamGridShareSafeFiles.ActiveRecord.Index;
+                    // The changed row's file is looked up in _gridDataSource to undo a refused
+                    // check; the record's index is its place in the sorted or grouped view.
+                    int selectedItemInRecord = _gridDataSource.IndexOf((ShareSafeMetadata)e.Cell.Record.DataItem);
 
                     if (isChecked)
                     {
