@@ -747,10 +747,10 @@ namespace MELRILIX.Document.UI.DocumentCentral.Views
             {
                 if (!IsPortalLicensed())
                     return;
-                if (xamGridPendingApproval.ActiveRecord == null) return;
-                // The clarification dialog gets an empty data object; the active row is checked
-                // but not passed to it.
-                DataForRequestClarification dataForRequestClarification = new DataForRequestClarification();
+                if (xamGridPendingApproval.ActiveRecord == null || (xamGridPendingApproval.ActiveRecord).GetType() == typeof(GroupByRecord)) return;
+                // The clarification dialog is given the active row's file.
+                FileSearchResult file = (xamGridPendingApproval.ActiveRecord as DataRecord).DataItem as FileSearchResult;
+                DataForRequestClarification dataForRequestClarification = new DataForRequestClarification() { FileGuid = file.FileGuid, UserEmailAddress = file.ModifiedUser, PortalIntID = file.PortalIntID };
 
                 using (RequestClarification requestClarification = new RequestClarification(dataForRequestClarification))
                 {
