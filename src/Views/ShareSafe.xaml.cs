@@ -2129,11 +2129,8 @@ namespace MELRILIX.Document.UI.DocumentCentral.Views
                 {
                     bool isChecked = (bool)e.Editor.Value;
 
-                    PFXDataGrid xamGridShareSafeFiles = (PFXDataGrid)sender;
-
-                    // The changed row's file is looked up in _gridDataSource to undo a refused
-                    // check; the record's index is its place in the sorted or grouped view.
-                    int selectedItemInRecord = _gridDataSource.IndexOf((ShareSafeMetadata)e.Cell.Record.DataItem);
+                    // The changed row's own file is unchecked to undo a refused check.
+                    ShareSafeMetadata selectedFile = (ShareSafeMetadata)e.Cell.Record.DataItem;
 
                     if (isChecked)
                     {
@@ -2144,7 +2141,7 @@ namespace MELRILIX.Document.UI.DocumentCentral.Views
                         if (_activeHeaderCheckBoxInfo.SelectedRecordsCount > 100)
                         {
                             _activeHeaderCheckBoxInfo.SelectedRecordsCount--;
-                            _gridDataSource[selectedItemInRecord].IsSelected = false;
+                            selectedFile.IsSelected = false;
 
                             int dialogResult = PFXMessageBox.ShowCustomMessageBox(
                                Melrilix.Document.Ui.Resources.Module.Msg_Title_ShareSafe,
